@@ -94,7 +94,7 @@ public class Info_Letter_Detail : MonoBehaviour
 			}
 		}
 		if(letter.data / 100000 == 2)	{
-			foreach(ST_EQUIP e in UserData.instance.sp_equip)	{
+			foreach(Costume e in UserData.instance.sp_equip)	{
 				if(e.id == letter.data / 10)	{
 					if(Constant.LANGUAGE == 1)		itemName = e.name_han;
 					else							itemName = e.name;

@@ -118,6 +118,16 @@ public class Net : MonoBehaviour
     public const int ERROR_DISCONNECT = 2;
     public const int HEADER_SIZE = 4; // length(2) + type(2)
     public const int PK_PLAY_LEN = 46;
+    public const int M_SOCKET_NOT_RECEIVE = 0; // get_ReceiveFlag on an empty queue
+    public const int M_SOCKET_IS_DISCONNECT = 0; // isConnect when not connected
+    public const int DF_S_ROOM_JOIN = 35; // = PK_ROOMJOIN, failed room join
+    public const int DF_S_ROOM_QUICK_JOIN = 36; // = PK_LOBBY_QUICK, failed quick join
+    public const int DF_S_LETTER_CONTENT_RECEIVE_ACK = 164; // = PK_LETTER_GET, failed letter claim
+    public const int DF_A_IOS_PURCHASE_ERROR = 243; // = PK_BUY_ITEM_V3, failed purchase
+    public const int DF_MSG_ERR_INVALID_USER = 2001; // error reasons
+    public const int DF_MSG_ERR_INVALID_PASSWORD = 2002;
+    public const int DF_MSG_ERR_INVALID_AUTH = 2003;
+    public const int DF_MSG_ERR_INVALID_MONEY = 2004;
 
     public string str_session = null;
     public string str_notice = null;

@@ -340,7 +340,7 @@ public class ST_PLAYER : MonoBehaviour
 			if(ELIST[i] == 0)
 				continue;
 
-			ST_EQUIP st_equip = UserData.get_CostumeId(ELIST[i]);
+			Costume st_equip = UserData.get_CostumeId(ELIST[i]);
 			if(st_equip.speed == 0)
 				continue;
 
@@ -358,7 +358,7 @@ public class ST_PLAYER : MonoBehaviour
 			if(ELIST[i] == 0)
 				continue;
 			
-			ST_EQUIP st_equip = UserData.get_CostumeId(ELIST[i]);
+			Costume st_equip = UserData.get_CostumeId(ELIST[i]);
 			defense += st_equip.defense;
 		}
 		
@@ -373,7 +373,7 @@ public class ST_PLAYER : MonoBehaviour
 			if(ELIST[i] == 0)
 				continue;
 			
-			ST_EQUIP st_equip = UserData.get_CostumeId(ELIST[i]);
+			Costume st_equip = UserData.get_CostumeId(ELIST[i]);
 			head += st_equip.head_decrease;
 		}
 		

@@ -449,7 +449,7 @@ public class UI_Cash : MonoBehaviour
             }
             else
             {
-                ST_EQUIP eqip = UserData.get_CostumeId(p.game_id);
+                Costume eqip = UserData.get_CostumeId(p.game_id);
                 pinfo.set_Elist(eqip.type, p.game_id);
             }
 

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class Clan_Mark : MonoBehaviour
+{
+	public void draw(ST_PLAYER player)
+	{
+	}
+}

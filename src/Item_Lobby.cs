@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Item_Lobby : MonoBehaviour
+{
+	public ST_ROOM st_room;
+}

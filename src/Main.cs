@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// Play scene controller; its object is inactive while the menus run.
+/// </summary>
+public class Main : MonoBehaviour
+{
+	public const int		DP_PLAY = 1;
+
+	public static Main		instance = null;
+
+	public int				DEPTH;
+
+	public s_Player get_Player()
+	{
+		return null;
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class Notice : MonoBehaviour
+{
+	public static void view(bool isflag, string msg, int time)
+	{
+	}
+}
