@@ -1,0 +1,12 @@
+// The game-server stand-in for this project: clan requests (create, detail, mark, notice, members, board, rankings). A plain stand-in: no matchmaking, no simulation, no billing.
+namespace GameServer
+{
+    public partial class Server
+    {
+        // Later developers add this area's request types here (one-line layout comment per handler).
+        bool Handle_Clan(Client c, int type, byte[] body)
+        {
+            return false;
+        }
+    }
+}

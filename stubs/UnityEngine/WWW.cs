@@ -1,0 +1,53 @@
+// Stand-in for Unity's engine (UnityEngine.WWW) for this project: a real HTTP GET through
+// HttpClient (which honours http_proxy), started in the constructor.
+using System;
+using System.Net.Http;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+    public sealed class WWW : IDisposable
+    {
+        static HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+
+        readonly string requestUrl;
+        CancellationTokenSource cancel = new CancellationTokenSource();
+        volatile bool done;
+        string body = "";
+        string failure;
+
+        public WWW(string url)
+        {
+            requestUrl = url;
+            Task.Run(() => Fetch(client, cancel.Token));
+        }
+
+        async Task Fetch(HttpClient http, CancellationToken token)
+        {
+            try
+            {
+                using (HttpResponseMessage r = await http.GetAsync(requestUrl, token))
+                {
+                    body = await r.Content.ReadAsStringAsync(token);
+                    if (!r.IsSuccessStatusCode) failure = (int)r.StatusCode + " " + r.ReasonPhrase;
+                }
+            }
+            catch (Exception e) { failure = e.Message; }
+            finally { done = true; }
+        }
+
+        public string url { get { return requestUrl; } }
+        public bool isDone { get { return done; } }
+        public float progress { get { return done ? 1f : 0f; } }
+        // Null while running or on success; the message on failure or a non-2xx status.
+        public string error { get { return done ? failure : null; } }
+        public string text { get { return done ? body : ""; } }
+        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
+
+        public void Dispose()
+        {
+            if (!done) cancel.Cancel();
+        }
+    }
+}
