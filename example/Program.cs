@@ -74,7 +74,7 @@ public static class Program
 	}
 
 	// Delivers one line; returns the keys to press in the coming frame.
-	static KeyCode[] Deliver(string line)
+	public static KeyCode[] Deliver(string line)
 	{
 		if (line.Length == 0 || line.StartsWith("#"))
 			return new KeyCode[0];

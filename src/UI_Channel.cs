@@ -4,6 +4,9 @@ public class UI_Channel : MonoBehaviour
 {
 	public static UI_Channel instance = null;
 
+	public UIPanel			panel;
+	public UIScrollList		list;					/* channel rows (Item_Channel); a tap on a row picks it	*/
+
 	public void SET_DEPTH(int depth)
 	{
 	}
