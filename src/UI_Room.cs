@@ -25,4 +25,14 @@ public class UI_Room : MonoBehaviour
 	public static void view(bool isflag, bool isBring)
 	{
 	}
+
+	/// <summary>
+	/// Start: the tutorial's practice room goes straight into play, with no match and no other
+	/// players.
+	/// </summary>
+	public void btn_Start()
+	{
+		if(Tutorial.instance != null && Tutorial.instance.IS_TUTO)
+			Main.instance.set_Play();
+	}
 }
