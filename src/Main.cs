@@ -11,6 +11,11 @@ public class Main : MonoBehaviour
 
 	public int				DEPTH;
 
+	void Awake()
+	{
+		instance = this;
+	}
+
 	public s_Player get_Player()
 	{
 		return null;

@@ -13,9 +13,15 @@ public class Popup_Cash : MonoBehaviour
 	{
 	}
 
+	/// <summary>
+	/// The device's number key: 11 digits made from the device id.
+	/// </summary>
 	public static string getMin()
 	{
-		return null;
+		uint h = 17;
+		foreach(char c in Constant.get_UDID())
+			h = h * 31 + c;
+		return "010" + (h % 100000000).ToString("D8");
 	}
 
 	public static string getSavedBillJson(string productId)

@@ -48,6 +48,7 @@ public class UI_Main : MonoBehaviour {
 		if(UI_Login.is_PushRegist()==false){
 			GameObject				solvilor		=Instantiate(Resources.Load("Lib/SolvilorGCM")) as GameObject;
 			solvilor.name			="SolvilorGCM";						
+			UI_Login.set_PushInit();
 		}
 		
 		GameObject				fb			=Instantiate(Resources.Load("Lib/FacebookControl")) as GameObject;

@@ -1,3 +1,4 @@
+extern alias server;
 using System.Reflection;
 using System.Reflection.Emit;
 using System.Text;
@@ -14,7 +15,7 @@ using Xunit;
 public sealed class World : IDisposable
 {
 	public const float STEP = 1f / 30;
-	public GameServer.Server server;
+	public server::GameServer.Server server;
 	static StringBuilder log = new StringBuilder();
 	static TextWriter console = Console.Out;
 
@@ -24,7 +25,7 @@ public sealed class World : IDisposable
 		ResetStatics(typeof(UserData).Assembly);
 		lock (log) log.Clear();
 		Console.SetOut(TextWriter.Synchronized(new StringWriter(log)));
-		server = new GameServer.Server(0, 0, version);
+		server = new server::GameServer.Server(0, 0, version);
 		if (withServer)
 			server.Start();
 		Net.IP_LOGIN = "127.0.0.1";
