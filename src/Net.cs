@@ -1447,6 +1447,12 @@ public class Net : MonoBehaviour
         {
             if (sock == null) return;
             int result = sock.EndReceive(ar);
+            // A read of 0 bytes means the peer closed the connection.
+            if (result == 0)
+            {
+                Shutdown("[CLOSED] ReceiveComplete");
+                return;
+            }
             rbuffer_cnt += result;
             // One receive can hold several whole frames, so the loop drains every complete frame
             // before the next receive is posted. The argument is only passed on for logging.
