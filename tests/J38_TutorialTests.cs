@@ -8,6 +8,7 @@ public class J38_TutorialTests
 	static void StartTutorial(World w)
 	{
 		w.EnterLobby();
+		Assert.Equal(Constant.TXT("TXT_QES_TUTORIAL"), UI_Popup.instance.txt_msg.Text);
 		w.Tap("UI_Lobby.tutorial_Popup yes");
 		Assert.True(w.Until(() => UI_Room.instance != null && UI_Room.instance.isActive()), "no practice room\n" + w.Log);
 		w.Tap("UI_Room.btn_Start");
@@ -80,6 +81,7 @@ public class J38_TutorialTests
 
 		// the exit popup's yes at the last step: PK_TUTORIAL, the key, back to the menus, the reward
 		w.Tap("Tutorial.set_Tutorial_Popup");
+		Assert.Equal(Constant.TXT("TXT_MSG_TUTOR_SUCCESS"), UI_Popup.instance.txt_msg.Text);
 		w.Tap("UI_Control.popup_Select yes");
 		Assert.Null(Tutorial.instance);
 		Assert.Equal(0, PlayerPrefs.GetInt("SF_TUTORIAL", -1));
@@ -100,7 +102,9 @@ public class J38_TutorialTests
 		using var w = new World();
 		StartTutorial(w);
 		w.Tap("Tutorial.set_Tutorial_Popup");
+		Assert.Equal(Constant.TXT("TXT_QES_TUTOR_EXIT"), UI_Popup.instance.txt_msg.Text);
 		w.Tap("UI_Control.popup_Select yes");
+		Assert.Null(UI_Popup.instance);
 		Assert.Null(Tutorial.instance);
 		Assert.True(!Main.instance.active && UI_Main.instance.gameObject.active);
 		Assert.False(PlayerPrefs.HasKey("SF_TUTORIAL"));
