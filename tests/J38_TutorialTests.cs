@@ -1,3 +1,4 @@
+extern alias server;
 using UnityEngine;
 using Xunit;
 
@@ -145,7 +146,7 @@ public class J38_TutorialTests
 		Assert.Single(w.server.LogSnapshot(), l => l.StartsWith("PLAY"));
 		lock (w.server.Sync)
 		{
-			GameServer.Account a = w.server.FindAccount(1);
+			server::GameServer.Account a = w.server.FindAccount(1);
 			Assert.Equal((2, 1, 1, 0, 120), (a.Kill, a.Death, a.Win, a.Lose, a.Score));
 		}
 	}
