@@ -88,8 +88,9 @@ public class J38_TutorialTests
 		Assert.Equal(0, PlayerPrefs.GetInt("SF_TUTORIAL", -1));
 		Assert.True(!Main.instance.active && UI_Main.instance.gameObject.active);
 		Assert.Equal("TUTORIAL 1 sp +1000", w.server.WaitLog("TUTORIAL"));
+		Assert.True(w.Until(() => MessageError.instance != null
+			&& MessageError.instance.send_msg == Constant.TXT("TXT_MSG_TUTOR_SP_REWARD")), "no reward message\n" + w.Log);
 		Assert.True(w.Until(() => UserData.instance.my_data.sp == 11000), "no reward\n" + w.Log);
-		Assert.NotNull(MessageError.instance);
 
 		// once per account
 		UserData.instance.net.send_Tutorial();
