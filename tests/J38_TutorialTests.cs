@@ -90,12 +90,13 @@ public class J38_TutorialTests
 		Assert.Equal("TUTORIAL 1 sp +1000", w.server.WaitLog("TUTORIAL"));
 		Assert.True(w.Until(() => MessageError.instance != null
 			&& MessageError.instance.send_msg == Constant.TXT("TXT_MSG_TUTOR_SP_REWARD")), "no reward message\n" + w.Log);
-		Assert.True(w.Until(() => UserData.instance.my_data.sp == 11000), "no reward\n" + w.Log);
+		// my info asked again shows the server's SP (a welcome gift may land meanwhile)
+		Assert.True(w.Until(() => { lock (w.server.Sync) return UserData.instance.my_data.sp == w.server.FindAccount(1).Sp; }), "no reward\n" + w.Log);
 
 		// once per account
 		UserData.instance.net.send_Tutorial();
 		Assert.NotNull(w.server.WaitLog("ERROR 1 229 #0"));
-		lock (w.server.Sync) Assert.Equal(11000, w.server.FindAccount(1).Sp);
+		Assert.Single(w.server.LogSnapshot(), l => l.StartsWith("TUTORIAL"));
 	}
 
 	[Fact]
