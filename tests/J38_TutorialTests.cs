@@ -105,6 +105,9 @@ public class J38_TutorialTests
 		using var w = new World();
 		StartTutorial(w);
 		w.Tap("Tutorial.set_Tutorial_Popup");
+		w.Tap("UI_Control.popup_Select no");	// no: the popup closes, play goes on
+		Assert.True(UI_Popup.instance == null && Tutorial.instance != null && Main.instance.active);
+		w.Tap("Tutorial.set_Tutorial_Popup");
 		Assert.Equal(Constant.TXT("TXT_QES_TUTOR_EXIT"), UI_Popup.instance.txt_msg.Text);
 		w.Tap("UI_Control.popup_Select yes");
 		Assert.Null(UI_Popup.instance);
