@@ -3,29 +3,111 @@ namespace GameServer
 {
     public partial class Server
     {
-        public const int LETTER_RECORD = 42;        // list record: id, type, sender(20), check, date(10)
-        public const int LETTER_DETAIL = 346;       // detail: id, type, data, sender(20), text(300), check, date(10)
+        public const int LETTER_RECORD = 42;        // UI_Lobby 161 record
+        public const int LETTER_SP = 2;             // letter types UI_Lobby 164 claims: SP, item (Data: price code)
+        public const int LETTER_ITEM = 3;
+        public const string ADMIN = "solvilor";     // the sender whose gifts the lobby claims at once
+        public int WelcomeSp = 1000;                // the SP of a new account's welcome letter
 
-        // Later developers add this area's request types here (one-line layout comment per handler).
         bool Handle_Letters(Client c, int type, byte[] body)
         {
+            if (type == PK_LETTER_WRITE) { LetterWrite(c, body); return true; }
+            if (type == PK_LETTER_DETAIL) { LetterDetail(c, body); return true; }
+            if (type != PK_LETTER_LIST && type != PK_LETTER_GET && type != PK_LETTER_DEL)
+                return false;
+            Account a = c.Account;
+            if (a == null)
+            {
+                Error(c, ERR_INVALID_USER, "#2");
+                return true;
+            }
             switch (type)
             {
-                case PK_LETTER_WRITE: LetterWrite(c, body); return true;
-                case PK_LETTER_LIST: LetterList(c); return true;
-                case PK_LETTER_DETAIL: LetterDetail(c, body); return true;
-                case PK_LETTER_DEL: LetterDelete(c, body); return true;
-                case PK_LETTER_GET: LetterGet(c, body); return true;
+                // reply: 42-byte records: int id, int type (0 once claimed), sender(20), int state (0 unread), date "yyyy-MM-dd"(10)
+                case PK_LETTER_LIST:
+                {
+                    PacketWriter w = new PacketWriter();
+                    foreach (Letter l in a.Letters)
+                        w.Int(l.Id).Int(l.Claimed ? 0 : l.Type).Str(l.Sender, 20).Int(l.Read ? 1 : 0).Str(l.Date.ToString("yyyy-MM-dd"), 10);
+                    Reply(c, PK_LETTER_LIST, w.ToArray());
+                    break;
+                }
+                // request: int letter id | reply: int id, int type, int data; SP added or the item's price given;
+                // a missing, claimed or giftless letter gets PK_ERROR 164 "#4"
+                case PK_LETTER_GET:
+                {
+                    Letter l = a.Letters.FirstOrDefault(x => x.Id == readInt(body, 0));
+                    if (l == null || l.Claimed || (l.Type != LETTER_SP && l.Type != LETTER_ITEM) || (l.Type == LETTER_ITEM && !GiveItem(a, l.Data)))
+                    {
+                        Error(c, PK_LETTER_GET, "#4");
+                        break;
+                    }
+                    if (l.Type == LETTER_SP) a.Sp += l.Data;
+                    l.Claimed = true;
+                    l.Read = true;
+                    Record("LETTER_GET " + a.Id + " " + l.Id + " " + l.Type + " " + l.Data);
+                    Reply(c, PK_LETTER_GET, new PacketWriter().Int(l.Id).Int(l.Type).Int(l.Data).ToArray());
+                    break;
+                }
+                // request: int letter id | reply: int letter id; a missing letter gets PK_ERROR 163 "#4"
+                case PK_LETTER_DEL:
+                {
+                    int id = readInt(body, 0);
+                    if (a.Letters.RemoveAll(x => x.Id == id) == 0)
+                    {
+                        Error(c, PK_LETTER_DEL, "#4");
+                        break;
+                    }
+                    Record("LETTER_DEL " + a.Id + " " + id);
+                    Reply(c, PK_LETTER_DEL, new PacketWriter().Int(id).ToArray());
+                    break;
+                }
             }
-            return false;
+            return true;
         }
+
+        /// <summary>Puts a letter in the account's mailbox (type 2 SP / 3 item price code in data).</summary>
+        public Letter AddLetter(Account to, int senderId, string sender, int type, int data, string text)
+        {
+            lock (Sync)
+            {
+                Letter l = new Letter { Id = NextLetterId++, Type = type, Data = data, SenderId = senderId, Sender = sender, Text = text, Date = DateTime.UtcNow };
+                to.Letters.Add(l);
+                Record("LETTER " + l.Id + " " + sender + " -> " + to.Id + " " + type + " " + data);
+                return l;
+            }
+        }
+
+        /// <summary>The welcome SP gift a new account gets from the admin.</summary>
+        public Letter WelcomeLetter(Account a)
+        {
+            return AddLetter(a, 0, ADMIN, LETTER_SP, WelcomeSp, "Welcome!");
+        }
+
+        /// <summary>Gives the item of a price code (weapon or costume, for its days); false when there is none.</summary>
+        bool GiveItem(Account a, int priceCode)
+        {
+            PriceInfo p = FindPrice(priceCode);
+            if (p == null) return false;
+            List<OwnedItem> list = FindWeapon(p.GameId) != null ? a.OwnedWeapons : FindCostume(p.GameId) != null ? a.OwnedCostumes : null;
+            if (list == null) return false;
+            DateTime? end = p.Seconds >= OwnedItem.UNLIMITED_SECONDS ? (DateTime?)null : DateTime.UtcNow.AddSeconds(p.Seconds);
+            OwnedItem o = list.FirstOrDefault(x => x.Id == p.GameId);
+            if (o == null) list.Add(new OwnedItem { Id = p.GameId, Expires = end });
+            else if (o.Expires != null) o.Expires = end == null ? null : o.Expires.Value.AddSeconds(p.Seconds);
+            return true;
+        }
+
+        //===================================================
+        //	write and detail (issue 6)
+        //===================================================
 
         // request: int type (0 text, 2 SP gift), int data (SP), codename(20) 8, text(300) 28 | reply: int id, int type, int data;
         // unknown codename PK_ERROR 160 "#16", to himself 160 "#14", too little SP 2004 "#5"
         void LetterWrite(Client c, byte[] body)
         {
             int type = readInt(body, 0);
-            string err = type == 0 || type == 2 ? null : "#0";    // a player sends text or SP only
+            string err = type == 0 || type == LETTER_SP ? null : "#0";     // a player sends text or SP only
             Letter l = null;
             if (err == null) err = WriteLetter(c.Account, readString(body, 8, 20), readString(body, 28, 300), type, readInt(body, 4), out l);
             if (err != null)
@@ -50,14 +132,11 @@ namespace GameServer
                 if (from == null) return "#2";
                 if (to == null) return "#16";
                 if (to == from) return "#14";
-                if (type == 2 && data <= 0) return "#0";
-                if (type == 2 && from.Sp < data) return "#5";
-                if (type == 3 && FindPrice(data) == null) return "#4";
-                if (type == 2) from.Sp -= data;
-                letter = new Letter { Id = NextLetterId++, Type = type, Data = type == 0 ? 0 : data, SenderId = from.Id,
-                    Sender = from.Codename, Text = text ?? string.Empty, Date = DateTime.UtcNow };
-                to.Letters.Add(letter);
-                Record("LETTER " + from.Id + " " + to.Id + " " + letter.Id + " " + type + " " + letter.Data);
+                if (type == LETTER_SP && data <= 0) return "#0";
+                if (type == LETTER_SP && from.Sp < data) return "#5";
+                if (type == LETTER_ITEM && FindPrice(data) == null) return "#4";
+                if (type == LETTER_SP) from.Sp -= data;
+                letter = AddLetter(to, from.Id, from.Codename, type, type == 0 ? 0 : data, text ?? string.Empty);
                 return null;
             }
         }
@@ -68,74 +147,20 @@ namespace GameServer
             return WriteLetter(from, toName, text, type, data, out l);
         }
 
-        // reply: 42-byte records, newest first: id, type (0 once claimed), sender(20), check (1 read), date(10)
-        void LetterList(Client c)
-        {
-            if (c.Account == null) { Error(c, ERR_INVALID_USER, "#2"); return; }
-            PacketWriter w = new PacketWriter();
-            for (int i = c.Account.Letters.Count - 1; i >= 0; i--)
-            {
-                Letter l = c.Account.Letters[i];
-                w.Int(l.Id).Int(l.Type).Str(l.Sender, 20).Int(l.Read ? 1 : 0).Str(l.Date.ToString("yyyy-MM-dd"), 10);
-            }
-            Reply(c, PK_LETTER_LIST, w.ToArray());
-        }
-
-        /// <summary>The session player's letter with that id (the id at 0 of the request), or null after a PK_ERROR.</summary>
-        Letter FindLetter(Client c, int type, byte[] body)
+        // request: int id | reply: id, type (0 once claimed), data, sender(20) 12, text(300) 32, check 332, date(10) 336
+        // (Info_Letter_Detail's layout); marks the letter read; a missing letter gets PK_ERROR 162 "#4"
+        void LetterDetail(Client c, byte[] body)
         {
             int id = readInt(body, 0);
             Letter l = c.Account != null ? c.Account.Letters.FirstOrDefault(x => x.Id == id) : null;
-            if (l == null) Error(c, type, "#0");
-            return l;
-        }
-
-        // request: int id | reply: the 346-byte detail (Info_Letter_Detail's layout); marks the letter read
-        void LetterDetail(Client c, byte[] body)
-        {
-            Letter l = FindLetter(c, PK_LETTER_DETAIL, body);
-            if (l == null) return;
-            l.Read = true;
-            Reply(c, PK_LETTER_DETAIL, new PacketWriter().Int(l.Id).Int(l.Type).Int(l.Data).Str(l.Sender, 20)
-                .Str(l.Text, 300).Int(1).Str(l.Date.ToString("yyyy-MM-dd"), 10).ToArray());
-        }
-
-        // request: int id | reply: int id
-        void LetterDelete(Client c, byte[] body)
-        {
-            Letter l = FindLetter(c, PK_LETTER_DEL, body);
-            if (l == null) return;
-            c.Account.Letters.Remove(l);
-            Record("LETTER_DEL " + c.Account.Id + " " + l.Id);
-            Reply(c, PK_LETTER_DEL, new PacketWriter().Int(l.Id).ToArray());
-        }
-
-        // request: int id | reply: int id, int type, int data; type 2 adds data SP, type 3 the item of price code data
-        // (weapon or costume, for its days); the letter's type becomes 0. Nothing to claim: PK_ERROR 164 "#4"
-        void LetterGet(Client c, byte[] body)
-        {
-            Letter l = FindLetter(c, PK_LETTER_GET, body);
-            if (l == null) return;
-            Account a = c.Account;
-            PriceInfo p = l.Type == 3 ? FindPrice(l.Data) : null;
-            List<OwnedItem> owned = p == null ? null : p.Group == 2 ? a.OwnedCostumes : p.Group == 1 || p.Group == 5 ? a.OwnedWeapons : null;
-            if (l.Type == 2) a.Sp += l.Data;
-            else if (owned != null)
+            if (l == null)
             {
-                OwnedItem it = owned.FirstOrDefault(x => x.Id == p.GameId);
-                if (it == null) owned.Add(it = new OwnedItem { Id = p.GameId, Expires = DateTime.UtcNow });
-                if (p.Seconds >= OwnedItem.UNLIMITED_SECONDS) it.Expires = null;
-                else if (it.Expires != null) it.Expires = (it.Expires > DateTime.UtcNow ? it.Expires.Value : DateTime.UtcNow).AddSeconds(p.Seconds);
-            }
-            else
-            {
-                Error(c, PK_LETTER_GET, "#4");
+                Error(c, PK_LETTER_DETAIL, "#4");
                 return;
             }
-            Record("LETTER_GET " + a.Id + " " + l.Id + " " + l.Type + " " + l.Data);
-            Reply(c, PK_LETTER_GET, new PacketWriter().Int(l.Id).Int(l.Type).Int(l.Data).ToArray());
-            l.Type = 0;
-            l.Claimed = true;
+            l.Read = true;
+            Reply(c, PK_LETTER_DETAIL, new PacketWriter().Int(l.Id).Int(l.Claimed ? 0 : l.Type).Int(l.Data).Str(l.Sender, 20)
+                .Str(l.Text, 300).Int(1).Str(l.Date.ToString("yyyy-MM-dd"), 10).ToArray());
         }
     }
 }
