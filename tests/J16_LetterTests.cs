@@ -1,4 +1,5 @@
-using GameServer;
+extern alias server;
+using server::GameServer;
 using Xunit;
 
 /// <summary>Letters J16-J20: mailbox, read, claim, delete, write, SP gift; the second player is the server stand-in acting for him.</summary>
