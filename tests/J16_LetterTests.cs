@@ -5,13 +5,15 @@ using Xunit;
 /// <summary>Letters J16-J20: mailbox, read, claim, delete, write, SP gift; the second player is the server stand-in acting for him.</summary>
 public class J16_LetterTests
 {
-	// In the lobby, with the second player made after me and any admin gift already claimed.
+	// In the lobby (the tutorial offer declined), with the second player made after me and any admin gift already claimed.
 	static (Account me, Account other) Lobby(World w)
 	{
 		w.EnterLobby();
+		if (UI_Popup.instance != null) w.Tap("UI_Lobby.tutorial_Popup no");
 		Account me, other = w.server.AddAccount("other-device");
 		lock (w.server.Sync) me = w.server.FindAccount(UserData.instance.my_data.id);
 		Assert.True(w.Until(() => { lock (w.server.Sync) return !me.Letters.Exists(l => l.Sender == Server.ADMIN); }), w.Log);
+		Assert.True(w.Until(() => { lock (w.server.Sync) return UserData.instance.my_data.sp == me.Sp; }), w.Log);
 		return (me, other);
 	}
 
@@ -65,6 +67,7 @@ public class J16_LetterTests
 	{
 		using var w = new World();
 		var (me, other) = Lobby(w);
+		int sp = me.Sp;
 		w.server.WriteLetter(other, me.Codename, "sp", 2, 500);
 		w.server.WriteLetter(other, me.Codename, "awp", 3, 100030);
 		OpenMailbox(w, 2);
@@ -73,7 +76,7 @@ public class J16_LetterTests
 		Assert.Equal(2, letter.type);
 		Assert.True(w.Until(() => Info_Letter_Detail.instance.btn_attach.controlIsEnabled));
 		w.Tap("Info_Letter_Detail.btn_Receipt");
-		Assert.True(w.Until(() => UserData.instance.my_data.sp == 10500), w.Log);
+		Assert.True(w.Until(() => UserData.instance.my_data.sp == sp + 500), w.Log);
 		Assert.Equal(0, letter.type);
 		Assert.Equal(0, Row(0).type);
 		Assert.False(Info_Letter_Detail.instance.btn_attach.controlIsEnabled);
@@ -90,7 +93,7 @@ public class J16_LetterTests
 		// A second claim of the same letter is refused by the server and changes nothing.
 		UserData.instance.net.send_Letter_Get(letter);
 		Assert.True(w.Until(() => w.Log.Contains("--INFO--164")), w.Log);
-		lock (w.server.Sync) Assert.Equal(10500, me.Sp);
+		lock (w.server.Sync) Assert.Equal(sp + 500, me.Sp);
 	}
 
 	[Fact]
@@ -167,6 +170,7 @@ public class J16_LetterTests
 	{
 		using var w = new World();
 		var (me, other) = Lobby(w);
+		int sp = me.Sp;
 		OpenMailbox(w, 0);
 		w.Tap("Info_Letter.btn_Gift");
 		Info_Letter_Gift gift = Info_Letter_Gift.instance;
@@ -184,7 +188,7 @@ public class J16_LetterTests
 		Assert.True(w.Until(() => UI_Popup.instance != null), w.Log);
 		Assert.Contains(Language.getStr("NET_ERR_05"), UI_Popup.instance.txt_msg.Text);
 		UI_Popup.view(false);
-		lock (w.server.Sync) Assert.Equal((10000, 10000), (me.Sp, other.Sp));
+		lock (w.server.Sync) Assert.Equal((sp, 10000), (me.Sp, other.Sp));
 
 		for (int i = 0; i < 7; i++) w.Tap("Info_Letter_Gift.btn_Clear");
 		Assert.Equal(0, gift.s_let.data);
@@ -193,7 +197,7 @@ public class J16_LetterTests
 		w.Tap("Info_Letter_Gift.btn_Number 0");
 		Assert.Equal("300", gift.s_text.Text);
 		w.Tap("Info_Letter_Gift.btn_Ok");
-		Assert.True(w.Until(() => Info_Letter_Gift.instance == null && UserData.instance.my_data.sp == 9700), w.Log);
+		Assert.True(w.Until(() => Info_Letter_Gift.instance == null && UserData.instance.my_data.sp == sp - 300), w.Log);
 		lock (w.server.Sync)
 		{
 			Letter l = Assert.Single(other.Letters);
