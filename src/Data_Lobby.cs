@@ -48,7 +48,7 @@ public class Constant : Data
     public static string[] Servers = Thi_Real;
 
     public static string[] iap_code = { "0", "1", "2", "3", "4", "5" };
-    public static string[] pp_code = { "0", "1", "2" };
+    public static string[] pp_code = { "50,50,0", "150,160,10", "300,330,30" };   // price (baht), cash, bonus
 
     // FOR MACHINE ENVIRONMENT{
     public const int DEV_MODE_NORMAL = 0;

@@ -66,6 +66,7 @@ public class UI_Cash : MonoBehaviour
             }
 
             UI_Cash.instance.set_Init();
+            UI_Cash.instance.set_Shop();
 
             // A negative _type keeps the last tab. btn_Exit and the other screen switches pass -1.
             if (_type >= 0)

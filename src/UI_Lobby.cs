@@ -591,10 +591,10 @@ public class UI_Lobby : MonoBehaviour
 	public void btn_Cash()
 	{
 		UI_Main main_script = UI_Main.instance;
-		UI_Cash.instance.panel_pre = instance.panel;
 		main_script.snd_equip.Play();
 		view(false);
 		UI_Cash.view(true, true, -1);
+		UI_Cash.instance.panel_pre = instance.panel;
 		UI_Cash.instance.set_Init();
 	}
 
