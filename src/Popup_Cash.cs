@@ -89,16 +89,14 @@ public class Popup_Cash : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The device's number key (no phone line here: a stable number made from the device id).
+	/// The device's number key: 11 digits made from the device id.
 	/// </summary>
 	public static string getMin()
 	{
-		long n = 0;
-		foreach(char ch in Constant.get_UDID())
-		{
-			n = (n * 31 + ch) % 100000000;
-		}
-		return "010" + n.ToString("D8");
+		uint h = 17;
+		foreach(char c in Constant.get_UDID())
+			h = h * 31 + c;
+		return "010" + (h % 100000000).ToString("D8");
 	}
 
 	public static string getSavedBillJson(string productId)
