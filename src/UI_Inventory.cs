@@ -105,11 +105,11 @@ public class UI_Inventory : MonoBehaviour
 		}
 	}
 
-	/* time left in seconds as the rows show it */
+	/* time left in seconds as Item_Weapon shows it */
 	public static string get_TimeText(int time)
 	{
 		if(time > 10000000) return Language.getStr("UNLIMITED");
-		if(time > 86400) return 1 + (time / 86400) + Language.getStr("Days");
+		if(time > 84624) return 1 + (time / 86400) + Language.getStr("Days");
 		if(time > 3600) return (time / 3600) + Language.getStr("Hour");
 		return (time / 60) + Language.getStr("Min");
 	}

@@ -170,6 +170,7 @@ public class UI_Shop : MonoBehaviour
 	{
 		UI_Main.instance.snd_check.Play();
 		view(false, false, -1);
+		UI_Item.view(false, false, 0);
 		Info_Shop_Codename.view(false);
 
 		if(panel_pre == UI_Lobby.instance.panel)
