@@ -12,6 +12,12 @@ public class J28_ShopTests
 		w.EnterLobby();
 	}
 
+	// Server replies can be slow on a loaded machine.
+	static void Wait(World w, Func<bool> cond)
+	{
+		Assert.True(w.Until(cond, 3000), w.Log);
+	}
+
 	static string Msg()
 	{
 		return UI_Popup.instance == null ? null : UI_Popup.instance.txt_msg.Text;
@@ -44,7 +50,7 @@ public class J28_ShopTests
 			w.server.StartWeapons = new[] { 50001, 10001, 10011, 10021, 10029 };	// owns a cash weapon; 10001 equipped
 			Lobby(w);
 			w.Tap("UI_Lobby.btn_Cash");
-			Assert.True(w.Until(() => UI_Cash.instance != null && UI_Cash.instance.isActive()));
+			Wait(w, () => UI_Cash.instance != null && UI_Cash.instance.isActive());
 			w.Frames(2);
 			UIScrollList list = UI_Cash.instance.list_weapon;
 			Assert.Equal(4, list.Count);
@@ -61,7 +67,7 @@ public class J28_ShopTests
 			w.Tap("UI_Cash.list_weapon[" + Row(list, "Desert_Eagle") + "]/btn");
 			Assert.NotNull(UI_Item_CashWeapon.instance);
 			w.Tap("UI_Item_CashWeapon.btn_Buy");
-			Assert.True(w.Until(() => Msg() == Language.getStr("SHOP_USE")));
+			Wait(w, () => Msg() == Language.getStr("SHOP_USE"));
 			Assert.Null(UI_Item_CashWeapon.instance);
 			Assert.Equal(750, Cash(w));
 			w.Tap("UI_Cash.popup_Select yes");
@@ -71,7 +77,7 @@ public class J28_ShopTests
 
 			// ETC: bombs then skill sets, each opening its popup
 			w.Tap("UI_Cash.btn_Etc_Change");
-			Assert.True(w.Until(() => UI_Cash.instance.list_etc.gameObject.active));
+			Wait(w, () => UI_Cash.instance.list_etc.gameObject.active);
 			Assert.Equal(7, UI_Cash.instance.list_etc.Count);
 			w.Tap("UI_Cash.list_etc[2]/btn");
 			Assert.Equal("120", Info_Shop_Bomb.instance.txt_price.Text);
@@ -85,7 +91,7 @@ public class J28_ShopTests
 			Assert.NotNull(UI_Item_Cash.instance);
 			w.Tap("UI_Item_Cash.btn_Exit");
 			w.Tap("UI_Cash.btn_Exit");
-			Assert.True(w.Until(() => UI_Lobby.instance.isActive() && !UI_Cash.instance.isActive()));
+			Wait(w, () => UI_Lobby.instance.isActive() && !UI_Cash.instance.isActive());
 		}
 	}
 
@@ -100,8 +106,9 @@ public class J28_ShopTests
 			w.Tap("UI_Cash.btn_Etc_Change");
 			w.Tap("UI_Cash.list_etc[1]/btn");								// bomb S, 50
 			w.Tap("Info_Shop_Bomb.btn_Buy");
-			Assert.True(w.Until(() => Info_Shop_Bomb.instance == null));
+			Wait(w, () => Info_Shop_Bomb.instance == null);
 			Assert.Equal(150, Cash(w));
+			Wait(w, () => UserData.instance.my_data.cash == 150);	// my info asked again
 			string bomb = w.server.WaitLog("BOMB 1 700000 ");
 			if (bomb.Split(' ')[3] == "200")									// an item: now in the inventory
 			{
@@ -119,9 +126,9 @@ public class J28_ShopTests
 
 			w.Tap("UI_Cash.list_etc[4]/btn");								// skill set S, 80
 			w.Tap("Info_Shop_Skill.btn_Buy");
-			Assert.True(w.Until(() => Info_Shop_Skill.instance == null));
+			Wait(w, () => Info_Shop_Skill.instance == null);
 			Assert.Equal(70, Cash(w));
-			Assert.True(w.Until(() => UserData.instance.my_data.get_Item(0) >= 10));
+			Wait(w, () => UserData.instance.my_data.get_Item(0) >= 10);
 		}
 	}
 
@@ -136,7 +143,7 @@ public class J28_ShopTests
 			Assert.NotNull(UI_Item_Cash.instance);
 			Assert.Equal("2.99", UI_Item_Cash.instance.btn[1].transform.Find("txt_price").GetComponent<SpriteText>().Text);
 			w.Tap("UI_Item_Cash.btn_Select cash1");
-			Assert.True(w.Until(() => Msg() == Language.getStr("TXT_MSG_INAPP_FAIL")));
+			Wait(w, () => Msg() == Language.getStr("TXT_MSG_INAPP_FAIL"));
 			Assert.Contains("[IAB] purchaseProduct " + Constant.iap_code[1], w.Log);
 			w.Frames(40);
 			Assert.Equal(0, Cash(w));
@@ -149,7 +156,7 @@ public class J28_ShopTests
 			Assert.Equal(Constant.iap_code[2], Popup_Cash.isSavedBillCheck());
 			w.Tap("IABGoogle.checkBill");
 			Assert.NotNull(w.server.WaitLog("BILL 1 900002 rejected"));
-			Assert.True(w.Until(() => Popup_Cash.isSavedBillCheck() == null));
+			Wait(w, () => Popup_Cash.isSavedBillCheck() == null);
 			Assert.Null(Popup_Cash.getSavedBillJson(Constant.iap_code[2]));
 			Assert.Equal(0, Cash(w));
 		}
@@ -186,7 +193,7 @@ public class J28_ShopTests
 			w.server.StartWeapons = new[] { 10002, 10001, 10011, 10021, 10029 };	// 10002 owned, 10001 equipped
 			Lobby(w);
 			w.Tap("UI_Lobby.btn_Inventory");
-			Assert.True(w.Until(() => UI_Inventory.instance.isActive()));
+			Wait(w, () => UI_Inventory.instance.isActive());
 			w.Frames(2);
 			UIScrollList list = UI_Inventory.instance.list;
 			Assert.Equal(7, list.Count);
@@ -203,7 +210,7 @@ public class J28_ShopTests
 			Assert.Equal("OFF", RowWeapon(list, "10001").img_check.GetCurAnim().name);
 
 			w.Tap("UI_Inventory.btn_Exit");
-			Assert.True(w.Until(() => UI_Lobby.instance.isActive() && !UI_Inventory.instance.isActive()));
+			Wait(w, () => UI_Lobby.instance.isActive() && !UI_Inventory.instance.isActive());
 		}
 	}
 
@@ -214,12 +221,12 @@ public class J28_ShopTests
 		{
 			Lobby(w);
 			w.Tap("UI_Lobby.btn_Shop");
-			Assert.True(w.Until(() => UI_Shop.instance.isActive()));
+			Wait(w, () => UI_Shop.instance.isActive());
 			UIScrollList list = UI_Shop.instance.list_weapon;
 			w.Tap("UI_Shop.list_weapon[" + Row(list, "AK47") + "]/btn");
 			Assert.Equal("2000 SP", UI_Item.instance.txt_price.Text);
 			w.Tap("UI_Item.btn_Buy");
-			Assert.True(w.Until(() => UI_Item.instance == null));
+			Wait(w, () => UI_Item.instance == null);
 			Assert.NotNull(w.server.WaitLog("BUY 1 100020 8000 0"));
 			Assert.True(UI_Main.instance.is_BuyItem(10002));
 			Assert.True(Row(UI_Inventory.instance.list, "10002") >= 0);		// the received item is listed
@@ -228,7 +235,7 @@ public class J28_ShopTests
 			w.Tap("UI_Shop.btn_Equip_Change");
 			w.Tap("UI_Shop.list_equip[" + Row(UI_Shop.instance.list_equip, "20002") + "]/btn");	// 1500 SP
 			w.Tap("UI_Item.btn_Buy");
-			Assert.True(w.Until(() => UI_Popup.instance != null && UI_Popup.instance.txt_title.Text == "--INFO--" + Net.DF_MSG_ERR_INVALID_MONEY));
+			Wait(w, () => UI_Popup.instance != null && UI_Popup.instance.txt_title.Text == "--INFO--" + Net.DF_MSG_ERR_INVALID_MONEY);
 			Assert.Equal(Net.get_ErrorMsg("#5"), Msg());
 			Assert.NotNull(UI_Item.instance);
 			Assert.False(UI_Main.instance.is_BuyItem(20002));
@@ -260,14 +267,14 @@ public class J28_ShopTests
 			w.Tap("Info_Shop_Codename.input_name = user1");
 			w.Tap("Info_Shop_Codename.btn_Ok");
 			w.Tap("Info_Shop_Codename.popup_Change yes");
-			Assert.True(w.Until(() => Msg() == Net.get_ErrorMsg("#3")));
+			Wait(w, () => Msg() == Net.get_ErrorMsg("#3"));
 			w.Tap("UI_Popup.btn_Ok");
 
 			w.Tap("Info_Shop_Codename.input_name = Ghost");
 			w.Tap("Info_Shop_Codename.btn_Ok");
 			Assert.Equal(string.Format(Language.getStr("CODENAME"), Constant.SC_CODENAME), Msg());
 			w.Tap("Info_Shop_Codename.popup_Change yes");
-			Assert.True(w.Until(() => UserData.instance.my_data.codename == "Ghost"));
+			Wait(w, () => UserData.instance.my_data.codename == "Ghost");
 			Assert.Null(Info_Shop_Codename.instance);
 			lock (w.server.Sync) Assert.Equal(7000, w.server.FindAccount(2).Sp);
 		}
