@@ -1,8 +1,37 @@
 using UnityEngine;
 
+/// <summary>
+/// An alarm over the menus: shows a message and keeps the room id it is about (an invitation).
+/// </summary>
 public class UI_Alarm : MonoBehaviour
 {
+	public static UI_Alarm instance = null;
+
+	public UIPanel		panel;
+	public SpriteText	txt_msg;
+	public int			room_id;
+
 	public static void view(bool isflag, int room_id, string msg)
 	{
+		if(isflag == true)
+		{
+			if(instance == null)
+			{
+				GameObject inst = (GameObject)Instantiate(Resources.Load("panel/alarm"));
+				instance = inst.transform.Find("script").GetComponent<UI_Alarm>();
+			}
+			instance.room_id = room_id;
+			instance.txt_msg.Text = msg;
+			instance.panel.BringIn();
+		}
+		else
+		{
+			if(instance != null)
+			{
+				instance.panel.Dismiss();
+				DestroyImmediate(instance.panel.gameObject);
+				instance = null;
+			}
+		}
 	}
 }

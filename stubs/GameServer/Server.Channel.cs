@@ -25,7 +25,8 @@ namespace GameServer
             return false;
         }
 
-        // request: session(82) | reply: int id, codename(20); an unknown session gets PK_ERROR 2001 "#26"
+        // request: session(82) | reply: int id, codename(20); an unknown session gets PK_ERROR "#26" with
+        // the failed-join code (Net.DF_S_ROOM_JOIN), on which the client resets its channel step
         void Session(Client c, byte[] body)
         {
             string session = readString(body, 0, SESSION_LEN);
@@ -33,7 +34,7 @@ namespace GameServer
             if (a == null)
             {
                 Record("SESSION " + session + " unknown");
-                Error(c, ERR_INVALID_USER, "#26");
+                Error(c, PK_ROOMJOIN, "#26");
                 return;
             }
             c.Account = a;

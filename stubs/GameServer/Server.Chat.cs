@@ -17,6 +17,7 @@ namespace GameServer
             {
                 case CHAT_SETTING: ChatSetting(c, body); return;
                 case CHAT_MESSAGE: ChatMessage(c, body, BuildPacket(type, body)); return;
+                case PK_HEAATBEAT: return;          // the client's chat socket is a Net: it beats too
             }
             Record("unhandled chat " + type);
         }
