@@ -193,7 +193,7 @@ public class Net : MonoBehaviour
 
             sock.Connect(ip, port);
             Debug.Log("Socket Connect Success !!!!" + sock.Connected);
-            sock.BeginReceive(rbuffer, 0, rbuffer.Length, SocketFlags.None, ReceiveComplete, null);
+            sock.BeginReceive(rbuffer, 0, rbuffer.Length, SocketFlags.None, ReceiveComplete, sock);
             return true;
         }
         catch (Exception e)
@@ -1445,8 +1445,15 @@ public class Net : MonoBehaviour
     {
         try
         {
-            if (sock == null) return;
+            // A receive posted on a socket closed since ends here: it must not touch a newer one.
+            if (sock == null || ar.AsyncState != sock) return;
             int result = sock.EndReceive(ar);
+            // 0 bytes: the server closed the connection.
+            if (result == 0)
+            {
+                Shutdown("[CLOSE] connection closed by the server");
+                return;
+            }
             rbuffer_cnt += result;
             // One receive can hold several whole frames, so the loop drains every complete frame
             // before the next receive is posted. The argument is only passed on for logging.
@@ -1457,7 +1464,7 @@ public class Net : MonoBehaviour
             // The next receive is appended after any partial frame still held, so it may span two
             // reads. If rbuffer_cnt reaches the buffer's 20480 bytes, the count passed here
             // becomes zero.
-            sock.BeginReceive(rbuffer, rbuffer_cnt, rbuffer.Length - rbuffer_cnt, SocketFlags.None, ReceiveComplete, null);
+            sock.BeginReceive(rbuffer, rbuffer_cnt, rbuffer.Length - rbuffer_cnt, SocketFlags.None, ReceiveComplete, sock);
         }
         catch (Exception e)
         {

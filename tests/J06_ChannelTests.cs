@@ -1,3 +1,4 @@
+extern alias server;
 using UnityEngine;
 using Xunit;
 
@@ -21,7 +22,7 @@ public class J06_ChannelTests
 			w.Login();
 			lock (w.server.Sync)
 			{
-				GameServer.Account a = w.server.Accounts[0];
+				server::GameServer.Account a = w.server.Accounts[0];
 				a.Score = 2500;			// rank 2
 				a.GuildId = 7;
 				a.GuildName = "Alpha";
@@ -44,7 +45,7 @@ public class J06_ChannelTests
 			// every price of the server in the group object of its code
 			UserData u = UserData.instance;
 			GameObject[] groups = { null, u.price_sp_weapon, u.price_sp_equip, null, null, u.price_cash_weapon, null, u.price_cash_etc, null, u.price_cash_item };
-			foreach (GameServer.PriceInfo p in w.server.Prices)
+			foreach (server::GameServer.PriceInfo p in w.server.Prices)
 			{
 				ST_PRICE price = Constant.get_DataPrice(p.Code);
 				Assert.NotNull(price);
@@ -99,7 +100,7 @@ public class J06_ChannelTests
 			Assert.Null(Room_Chatting.instance);
 			Assert.True(w.Until(() => ChatClients(w) == 0), "chat kept");
 
-			w.Frames(2);
+			// picked at once: the closed channel socket's last receive must not end the new one
 			w.Tap("UI_Channel.list[1]");
 			Assert.True(w.Until(InLobby), "no lobby again\n" + w.Log);
 			Assert.Equal("[Beginner]", UI_Lobby.instance.txt_title.Text);
