@@ -198,6 +198,7 @@ public class UI_Channel : MonoBehaviour
 		if(rcv_flag == RCV_ALL)
 		{
 			UserData.instance.channel.set(ch_select);
+			Debug.Log("[CHANNEL] enter " + ch_select.ch_name + " as " + my_data.codename);
 			depth = 0;
 			view(false);
 			UI_Lobby.view(true);

@@ -76,12 +76,16 @@ public class J06_ChannelTests
 		}
 	}
 
-	// btn_Exit asks the inventory and shop screens (scene objects of the shop issue) first; until
-	// the scene has them, bare ones answer that they are not up.
+	// btn_Exit asks the inventory and shop screens (the shop issue's) first; while they are still
+	// skeletons with a plain static field, bare ones answer that they are not up.
 	static void ShopScreens()
 	{
-		if (UI_Inventory.instance == null) UI_Inventory.instance = new GameObject("UI_Inventory").AddComponent<UI_Inventory>();
-		if (UI_Shop.instance == null) UI_Shop.instance = new GameObject("UI_Shop").AddComponent<UI_Shop>();
+		foreach (Type t in new[] { typeof(UI_Inventory), typeof(UI_Shop) })
+		{
+			System.Reflection.FieldInfo f = t.GetField("instance");
+			if (f != null && f.GetValue(null) == null)
+				f.SetValue(null, new GameObject(t.Name).AddComponent(t));
+		}
 	}
 
 	[Fact]
