@@ -142,6 +142,7 @@ public class UI_Channel : MonoBehaviour
 		{
 			// channel login: my id, then everything the lobby shows
 			my_data.id = Net.readInt(data, 0);
+			UserData.instance.room_data.init();			// in no room yet
 			rcv_flag = 0;
 			net.send_UserInfo(my_data.id);
 			net.send_ShopCode();
