@@ -1448,10 +1448,10 @@ public class Net : MonoBehaviour
             // A receive posted on a socket closed since ends here: it must not touch a newer one.
             if (sock == null || ar.AsyncState != sock) return;
             int result = sock.EndReceive(ar);
-            // 0 bytes: the server closed the connection.
+            // A read of 0 bytes means the peer closed the connection.
             if (result == 0)
             {
-                Shutdown("[CLOSE] connection closed by the server");
+                Shutdown("[CLOSED] ReceiveComplete");
                 return;
             }
             rbuffer_cnt += result;
