@@ -67,6 +67,11 @@ public class UI_Item_CashWeapon : MonoBehaviour
 	{
 		if(price == null) return;
 		ST_PLAYER my = UserData.instance.my_data;
+		if(my.get_Rank() < price.item_level)
+		{
+			UI_Popup.view(0, "--INFO--", string.Format(Language.getStr("MSG_SHOP_UNABLE_TO_BUY"), Data.grade[price.item_level].getName()));
+			return;
+		}
 		if(price.cash > my.cash)
 		{
 			UI_Popup.view(UI_Main.instance.popup_CashWindow, "--INFO--", string.Format(Language.getStr("MOVE_CASH"), price.cash - my.cash));

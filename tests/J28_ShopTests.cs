@@ -61,9 +61,15 @@ public class J28_ShopTests
 			Assert.Equal("OFF", eagle.img_soldout.GetCurAnim().name);
 			Assert.Equal("250", eagle.txt_cash_price.Text);
 
-			// an owned weapon opens nothing; another one its purchase, which offers to equip it
+			// an owned weapon opens nothing; a rank-locked one is refused; another one is bought and
+			// offered to equip
 			w.Tap("UI_Cash.list_weapon[" + Row(list, "M16_Gold") + "]/btn");
 			Assert.Null(UI_Item_CashWeapon.instance);
+			w.Tap("UI_Cash.list_weapon[" + Row(list, "Barrett") + "]/btn");
+			w.Tap("UI_Item_CashWeapon.btn_Buy");
+			Assert.Equal(string.Format(Language.getStr("MSG_SHOP_UNABLE_TO_BUY"), Data.grade[5].getName()), Msg());
+			w.Tap("UI_Popup.btn_Ok");
+			w.Tap("UI_Item_CashWeapon.btn_Exit");
 			w.Tap("UI_Cash.list_weapon[" + Row(list, "Desert_Eagle") + "]/btn");
 			Assert.NotNull(UI_Item_CashWeapon.instance);
 			w.Tap("UI_Item_CashWeapon.btn_Buy");
@@ -219,6 +225,7 @@ public class J28_ShopTests
 	{
 		using (var w = new World())
 		{
+			w.server.AddAccount(Constant.get_UDID()).Score = Data.grade[3].score;	// rank 3: nothing bought here is locked
 			Lobby(w);
 			w.Tap("UI_Lobby.btn_Shop");
 			Wait(w, () => UI_Shop.instance.isActive());
