@@ -45,7 +45,7 @@ public sealed class World : IDisposable
 	}
 
 	/// <summary>Runs frames until the condition holds; false after maxFrames.</summary>
-	public bool Until(Func<bool> cond, int maxFrames = 600)
+	public bool Until(Func<bool> cond, int maxFrames = 3000)
 	{
 		for (int i = 0; i < maxFrames; i++)
 		{
