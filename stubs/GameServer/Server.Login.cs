@@ -62,6 +62,7 @@ namespace GameServer
             if (a == null)
             {
                 a = AddAccount(udid);
+                WelcomeLetter(a);
                 result = 1;
             }
             a.AppTag = readString(body, 1, 2);
