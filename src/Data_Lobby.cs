@@ -276,7 +276,7 @@ public class Constant : Data
 
     public static string SC_KAKAO_MSG = string.Empty;
 
-    public static int[] SC_NEW_MAP_LIST;
+    public static int[] SC_NEW_MAP_LIST = new int[0];
     public static int[] SC_OPEN_MAP_LIST;
 
     // } end DB

@@ -15,6 +15,14 @@ public class UI_Alarm : MonoBehaviour
 	{
 		if(isflag == true)
 		{
+			// an invitation is a yes/no popup: yes joins the room through the lobby
+			// (UI_Lobby.popup_Select reads the id back with get_Data)
+			if(room_id > 0 && UI_Lobby.instance != null)
+			{
+				UI_Popup.view(UI_Lobby.instance.popup_Select, "--INVITE--", msg);
+				UI_Popup.instance.data = room_id;
+				return;
+			}
 			if(instance == null)
 			{
 				GameObject inst = (GameObject)Instantiate(Resources.Load("panel/alarm"));

@@ -220,7 +220,7 @@ public class UI_Main : MonoBehaviour {
 				if(Info_Letter.instance!=null)
 					Info_Letter.instance.set_Receive(flag , data);
 				
-				if(UI_Room.instance.gameObject.active)
+				if(UI_Room.instance!=null && UI_Room.instance.gameObject.active)
 					UI_Room.instance.set_Receive(flag , data);		
 					
 				break;			
@@ -402,7 +402,7 @@ public class UI_Main : MonoBehaviour {
 			case Packet.DF_S_USER_INFO_ACK:					
 				if(UI_Lobby.instance.isActive())
 					UI_Lobby.instance.set_Receive(flag , data);			
-				else if(UI_Room.instance.isActive())
+				else if(UI_Room.instance!=null && UI_Room.instance.isActive())
 					UI_Room.instance.set_Receive(flag , data);			
 				break;
 				
@@ -573,12 +573,12 @@ public class UI_Main : MonoBehaviour {
 			return false;
 		}
 		
-		if(UI_Inventory.instance.isActive() && UI_Inventory.instance.panel_pre == UI_Room.instance.panel)
+		if(UI_Inventory.instance!=null && UI_Inventory.instance.isActive() && UI_Inventory.instance.panel_pre == UI_Room.instance.panel)
 		{
 			return false;
 		}
 		
-		if(UI_Shop.instance.isActive() && UI_Shop.instance.panel_pre == UI_Room.instance.panel)
+		if(UI_Shop.instance!=null && UI_Shop.instance.isActive() && UI_Shop.instance.panel_pre == UI_Room.instance.panel)
 		{
 			return false;
 		}

@@ -8,6 +8,7 @@ public class UI_Popup : MonoBehaviour
 	}
 
 	public static UI_Popup instance = null;
+	public int data;				/* kept for the caller, e.g. an invited room id	*/
 
 	public static void view(int type, string title, string msg)
 	{
@@ -27,6 +28,6 @@ public class UI_Popup : MonoBehaviour
 
 	public int get_Data()
 	{
-		return 0;
+		return data;
 	}
 }
