@@ -17,7 +17,6 @@ public class UI_Popup : MonoBehaviour
 	public const int TYPE_EXIT = 30;			/* ok quits the application			*/
 
 	public static UI_Popup instance = null;
-	public int data;				/* kept for the caller, e.g. an invited room id	*/
 
 	public UIPanel				panel;
 	public SpriteText			txt_title;
