@@ -19,7 +19,7 @@ public class J08_LobbyTests
 	{
 		PlayerPrefs.SetInt("SF_TUTORIAL", 1);			// no tutorial offer over the lobby
 		w.EnterLobby();
-		Assert.True(w.Until(() => LoadingBar.instance == null), "loading bar stays\n" + w.Log);
+		Assert.True(w.Until(() => LoadingBar.instance == null && UI_Lobby.instance.room_list.Count == UI_Lobby.MAX_ROOM), "lobby not ready\n" + w.Log);
 	}
 
 	static Account Me(World w)

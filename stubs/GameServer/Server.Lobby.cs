@@ -109,12 +109,14 @@ namespace GameServer
                     PushRoom(r, a.Id);
                     break;
                 }
-                // request: int room id | reply: int room id
+                // request: int room id | reply: int room id, then that room's record (146): the lobby's
+                // 49 handler takes the packet after the reply off the queue
                 case PK_ROOM_EXIT:
                 {
                     int id = a.RoomId;
                     LeaveRoom(a);
                     Reply(c, PK_ROOM_EXIT, new PacketWriter().Int(id).ToArray());
+                    Reply(c, PK_ROOMINFO_EX, RoomRecord(id));
                     break;
                 }
                 // request: int target id | to the target: inviter codename(20), int room id; errors PK_ERROR 52
