@@ -23,6 +23,7 @@ namespace GameServer
         public readonly Dictionary<int, Room> Rooms = new Dictionary<int, Room>();
         /// <summary>Accounts the stand-in plays for (tests' second players): they count as in the lobby.</summary>
         public readonly HashSet<int> Acting = new HashSet<int>();
+        bool leaveOnDisconnect;
 
         bool Handle_Lobby(Client c, int type, byte[] body)
         {
@@ -40,6 +41,12 @@ namespace GameServer
             {
                 Error(c, ERR_INVALID_USER, "#2");
                 return true;
+            }
+            if (!leaveOnDisconnect)
+            {
+                // a player whose channel connection closes leaves his room
+                Disconnected += x => { if (x.InChannel && x.Account != null && ChannelClient(x.Account) == null) LeaveRoom(x.Account); };
+                leaveOnDisconnect = true;
             }
             string err;
             switch (type)
