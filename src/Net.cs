@@ -161,6 +161,7 @@ public class Net : MonoBehaviour
         rbuffer = new byte[20480];
         rcv_list = new ArrayList();
         rbuffer_cnt = 0;
+        request_id = new int[5];    // no reply to an earlier connection's request comes on a new one
     }
     void Start()
     {
