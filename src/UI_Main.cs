@@ -574,12 +574,12 @@ public class UI_Main : MonoBehaviour {
 			return false;
 		}
 		
-		if(UI_Inventory.instance!=null && UI_Inventory.instance.isActive() && UI_Inventory.instance.panel_pre == UI_Room.instance.panel)
+		if(UI_Inventory.instance.isActive() && UI_Inventory.instance.panel_pre == UI_Room.instance.panel)
 		{
 			return false;
 		}
 		
-		if(UI_Shop.instance!=null && UI_Shop.instance.isActive() && UI_Shop.instance.panel_pre == UI_Room.instance.panel)
+		if(UI_Shop.instance.isActive() && UI_Shop.instance.panel_pre == UI_Room.instance.panel)
 		{
 			return false;
 		}

@@ -284,11 +284,6 @@ public class J08_LobbyTests
 		Assert.Single(me.Letters);									// the welcome SP gift
 		w.server.AddLetter(me, 0, "solvilor", Server.LETTER_ITEM, 100020, "gift");
 		w.server.AddLetter(me, 9, "friend", 0, 0, "hello");
-		// an item gift goes to the inventory screen (the shop issue's); while it is a skeleton with a
-		// plain static field, a bare one stands for it
-		System.Reflection.FieldInfo inv = typeof(UI_Inventory).GetField("instance");
-		if (inv != null && inv.GetValue(null) == null)
-			inv.SetValue(null, new GameObject("UI_Inventory").AddComponent<UI_Inventory>());
 		w.Tap("UI_Channel.list[0]");
 
 		Assert.True(w.Until(() => UI_Lobby.instance != null && UI_Lobby.instance.isActive()
@@ -299,5 +294,7 @@ public class J08_LobbyTests
 		Assert.Contains("[EFFECT] +" + w.server.WelcomeSp + " SP", w.Log);
 		Assert.Contains(me.OwnedWeapons, o => o.Id == 10002);
 		Assert.Contains(10002, UserData.instance.my_data.wbuy);
+		UIScrollList inv = UI_Inventory.instance.list;
+		Assert.Contains(Enumerable.Range(0, inv.Count), i => inv.GetItem(i).gameObject.name == "10002");
 	}
 }

@@ -283,7 +283,7 @@ public class J28_ShopTests
 			w.Tap("Info_Shop_Codename.popup_Change yes");
 			Wait(w, () => UserData.instance.my_data.codename == "Ghost");
 			Assert.Null(Info_Shop_Codename.instance);
-			lock (w.server.Sync) Assert.Equal(7000, w.server.FindAccount(2).Sp);
+			lock (w.server.Sync) Assert.Equal(7000 + w.server.WelcomeSp, w.server.FindAccount(2).Sp);	// the welcome gift was claimed in the lobby
 		}
 	}
 }
