@@ -35,7 +35,8 @@ namespace GameServer
                 case PK_LETTER_GET:
                 {
                     Letter l = a.Letters.FirstOrDefault(x => x.Id == readInt(body, 0));
-                    if (l == null || l.Claimed || (l.Type != LETTER_SP && l.Type != LETTER_ITEM) || (l.Type == LETTER_ITEM && !GiveItem(a, l.Data)))
+                    bool gift = l != null && !l.Claimed && (l.Type == LETTER_SP || (l.Type == LETTER_ITEM && GiveItem(a, l.Data)));
+                    if (!gift)
                     {
                         Error(c, PK_LETTER_GET, "#4");
                         break;

@@ -16,8 +16,6 @@ namespace GameServer
     {
         public const int MAX_ROOM = 50;             // UI_Lobby.MAX_ROOM slots, ids 1..50
         public const int ROOM_PLAY = 1;             // ST_ROOM.STATE_PLAY
-        public const int ROOM_PRACTICE = 4;         // ST_ROOM.TYPE_PRACTICE
-        public const int LIST_RECORD = 60;          // UI_Friend.add_ListComponent record
 
         /// <summary>Rooms by id (read under Sync).</summary>
         public readonly Dictionary<int, Room> Rooms = new Dictionary<int, Room>();
@@ -249,9 +247,9 @@ namespace GameServer
                 Account a = FindAccount(accountId);
                 Room r;
                 if (a == null) return "#0";
+                if (a.RoomId == roomId && roomId != 0) return null;
                 if (!Rooms.TryGetValue(roomId, out r) || r.Count >= 6) { Record("ROOMJOIN " + a.Id + " " + roomId + " refused"); return "#11"; }
                 if (r.State == ROOM_PLAY) return "#10";
-                if (a.RoomId == roomId) return null;
                 LeaveRoom(a);
                 r.Users[Array.IndexOf(r.Users, 0)] = a.Id;
                 a.RoomId = roomId;
