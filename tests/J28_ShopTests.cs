@@ -10,6 +10,9 @@ public class J28_ShopTests
 	{
 		PlayerPrefs.SetInt("SF_TUTORIAL", 1);
 		w.EnterLobby();
+		// a welcome gift, claimed at once in the lobby, asks my info again: let that come first
+		Wait(w, () => { lock (w.server.Sync) { var me = w.server.FindAccount(UserData.instance.my_data.id);
+			return me.Letters.Count == 0 && UserData.instance.my_data.sp == me.Sp; } });
 	}
 
 	// Server replies can be slow on a loaded machine.
