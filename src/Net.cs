@@ -1447,12 +1447,13 @@ public class Net : MonoBehaviour
         try
         {
             // A receive posted on a socket closed since ends here: it must not touch a newer one.
-            if (sock == null || ar.AsyncState != sock) return;
-            int result = sock.EndReceive(ar);
+            Socket s = (Socket)ar.AsyncState;
+            if (sock == null || s != sock) return;
+            int result = s.EndReceive(ar);
             // A read of 0 bytes means the peer closed the connection.
             if (result == 0)
             {
-                Shutdown("[CLOSED] ReceiveComplete");
+                if (s == sock) Shutdown("[CLOSED] ReceiveComplete");
                 return;
             }
             rbuffer_cnt += result;
@@ -1465,13 +1466,13 @@ public class Net : MonoBehaviour
             // The next receive is appended after any partial frame still held, so it may span two
             // reads. If rbuffer_cnt reaches the buffer's 20480 bytes, the count passed here
             // becomes zero.
-            sock.BeginReceive(rbuffer, rbuffer_cnt, rbuffer.Length - rbuffer_cnt, SocketFlags.None, ReceiveComplete, sock);
+            s.BeginReceive(rbuffer, rbuffer_cnt, rbuffer.Length - rbuffer_cnt, SocketFlags.None, ReceiveComplete, s);
         }
         catch (Exception e)
         {
             // Any failure while receiving closes the socket instead of retrying. After that
             // isConnect reports 0 and Connect can open a fresh socket.
-            Shutdown("[ERROR] ReceiveComplete = " + e.Message);
+            if (ar.AsyncState == sock) Shutdown("[ERROR] ReceiveComplete = " + e.Message);
         }
     }
 
