@@ -13,6 +13,8 @@ public class Info_Guild_Board : MonoBehaviour {
 			GameObject pn = (GameObject)Instantiate( Resources.Load("panel/info_guild_board") );
 			instance = pn.transform.Find("script").GetComponent<Info_Guild_Board>();
 			instance.input_notice.Text = string.Empty;
+			// Brought in first: BringIn activates the whole tree, the write mark included.
+			instance.panel.BringIn();
 			// Only the clan master gets an editable notice field and the write mark.
 			instance.input_notice.controlIsEnabled = UserData.instance.my_clan.is_Master(UserData.instance.my_data.id);
 
@@ -22,7 +24,6 @@ public class Info_Guild_Board : MonoBehaviour {
 				instance.mark_write.active = false;
 			}
 
-			instance.panel.BringIn();
 			// The list request waits in Update until the panel transition ends.
 			instance.flag_req_list = true;
 			LoadingBar.view(3f, instance.panel.transform);
