@@ -1,4 +1,5 @@
-using GameServer;
+extern alias server;
+using server::GameServer;
 using UnityEngine;
 using Xunit;
 
