@@ -12,6 +12,15 @@ public class J21_ClanTests
 		return w.server.AddAccount(Constant.get_UDID());
 	}
 
+	// The lobby, its first-show tutorial offer declined.
+	static void Lobby(World w)
+	{
+		w.EnterLobby();
+		if (UI_Popup.instance != null)
+			w.Tap("UI_Lobby.tutorial_Popup no");
+		Assert.Null(UI_Popup.instance);
+	}
+
 	static string PopupMsg()
 	{
 		return UI_Popup.instance != null ? UI_Popup.instance.txt_msg.Text : null;
@@ -24,7 +33,7 @@ public class J21_ClanTests
 		boss.Codename = "Boss";
 		Clan k = w.server.CreateClan(boss.Id, "Wolves");
 		w.server.JoinClan(me.Id, k.Id);
-		w.EnterLobby();
+		Lobby(w);
 		w.Tap("UI_Lobby.btn_Guild");
 		Assert.True(w.Until(() => Info_Guild.instance != null && Info_Guild.instance.txt_name.Text == "Wolves"), w.Log);
 		return k;
@@ -36,7 +45,7 @@ public class J21_ClanTests
 		using var w = new World();
 		Account me = Seed(w);
 		me.Win = 2; me.Lose = 1; me.Kill = 10; me.Death = 3; me.Score = 1234; me.Rank = 7; me.Items[0] = 3;
-		w.EnterLobby();
+		Lobby(w);
 		w.Tap("UI_Lobby.btn_Info");
 		Info_Idcard card = Info_Idcard.instance;
 		Assert.NotNull(card);
@@ -68,7 +77,7 @@ public class J21_ClanTests
 	public void J21_IdCard_NoGames()
 	{
 		using var w = new World();
-		w.EnterLobby();
+		Lobby(w);
 		w.Tap("UI_Lobby.btn_Info");
 		w.Frames(2);
 		Assert.Equal("0%", Info_Idcard.instance.str_win_point.Text);
@@ -83,7 +92,7 @@ public class J21_ClanTests
 		Account top = w.server.AddAccount("top");
 		top.Codename = "Ace"; top.Score = 900;
 		w.server.CreateClan(top.Id, "Eagles");
-		w.EnterLobby();
+		Lobby(w);
 		w.Tap("UI_Lobby.btn_Ranking");
 		Info_Rank rank = Info_Rank.instance;
 		Assert.True(w.Until(() => rank.list_user.Count == 2 && rank.list_clan.Count == 1), w.Log);
@@ -110,7 +119,7 @@ public class J21_ClanTests
 		me.Friends.Add(pal.Id);
 		Account kk = w.server.AddAccount("kk");
 		kk.Codename = "Talker"; kk.KakaoId = "777";
-		w.EnterLobby();
+		Lobby(w);
 		w.Tap("UI_Lobby.btn_Friend");
 		Info_Friend f = Info_Friend.instance;
 		Assert.True(w.Until(() => f.list.Count == 1), w.Log);
@@ -126,7 +135,8 @@ public class J21_ClanTests
 	public void J24_NoClan_CreateClan_NameChecks()
 	{
 		using var w = new World();
-		w.EnterLobby();
+		Account me = Seed(w);
+		Lobby(w);
 		w.Tap("UI_Lobby.btn_Guild");
 		Assert.NotNull(Info_Guild_None.instance);
 		Assert.Null(Info_Guild.instance);
@@ -147,7 +157,7 @@ public class J21_ClanTests
 		ST_GUILD clan = UserData.instance.my_clan;
 		Assert.True(clan.is_Master(UserData.instance.my_data.id));
 		Assert.Equal(UserData.instance.my_data.codename, Info_Guild.instance.txt_master.Text);
-		Assert.True(w.Until(() => UserData.instance.my_data.sp == 10000 - 5000));
+		Assert.True(w.Until(() => UserData.instance.my_data.sp == 10000 - 5000 && me.Sp == 5000));
 	}
 
 	[Fact]
@@ -156,7 +166,7 @@ public class J21_ClanTests
 		using var w = new World();
 		Account me = Seed(w);
 		Clan k = w.server.CreateClan(me.Id, "Owls");
-		w.EnterLobby();
+		Lobby(w);
 		w.Tap("UI_Lobby.btn_Guild");
 		Assert.True(w.Until(() => Info_Guild.instance != null && UserData.instance.my_clan.id == k.Id), w.Log);
 		w.Tap("Info_Guild.btn_Board");
