@@ -21,6 +21,12 @@ public class J21_ClanTests
 		Assert.Null(UI_Popup.instance);
 	}
 
+	// Runs frames until the server has logged a line starting with prefix.
+	static bool Logged(World w, string prefix)
+	{
+		return w.Until(() => w.server.LogSnapshot().Any(l => l.StartsWith(prefix)));
+	}
+
 	static string PopupMsg()
 	{
 		return UI_Popup.instance != null ? UI_Popup.instance.txt_msg.Text : null;
@@ -148,7 +154,8 @@ public class J21_ClanTests
 		w.Tap("Info_Guild_None.btn_Create");
 		Assert.Equal(Language.getStr("CLAN_NAME_OVER"), PopupMsg());
 		w.Tap("UI_Popup.btn_Ok");
-		Assert.Null(w.server.WaitLog("CLAN_CREATE", 100));
+		w.Frames(5);
+		Assert.False(w.server.LogSnapshot().Any(l => l.StartsWith("CLAN_CREATE")));
 
 		w.Tap("Info_Guild_None.input_name = Foxes");
 		w.Tap("Info_Guild_None.btn_Create");
@@ -195,7 +202,7 @@ public class J21_ClanTests
 		w.Tap("UI_Popup.btn_Ok");
 		w.Tap("Info_Guild_Board.input_notice = Meet at nine");
 		w.Tap("Info_Guild_Board.set_Notice");
-		Assert.NotNull(w.server.WaitLog("BOARD " + me.Id + " " + k.Id + " 1 Meet at nine"));
+		Assert.True(Logged(w, "BOARD " + me.Id + " " + k.Id + " 1 Meet at nine"), w.Log);
 		Assert.True(w.Until(() => b.list.Count == 1 && k.NoticeId == 1 && b.input_notice.Text == "Meet at nine"), w.Log);
 	}
 
@@ -212,7 +219,7 @@ public class J21_ClanTests
 		// Even sent, the server refuses a member's notice.
 		w.Tap("Info_Guild_Board.input_notice = mine now");
 		w.Tap("Info_Guild_Board.set_Notice");
-		Assert.NotNull(w.server.WaitLog("ERROR " + me.Id + " " + Net.PK_BOARD_ADD));
+		Assert.True(Logged(w, "ERROR " + me.Id + " " + Net.PK_BOARD_ADD), w.Log);
 		Assert.Equal(string.Empty, k.Notice);
 	}
 
@@ -233,7 +240,7 @@ public class J21_ClanTests
 		Assert.Null(Info_Guild.instance);
 		Assert.Null(Info_Guild_Destroy.instance);
 		Assert.Equal(0, UserData.instance.my_clan.id);
-		Assert.NotNull(w.server.WaitLog("CLAN_LEAVE " + me.Id + " " + k.Id));
+		Assert.True(Logged(w, "CLAN_LEAVE " + me.Id + " " + k.Id), w.Log);
 		string notice = " R " + UserData.instance.my_data.codename + " " + Language.getStr("CLAN_WITHDRAW");
 		Assert.True(w.Until(() => w.server.LogSnapshot().Any(l => l.StartsWith("CHAT ") && l.EndsWith(notice))), w.Log);
 		Assert.True(w.Until(() => UserData.instance.my_data.guild_id == 0), w.Log);
@@ -249,7 +256,7 @@ public class J21_ClanTests
 		w.Tap("Info_Guild.btn_UserAdd");
 		w.Tap("Info_Guild_Detail_Add.btn_Ok");
 		Assert.Null(Info_Guild_Detail_Add.instance);
-		Assert.NotNull(w.server.WaitLog("CLAN_USERADD " + me.Id + " " + k.Id + " 11"));
+		Assert.True(Logged(w, "CLAN_USERADD " + me.Id + " " + k.Id + " 11"), w.Log);
 		Assert.True(w.Until(() => UserData.instance.my_data.sp == 500 && UserData.instance.my_clan.user_max == 11), w.Log);
 
 		// 500 SP left for a 1000 SP extension: the shortfall is shown and nothing is sent.
