@@ -148,6 +148,8 @@ public class UI_Channel : MonoBehaviour
 			net.send_ShopCode();
 			net.send_GameData(Net.SPK_DATA_WEPON);
 			net.send_GameData(Net.SPK_DATA_EQUIP);
+			net.send_GameData(Net.SPK_DATA_CLAN_CREAT);			// clan prices (SP)
+			net.send_GameData(Net.SPK_DATA_CLAN_USERADD);
 			net.send_UserInfoInventory();
 			net.send_Channel_Lobby();
 			depth = 30000;
@@ -185,6 +187,10 @@ public class UI_Channel : MonoBehaviour
 				set_EquipData(lines);
 				rcv_flag |= RCV_EQUIP;
 			}
+			else if(key == Net.SPK_DATA_CLAN_CREAT)
+				int.TryParse(lines[0], out Constant.SC_CLAN_CREAT);
+			else if(key == Net.SPK_DATA_CLAN_USERADD)
+				int.TryParse(lines[0], out Constant.SC_CLAN_USERADD);
 			break;
 		case 225:
 			net.set_UserInventory(data, my_data);
