@@ -10,6 +10,9 @@ public class J28_ShopTests
 	{
 		PlayerPrefs.SetInt("SF_TUTORIAL", 1);
 		w.EnterLobby();
+		// a welcome gift, claimed at once in the lobby, asks my info again: let that come first
+		Wait(w, () => { lock (w.server.Sync) { var me = w.server.FindAccount(UserData.instance.my_data.id);
+			return me.Letters.Count == 0 && UserData.instance.my_data.sp == me.Sp; } });
 	}
 
 	// Server replies can be slow on a loaded machine.
@@ -283,7 +286,7 @@ public class J28_ShopTests
 			w.Tap("Info_Shop_Codename.popup_Change yes");
 			Wait(w, () => UserData.instance.my_data.codename == "Ghost");
 			Assert.Null(Info_Shop_Codename.instance);
-			lock (w.server.Sync) Assert.Equal(7000, w.server.FindAccount(2).Sp);
+			lock (w.server.Sync) Assert.Equal(7000 + w.server.WelcomeSp, w.server.FindAccount(2).Sp);	// the welcome gift was claimed in the lobby
 		}
 	}
 }
