@@ -1,4 +1,4 @@
-// The game-server stand-in for this project: clan requests (create, detail, members, board, rankings) and the friend lists of the lobby's friend screen. A plain stand-in: no matchmaking, no simulation, no billing.
+// The game-server stand-in for this project: clan requests (create, detail, members, board, rankings). A plain stand-in: no matchmaking, no simulation, no billing.
 namespace GameServer
 {
     /// <summary>A clan; its members are the accounts whose GuildId is its Id.</summary>
@@ -26,7 +26,6 @@ namespace GameServer
     {
         public const int CLAN_DETAIL_LEN = 260;     // ST_GUILD.set_ClanInfo
         public const int BOARD_POST_LEN = 230;      // Info_Guild_Board: sender(20), date(10), text(200)
-        public const int FRIEND_RECORD = 60;        // UI_Friend / Info_Friend list record
 
         public readonly List<Clan> Clans = new List<Clan>();
         int nextClanId = 1;
@@ -43,8 +42,6 @@ namespace GameServer
                 case PK_BOARD_ADD: BoardAdd(c, body); return true;
                 case PK_RANK_USER: RankUser(c, body); return true;
                 case PK_RANK_CLAN: RankClan(c, body); return true;
-                case PK_LIST_ROOM_FRIEND: FriendList(c, false); return true;
-                case PK_LIST_KAKAO: FriendList(c, true); return true;
             }
             return false;
         }
@@ -220,27 +217,6 @@ namespace GameServer
             for (int i = start; i < order.Count && i < start + num; i++)
                 w.Int(i + 1).Int(order[i].k.Id).Str(order[i].k.Name, 20).Int(order[i].point).Int(ClanMembers(order[i].k));
             Reply(c, PK_RANK_CLAN, w.ToArray());
-        }
-
-        // reply: int count, then 60-byte records: id, codename(20), clan mark 4 bytes, clan name(20),
-        // score, Kakao id (long); the player's friends, or (Kakao) the players with a Kakao id
-        void FriendList(Client c, bool kakao)
-        {
-            Account me = c.Account;
-            if (me == null) { Error(c, ERR_INVALID_USER, "#2"); return; }
-            List<Account> list = kakao
-                ? Accounts.Where(a => a != me && a.KakaoId.Length > 0).ToList()
-                : me.Friends.Select(FindAccount).Where(a => a != null).ToList();
-            PacketWriter w = new PacketWriter().Int(list.Count);
-            foreach (Account a in list)
-            {
-                long kid;
-                long.TryParse(a.KakaoId, out kid);
-                w.Int(a.Id).Str(a.Codename, 20);
-                for (int i = 0; i < 4; i++) w.Byte(a.GuildMark[i]);
-                w.Str(a.GuildName, 20).Int(a.Score).Long(kid);
-            }
-            Reply(c, kakao ? PK_LIST_KAKAO : PK_LIST_ROOM_FRIEND, w.ToArray());
         }
     }
 }
