@@ -92,7 +92,8 @@ public class J43_NetTests : IDisposable
 		byte[] bad = Frame(16, BitConverter.GetBytes(7));
 		bad[6] ^= 0x55;			// the packet's own length no longer fits the frame
 		peer.Send(bad);
-		Thread.Sleep(150);
+		for (int i = 0; i < 400 && !w.Log.Contains("MPNETWORK ERR"); i++) Thread.Sleep(5);
+		Assert.Contains("MPNETWORK ERR", w.Log);
 		Assert.Empty(net.rcv_list);
 		peer.Send(Frame(4, new byte[] { 66, 0 }));
 		Assert.True(Queued(1));
