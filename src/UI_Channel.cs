@@ -150,6 +150,9 @@ public class UI_Channel : MonoBehaviour
 			net.send_GameData(Net.SPK_DATA_EQUIP);
 			net.send_GameData(Net.SPK_DATA_CLAN_CREAT);			// clan prices (SP)
 			net.send_GameData(Net.SPK_DATA_CLAN_USERADD);
+			net.send_GameData(Net.SPK_DATA_SC_CODENAME);		// shop prices (SP)
+			net.send_GameData(Net.SPK_DATA_SC_INIT);
+			net.send_GameData(Net.SPK_DATA_SC_ITEM);
 			net.send_UserInfoInventory();
 			net.send_Channel_Lobby();
 			depth = 30000;
@@ -191,6 +194,12 @@ public class UI_Channel : MonoBehaviour
 				int.TryParse(lines[0], out Constant.SC_CLAN_CREAT);
 			else if(key == Net.SPK_DATA_CLAN_USERADD)
 				int.TryParse(lines[0], out Constant.SC_CLAN_USERADD);
+			else if(key == Net.SPK_DATA_SC_CODENAME)
+				int.TryParse(lines[0], out Constant.SC_CODENAME);
+			else if(key == Net.SPK_DATA_SC_INIT)
+				int.TryParse(lines[0], out Constant.SC_INIT);
+			else if(key == Net.SPK_DATA_SC_ITEM)
+				int.TryParse(lines[0], out Constant.SC_ITEM);
 			break;
 		case 225:
 			net.set_UserInventory(data, my_data);

@@ -282,7 +282,7 @@ public class J28_ShopTests
 
 			w.Tap("Info_Shop_Codename.input_name = Ghost");
 			w.Tap("Info_Shop_Codename.btn_Ok");
-			Assert.Equal(string.Format(Language.getStr("CODENAME"), Constant.SC_CODENAME), Msg());
+			Assert.Equal(string.Format(Language.getStr("CODENAME"), 3000), Msg());			// the cost the server told at channel entry
 			w.Tap("Info_Shop_Codename.popup_Change yes");
 			Wait(w, () => UserData.instance.my_data.codename == "Ghost");
 			Assert.Null(Info_Shop_Codename.instance);
