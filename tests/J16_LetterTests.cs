@@ -63,14 +63,16 @@ public class J16_LetterTests
 	}
 
 	[Fact]
-	public void J17_ClaimSpAndItem_AddedOnce()
+	public void J17_ClaimSpItemAndClan_AddedOnce()
 	{
 		using var w = new World();
 		var (me, other) = Lobby(w);
 		int sp = me.Sp;
 		w.server.WriteLetter(other, me.Codename, "sp", 2, 500);
 		w.server.WriteLetter(other, me.Codename, "awp", 3, 100030);
-		OpenMailbox(w, 2);
+		Clan k = w.server.CreateClan(other.Id, "Wolves");
+		w.server.WriteLetter(other, me.Codename, "join us", 1, k.Id);
+		OpenMailbox(w, 3);
 
 		ST_LETTER letter = Open(w, 0);
 		Assert.Equal(2, letter.type);
@@ -89,6 +91,13 @@ public class J16_LetterTests
 		Assert.True(w.Until(() => letter.type == 0), w.Log);
 		lock (w.server.Sync) Assert.Contains(me.OwnedWeapons, o => o.Id == 10003 && o.Expires == null);
 		Assert.Contains(Language.getStr("LETTER_GET_ITEM"), MessageError.instance.send_msg);
+
+		// A clan letter claimed: the player is a member of that clan.
+		w.Tap("Info_Letter_Detail.btn_Exit");
+		Open(w, 2);
+		w.Tap("Info_Letter_Detail.btn_Receipt");
+		Assert.True(w.Until(() => MessageError.instance != null && MessageError.instance.send_msg == Language.getStr("LETTER_GET_GUILD")), w.Log);
+		lock (w.server.Sync) Assert.Equal(k.Id, me.GuildId);
 
 		// A second claim of the same letter is refused by the server and changes nothing.
 		UserData.instance.net.send_Letter_Get(letter);

@@ -4,6 +4,7 @@ namespace GameServer
     public partial class Server
     {
         public const int LETTER_RECORD = 42;        // UI_Lobby 161 record
+        public const int LETTER_GUILD = 1;          // a clan's invitation (Data: clan id): claiming it joins the clan
         public const int LETTER_SP = 2;             // letter types UI_Lobby 164 claims: SP, item (Data: price code)
         public const int LETTER_ITEM = 3;
         public const string ADMIN = "solvilor";     // the sender whose gifts the lobby claims at once
@@ -37,12 +38,13 @@ namespace GameServer
                 case PK_LETTER_GET:
                 {
                     Letter l = a.Letters.FirstOrDefault(x => x.Id == readInt(body, 0));
-                    if (l == null || l.Claimed || (l.Type != LETTER_SP && l.Type != LETTER_ITEM) || (l.Type == LETTER_ITEM && !GiveItem(a, l.Data)))
+                    if (l == null || l.Claimed || (l.Type != LETTER_GUILD && l.Type != LETTER_SP && l.Type != LETTER_ITEM) || (l.Type == LETTER_ITEM && !GiveItem(a, l.Data)))
                     {
                         Error(c, PK_LETTER_GET, "#4");
                         break;
                     }
                     if (l.Type == LETTER_SP) a.Sp += l.Data;
+                    if (l.Type == LETTER_GUILD) JoinClan(a.Id, l.Data);
                     l.Claimed = true;
                     l.Read = true;
                     Record("LETTER_GET " + a.Id + " " + l.Id + " " + l.Type + " " + l.Data);
@@ -135,6 +137,7 @@ namespace GameServer
                 if (type == LETTER_SP && data <= 0) return "#0";
                 if (type == LETTER_SP && from.Sp < data) return "#5";
                 if (type == LETTER_ITEM && FindPrice(data) == null) return "#4";
+                if (type == LETTER_GUILD && FindClan(data) == null) return "#4";
                 if (type == LETTER_SP) from.Sp -= data;
                 letter = AddLetter(to, from.Id, from.Codename, type, type == 0 ? 0 : data, text ?? string.Empty);
                 return null;
