@@ -26,7 +26,7 @@ public class UI_Quit : MonoBehaviour {
 			if(instance==null)return;
 			
 			instance.panel.Dismiss();
-			DestroyImmediate(instance.gameObject);
+			DestroyImmediate(instance.panel.gameObject);
 			instance				=null;
 		}
 	}

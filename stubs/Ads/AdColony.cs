@@ -15,6 +15,9 @@ public static class AdColony
 	public static void Configure(string app_version, string app_id, params string[] zone_ids)
 	{
 		Debug.Log("[AdColony] Configure " + app_id + " zones: " + string.Join(",", zone_ids ?? new string[0]));
+		// A set-up SDK reports each zone's video as it becomes available.
+		if (VideoAvailable && OnAdAvailabilityChange != null)
+			foreach (string zone in zone_ids ?? new string[0]) OnAdAvailabilityChange(true, zone);
 	}
 
 	public static bool IsVideoAvailable(string zone_id)

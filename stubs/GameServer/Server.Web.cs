@@ -20,12 +20,50 @@ namespace GameServer
     {
         TcpListener webListener;
 
-        // Later developers add the two web paths here (match on r.Path). Runs under Sync.
+        /// <summary>Accounts that answered the Thai carrier event (WWW_EVENT_TH).</summary>
+        public readonly HashSet<int> EventEntries = new HashSet<int>();
+
+        // The two web paths (match on r.Path). Runs under Sync.
         // Returns the HTTP status and sets the text body.
         int Handle_Web(WebRequest r, out string body)
         {
+            if (r.Path == "/cs/gift_cmd.php") return WebGift(r, out body);
+            if (r.Path == "/evt/th_event.php") return WebEvent(r, out body);
             body = "not found";
             return 404;
+        }
+
+        string Arg(WebRequest r, string key)
+        {
+            string v;
+            return r.Args.TryGetValue(key, out v) ? v : string.Empty;
+        }
+
+        // MNG_Ad.sendBonusSP: Id=<user id>&Type=2&Data=<sp> -> an SP gift letter from "solvilor"
+        int WebGift(WebRequest r, out string body)
+        {
+            int id, type, sp;
+            Account a = int.TryParse(Arg(r, "Id"), out id) ? FindAccount(id) : null;
+            if (a == null) { body = "no user"; return 404; }
+            if (!int.TryParse(Arg(r, "Type"), out type) || type != 2 || !int.TryParse(Arg(r, "Data"), out sp) || sp <= 0)
+            {
+                body = "bad gift";
+                return 400;
+            }
+            a.Letters.Add(new Letter { Id = NextLetterId++, Type = 2, Data = sp, Sender = "solvilor", Text = Arg(r, "WhyInput"), Date = DateTime.Now });
+            Record("GIFT " + id + " " + sp);
+            body = "OK";
+            return 200;
+        }
+
+        // UI_TruEvent: VENDER=TH&ID=<user id> -> the entry's answer
+        int WebEvent(WebRequest r, out string body)
+        {
+            int id;
+            Account a = int.TryParse(Arg(r, "ID"), out id) ? FindAccount(id) : null;
+            if (a == null || Arg(r, "VENDER") != "TH") { body = "no user"; return 404; }
+            body = EventEntries.Add(id) ? a.Codename + " joined the event." : a.Codename + " already joined the event.";
+            return 200;
         }
 
         int StartWeb(int port)

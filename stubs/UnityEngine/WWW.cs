@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine (UnityEngine.WWW) for this project: a real HTTP GET through
-// HttpClient (which honours http_proxy), started in the constructor.
+// HttpClient, started in the constructor through the http_proxy set at that moment.
 using System;
 using System.Net.Http;
 using System.Threading;
@@ -9,8 +9,6 @@ namespace UnityEngine
 {
     public sealed class WWW : IDisposable
     {
-        static HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
-
         readonly string requestUrl;
         CancellationTokenSource cancel = new CancellationTokenSource();
         volatile bool done;
@@ -20,13 +18,25 @@ namespace UnityEngine
         public WWW(string url)
         {
             requestUrl = url;
-            Task.Run(() => Fetch(client, cancel.Token));
+            HttpClient http = NewClient();
+            Task.Run(() => Fetch(http, cancel.Token));
+        }
+
+        // A client per request: HttpClient reads http_proxy once per process, so the setting is
+        // read here and a later change (another server's web port) takes effect.
+        static HttpClient NewClient()
+        {
+            string proxy = Environment.GetEnvironmentVariable("http_proxy");
+            HttpClientHandler h = new HttpClientHandler();
+            if (!string.IsNullOrEmpty(proxy)) h.Proxy = new System.Net.WebProxy(proxy);
+            return new HttpClient(h) { Timeout = TimeSpan.FromSeconds(30) };
         }
 
         async Task Fetch(HttpClient http, CancellationToken token)
         {
             try
             {
+                using (http)
                 using (HttpResponseMessage r = await http.GetAsync(requestUrl, token))
                 {
                     body = await r.Content.ReadAsStringAsync(token);
