@@ -151,7 +151,7 @@ public class J32_MenuTests
 		using var w = new World();
 		w.EnterLobby();
 		Assert.Equal("notice sent to 1", w.server.Command("notice Server check at noon"));
-		Assert.True(w.Until(() => Notice.instance != null && Notice.instance.txt.Text == "Server check at noon"), w.Log);
+		Assert.True(w.Until(() => Notice.instance != null && Notice.instance.txt_notice.Text == "Server check at noon"), w.Log);
 		w.Frames(580);
 		Assert.NotNull(Notice.instance);
 		w.Frames(30);

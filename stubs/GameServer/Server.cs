@@ -349,6 +349,7 @@ namespace GameServer
             catch (Exception e)
             {
                 Record("FAIL " + type + " " + e.GetType().Name + " " + e.Message);
+                if (!c.IsChat) Error(c, type, "#0");   // a failed request is answered "Invalid request."
             }
         }
 
