@@ -78,4 +78,16 @@ public class UI_Channel : MonoBehaviour
 	public void set_Receive(int flag, byte[] data)
 	{
 	}
+
+	public void btn_Option()
+	{
+		UI_Main.instance.snd_check.Play();
+		UI_Option.view(true);
+	}
+
+	public void btn_Help()
+	{
+		UI_Main.instance.snd_check.Play();
+		UI_Help.view(true);
+	}
 }

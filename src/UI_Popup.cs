@@ -46,6 +46,7 @@ public class UI_Popup : MonoBehaviour
 	{
 		open(title, msg);
 		instance.type = type;
+		instance.ok.gameObject.SetActiveRecursively(true);
 		instance.yes.gameObject.SetActiveRecursively(false);
 		instance.no.gameObject.SetActiveRecursively(false);
 	}
@@ -55,6 +56,8 @@ public class UI_Popup : MonoBehaviour
 		open(title, msg);
 		instance.type = TYPE_INFO;
 		instance.ok.gameObject.SetActiveRecursively(false);
+		instance.yes.gameObject.SetActiveRecursively(true);
+		instance.no.gameObject.SetActiveRecursively(true);
 		instance.yes.SetValueChangedDelegate(callback);
 		instance.no.SetValueChangedDelegate(callback);
 	}

@@ -1,3 +1,4 @@
+extern alias server;
 using UnityEngine;
 using Xunit;
 
@@ -242,7 +243,7 @@ public class J32_MenuTests
 		AdColony.VideoAvailable = true;
 		PlayerPrefs.SetInt("SF_TUTORIAL", 1);
 		w.EnterLobby();
-		GameServer.Account me;
+		server::GameServer.Account me;
 		lock (w.server.Sync) me = w.server.FindAccount(MyId);
 		Func<bool> noGift = () => { lock (w.server.Sync) return !me.Letters.Exists(l => l.Sender == "solvilor"); };
 		Assert.True(w.Until(noGift), w.Log);
