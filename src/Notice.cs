@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The server notice banner: shows the text for the given seconds, then closes.
+/// The notice banner: shows a server notice for some seconds, then hides.
 /// </summary>
 public class Notice : MonoBehaviour
 {
@@ -9,11 +9,11 @@ public class Notice : MonoBehaviour
 
 	public UIPanel		panel;
 	public SpriteText	txt_notice;
-	public float		time_close;
+	public float		time_close;			/* seconds left on screen	*/
 
 	public static void view(bool isflag, string msg, int time)
 	{
-		if(isflag)
+		if(isflag == true)
 		{
 			if(instance == null)
 			{
@@ -23,12 +23,16 @@ public class Notice : MonoBehaviour
 			instance.txt_notice.Text = msg;
 			instance.time_close = time;
 			instance.panel.BringIn();
+			Debug.Log("[NOTICE] " + msg);
 		}
-		else if(instance != null)
+		else
 		{
-			instance.panel.Dismiss();
-			DestroyImmediate(instance.panel.gameObject);
-			instance = null;
+			if(instance != null)
+			{
+				instance.panel.Dismiss();
+				DestroyImmediate(instance.panel.gameObject);
+				instance = null;
+			}
 		}
 	}
 
