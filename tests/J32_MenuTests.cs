@@ -31,20 +31,19 @@ public class J32_MenuTests
 		using var w = new World();
 		w.EnterLobby();
 
+		// The lobby's tutorial offer (rank 0): the no answer reaches UI_Lobby.tutorial_Popup, which closes it.
+		Assert.NotNull(UI_Popup.instance);
+		UI_Popup.instance.no.Tap();
+		Assert.Null(UI_Popup.instance);
+		Assert.Null(Tutorial.instance);
+
 		// An invitation's popup: the yes answer reaches UI_Lobby.popup_Select, which joins the room the
 		// popup carries (get_Data); the server has no such room and answers with PK_ERROR.
-		UI_Popup.view(UI_Lobby.instance.popup_Select, "--INFO--", "join?");
+		UI_Popup.view(UI_Lobby.instance.popup_Select, "--INVITE--", "join?");
 		UI_Popup.instance.data = 77;
 		UI_Popup.instance.yes.Tap();
 		Assert.True(w.Until(() => UI_Popup.instance != null && UI_Popup.instance.txt_title.Text == "--INFO--" + Net.DF_S_ROOM_JOIN), w.Log);
-
-		// A no answer reaches the caller too: it closes the popup and sends nothing.
 		UI_Popup.view(false);
-		string answer = null;
-		UI_Popup.view(obj => { answer = obj.name; UI_Popup.view(false); }, "--INFO--", "sure?");
-		UI_Popup.instance.no.Tap();
-		Assert.Equal("no", answer);
-		Assert.Null(UI_Popup.instance);
 
 		// MessageError shows its text for 3 s.
 		MessageError.view(true, "hello");
@@ -208,6 +207,7 @@ public class J32_MenuTests
 	{
 		using var w = new World();
 		w.EnterLobby();
+		w.Tap("UI_Lobby.tutorial_Popup no");
 		w.server.Stop();
 		Assert.True(w.Until(() => PopupShows("--INFO--", Language.getStr("network error"))), w.Log);
 		Assert.Equal(1, UI_Popup.instance.type);
