@@ -26,7 +26,7 @@ public class J32_MenuTests
 	}
 
 	[Fact]
-	public void J32_PopupAnswersReachTheCaller_AndToastsTimeOut()
+	public void J32_PopupAnswersReachTheCaller()
 	{
 		using var w = new World();
 		w.EnterLobby();
@@ -43,7 +43,13 @@ public class J32_MenuTests
 		UI_Popup.instance.data = 77;
 		UI_Popup.instance.yes.Tap();
 		Assert.True(w.Until(() => UI_Popup.instance != null && UI_Popup.instance.txt_title.Text == "--INFO--" + Net.DF_S_ROOM_JOIN), w.Log);
-		UI_Popup.view(false);
+	}
+
+	[Fact]
+	public void J32_ToastsTimeOut()
+	{
+		using var w = new World();
+		w.Login();
 
 		// MessageError shows its text for 3 s.
 		MessageError.view(true, "hello");
