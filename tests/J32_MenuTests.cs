@@ -20,6 +20,12 @@ public class J32_MenuTests
 		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
 	}
 
+	// No letter from "solvilor" left on the server: the lobby claimed (and deleted) every admin gift.
+	static bool GiftsClaimed(World w)
+	{
+		lock (w.server.Sync) return !w.server.FindAccount(MyId).Letters.Exists(l => l.Sender == "solvilor");
+	}
+
 	static int Count(string log, string part)
 	{
 		return log.Split(part).Length - 1;
@@ -224,6 +230,8 @@ public class J32_MenuTests
 	{
 		using var w = new World();
 		w.EnterLobby();
+		Assert.True(w.Until(() => GiftsClaimed(w)), w.Log);
+		w.Frames(5);
 		w.server.Verbose = true;
 		string ask = " " + Net.PK_USERINFO + " 4";
 
@@ -251,8 +259,7 @@ public class J32_MenuTests
 		w.EnterLobby();
 		server::GameServer.Account me;
 		lock (w.server.Sync) me = w.server.FindAccount(MyId);
-		Func<bool> noGift = () => { lock (w.server.Sync) return !me.Letters.Exists(l => l.Sender == "solvilor"); };
-		Assert.True(w.Until(noGift), w.Log);
+		Assert.True(w.Until(() => GiftsClaimed(w)), w.Log);
 		int sp = me.Sp;
 
 		// Yes to the offer plays the video; its end sends the bonus request through the web port.
@@ -268,7 +275,7 @@ public class J32_MenuTests
 		// The lobby claims the gifts from "solvilor" when it shows again.
 		w.Tap("UI_Lobby.view false");
 		w.Tap("UI_Lobby.view true");
-		Assert.True(w.Until(() => noGift() && UserData.instance.my_data.sp == me.Sp), w.Log);
+		Assert.True(w.Until(() => GiftsClaimed(w) && UserData.instance.my_data.sp == me.Sp), w.Log);
 		Assert.Equal(sp + gifts, me.Sp);
 
 		// The exit banner quits.
