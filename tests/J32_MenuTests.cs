@@ -194,7 +194,7 @@ public class J32_MenuTests
 		Assert.True(w.Until(() => w.Log.Contains(" " + Net.PK_LETTER_DETAIL + " 4")), w.Log);
 		UI_Popup.view(false);
 
-		// A failed quick join sets the channel screen back to its first step.
+		// A failed quick join (its channel-step reset runs in the channel tests' bad session case).
 		w.server.Command("error " + id + " " + Net.DF_S_ROOM_QUICK_JOIN + " #9");
 		Assert.True(w.Until(() => PopupShows("--INFO--" + Net.DF_S_ROOM_QUICK_JOIN, Language.getStr("NET_ERR_09"))), w.Log);
 		UI_Popup.view(false);
