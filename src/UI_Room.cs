@@ -156,4 +156,14 @@ public class UI_Room : MonoBehaviour
 		view(false, false);
 		UI_Lobby.view(true);
 	}
+
+	/// <summary>
+	/// Start: the tutorial's practice room goes straight into play, with no match and no other
+	/// players.
+	/// </summary>
+	public void btn_Start()
+	{
+		if(Tutorial.instance != null && Tutorial.instance.IS_TUTO)
+			Main.instance.set_Play();
+	}
 }
