@@ -335,14 +335,14 @@ public class J32_MenuTests
 	public void J42_TouchModeFollowsThePlayScene()
 	{
 		using var w = new World();
-		w.Frames(3);
-		TouchManager touch = (TouchManager)UnityEngine.Object.FindObjectOfType(typeof(TouchManager));
+		w.EnterLobby();
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(LightProbeSet)));
 		Assert.Equal(1, UIManager.instance.TouchNum);
-		touch.obj_game.SetActiveRecursively(true);
+		UI_Main menus = UI_Main.instance;
+		Main.instance.set_Play();
 		w.Frames(1);
 		Assert.Equal(2, UIManager.instance.TouchNum);
-		UI_Main.instance.set_On();
+		menus.set_On();
 		w.Frames(1);
 		Assert.Equal(1, UIManager.instance.TouchNum);
 	}
