@@ -282,4 +282,16 @@ public class UI_Channel : MonoBehaviour
 		table.transform.parent = t_user;
 		return table;
 	}
+
+	public void btn_Option()
+	{
+		UI_Main.instance.snd_check.Play();
+		UI_Option.view(true);
+	}
+
+	public void btn_Help()
+	{
+		UI_Main.instance.snd_check.Play();
+		UI_Help.view(true);
+	}
 }
