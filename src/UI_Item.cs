@@ -68,6 +68,11 @@ public class UI_Item : MonoBehaviour
 	public void btn_Buy()
 	{
 		if(price == null) return;
+		send_Buy(price);
+	}
+
+	public static void send_Buy(ST_PRICE price)
+	{
 		ST_PLAYER my = UserData.instance.my_data;
 		if(my.get_Rank() < price.item_level)
 		{

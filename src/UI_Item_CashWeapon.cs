@@ -66,19 +66,7 @@ public class UI_Item_CashWeapon : MonoBehaviour
 	public void btn_Buy()
 	{
 		if(price == null) return;
-		ST_PLAYER my = UserData.instance.my_data;
-		if(my.get_Rank() < price.item_level)
-		{
-			UI_Popup.view(0, "--INFO--", string.Format(Language.getStr("MSG_SHOP_UNABLE_TO_BUY"), Data.grade[price.item_level].getName()));
-			return;
-		}
-		if(price.cash > my.cash)
-		{
-			UI_Popup.view(UI_Main.instance.popup_CashWindow, "--INFO--", string.Format(Language.getStr("MOVE_CASH"), price.cash - my.cash));
-			return;
-		}
-		UI_Main.instance.snd_yes.Play();
-		UserData.instance.net.send_Buy_Item(price.id, null);
+		UI_Item.send_Buy(price);
 	}
 
 	public void btn_Exit()
