@@ -159,7 +159,7 @@ public class Net : MonoBehaviour
     void reset()
     {
         rbuffer = new byte[20480];
-        rcv_list = new ArrayList();
+        rcv_list = ArrayList.Synchronized(new ArrayList());    // filled by the receive callback thread, emptied by the frame
         rbuffer_cnt = 0;
         request_id = new int[5];    // no reply to an earlier connection's request comes on a new one
     }

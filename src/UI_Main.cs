@@ -221,7 +221,7 @@ public class UI_Main : MonoBehaviour {
 				if(Info_Letter.instance!=null)
 					Info_Letter.instance.set_Receive(flag , data);
 				
-				if(UI_Room.instance!=null && UI_Room.instance.gameObject.active)
+				if(UI_Room.instance.gameObject.active)
 					UI_Room.instance.set_Receive(flag , data);		
 					
 				break;			
@@ -403,7 +403,7 @@ public class UI_Main : MonoBehaviour {
 			case Packet.DF_S_USER_INFO_ACK:					
 				if(UI_Lobby.instance.isActive())
 					UI_Lobby.instance.set_Receive(flag , data);			
-				else if(UI_Room.instance!=null && UI_Room.instance.isActive())
+				else if(UI_Room.instance.isActive())
 					UI_Room.instance.set_Receive(flag , data);			
 				break;
 				

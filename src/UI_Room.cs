@@ -7,7 +7,24 @@ using UnityEngine;
 
 public class UI_Room : MonoBehaviour
 {
-	public static UI_Room instance = null;
+	static UI_Room s_Instance = null;
+	/// <summary>
+	/// Built hidden on first use (UI_Main and the shops ask it before any room opens) and kept:
+	/// view(false) only dismisses the panel.
+	/// </summary>
+	public static UI_Room instance
+	{
+		get
+		{
+			if(s_Instance == null)
+			{
+				GameObject inst = (GameObject)Instantiate(Resources.Load("panel/lobby_waitroom"));
+				s_Instance = inst.transform.Find("script").GetComponent<UI_Room>();
+				s_Instance.panel.Dismiss();
+			}
+			return s_Instance;
+		}
+	}
 
 	public UIPanel		panel;
 	public Item_Room[]	slots;					/* six player slots, by seat			*/
@@ -15,26 +32,17 @@ public class UI_Room : MonoBehaviour
 	public SpriteText	txt_type;				/* room type and mode					*/
 	public PackedSprite	img_map;				/* map image, clip named by map number	*/
 
-	/// <summary>
-	/// Keeps its instance: view(false) only dismisses the panel (UI_Main and the shops compare
-	/// against panel).
-	/// </summary>
 	public static void view(bool isflag, bool isBring)
 	{
 		if(isflag == true)
 		{
-			if(instance == null)
-			{
-				GameObject inst = (GameObject)Instantiate(Resources.Load("panel/lobby_waitroom"));
-				instance = inst.transform.Find("script").GetComponent<UI_Room>();
-			}
 			instance.panel.BringIn();
 			UserData.instance.panel_display = instance.panel;
 		}
 		else
 		{
-			if(instance != null)
-				instance.panel.Dismiss();
+			if(s_Instance != null)
+				s_Instance.panel.Dismiss();
 		}
 	}
 

@@ -177,7 +177,7 @@ public class UI_Shop : MonoBehaviour
 		{
 			UI_Lobby.view(true);
 		}
-		else if(UI_Room.instance != null && panel_pre == UI_Room.instance.panel)
+		else if(panel_pre == UI_Room.instance.panel)
 		{
 			UI_Room.instance.set_MySatus(0);
 			UserData.instance.net.send_RoomInfoChange_Ex(UserData.instance.room_data.ID, -1, -1, -1, -1, 0, -1, -1, -1);

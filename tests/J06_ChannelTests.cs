@@ -24,9 +24,8 @@ public class J06_ChannelTests
 			{
 				server::GameServer.Account a = w.server.Accounts[0];
 				a.Score = 2500;			// rank 2
-				a.GuildId = 7;
-				a.GuildName = "Alpha";
-				a.GuildMark = new[] { 1, 2, 3, 4 };
+				w.server.CreateClan(a.Id, "Alpha").Mark = new[] { 1, 2, 3, 4 };
+				w.server.JoinClan(a.Id, a.GuildId);
 			}
 			w.Tap("UI_Channel.list[0]");
 			Assert.True(w.Until(InLobby), "no lobby\n" + w.Log);
@@ -76,25 +75,12 @@ public class J06_ChannelTests
 		}
 	}
 
-	// btn_Exit asks the inventory and shop screens (the shop issue's) first; while they are still
-	// skeletons with a plain static field, bare ones answer that they are not up.
-	static void ShopScreens()
-	{
-		foreach (Type t in new[] { typeof(UI_Inventory), typeof(UI_Shop) })
-		{
-			System.Reflection.FieldInfo f = t.GetField("instance");
-			if (f != null && f.GetValue(null) == null)
-				f.SetValue(null, new GameObject(t.Name).AddComponent(t));
-		}
-	}
-
 	[Fact]
 	public void J07_LobbyExit_ChannelsAgainWithChatClosed_EnteringAgainWorks()
 	{
 		using (var w = new World())
 		{
 			w.EnterLobby();
-			ShopScreens();
 			Assert.True(w.Until(() => ChatClients(w) == 1), w.Log);
 
 			w.Tap("UI_Lobby.btn_Exit");

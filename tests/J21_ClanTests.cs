@@ -216,6 +216,7 @@ public class J21_ClanTests
 		Info_Guild_Board b = Info_Guild_Board.instance;
 		Assert.False(b.input_notice.controlIsEnabled);
 		Assert.False(b.mark_write.gameObject.active);
+		Assert.True(w.Until(() => b.input_notice.Text == Language.getStr("CLAN_NOTICE_DEFAULT")), w.Log);
 		// Even sent, the server refuses a member's notice.
 		w.Tap("Info_Guild_Board.input_notice = mine now");
 		w.Tap("Info_Guild_Board.set_Notice");
