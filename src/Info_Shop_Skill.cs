@@ -39,14 +39,7 @@ public class Info_Shop_Skill : MonoBehaviour
 
 	public void btn_Buy()
 	{
-		ST_PLAYER my = UserData.instance.my_data;
-		if(my.cash < price.cash)
-		{
-			UI_Popup.view(UI_Main.instance.popup_CashWindow, "--INFO--", string.Format(Language.getStr("MOVE_CASH"), price.cash - my.cash));
-			return;
-		}
-		UI_Main.instance.snd_yes.Play();
-		UserData.instance.net.send_Buy_Item(price.id, null);
+		UI_Item.send_Buy(price);
 	}
 
 	public void btn_Exit()
