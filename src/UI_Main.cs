@@ -412,7 +412,7 @@ public class UI_Main : MonoBehaviour {
 
 				if(UI_Friend.instance!=null)
 					UI_Friend.instance.set_Receive(flag , data);
-				else if(UI_Channel.instance!=null && UI_Channel.instance.isActive())
+				if(UI_Channel.instance!=null && UI_Channel.instance.isActive())
 				{
 					UI_Channel.instance.set_Receive(flag , data);			
 				}				

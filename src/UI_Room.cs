@@ -153,6 +153,36 @@ public class UI_Room : MonoBehaviour
 		UI_Friend.view(true);
 	}
 
+	// inventory (status 3), shop (status 4) and cash shop from the room; each returns here by panel_pre
+	public void btn_Inventory()
+	{
+		UI_Inventory.instance.panel_pre = panel;
+		UI_Main.instance.snd_equip.Play();
+		view(false, false);
+		UI_Inventory.view(true, true);
+		UI_Inventory.instance.set_Init();
+		set_MySatus(3);
+	}
+
+	public void btn_Shop()
+	{
+		UI_Shop.instance.panel_pre = panel;
+		UI_Main.instance.snd_equip.Play();
+		view(false, false);
+		UI_Shop.view(true, true, -1);
+		UI_Shop.instance.set_Init();
+		set_MySatus(4);
+	}
+
+	public void btn_Cash()
+	{
+		UI_Main.instance.snd_equip.Play();
+		view(false, false);
+		UI_Cash.view(true, true, -1);
+		UI_Cash.instance.panel_pre = panel;
+		UI_Cash.instance.set_Init();
+	}
+
 	public void btn_Exit()
 	{
 		if(UI_Friend.instance != null || UI_Detail.instance != null)

@@ -195,9 +195,13 @@ public class J08_LobbyTests
 		Assert.True(w.Until(() => Slot(1) == p2.Codename), "second player not shown\n" + w.Log);
 		Assert.Equal("OFF", Anim(UI_Room.instance.slots[1].img_master));
 
-		w.Tap("UI_Room.set_MySatus 3");
+		// the inventory from the room: status 3 while there, 0 back in the room
+		w.Tap("UI_Room.btn_Inventory");
+		Assert.True(UI_Inventory.instance.isActive());
 		Assert.NotNull(w.server.WaitLog("ROOMCHANGE " + Me(w).Id + " " + slot, 2000));
 		lock (w.server.Sync) Assert.Equal(3, w.server.Rooms[slot].Status[0]);
+		w.Tap("UI_Inventory.btn_Exit");
+		Assert.True(w.Until(() => InRoom(slot) && w.server.Rooms[slot].Status[0] == 0), "not back in the room\n" + w.Log);
 
 		w.Tap("UI_Room.btn_Player 1");
 		Assert.NotNull(UI_Detail.instance);
@@ -271,6 +275,10 @@ public class J08_LobbyTests
 		w.Tap("UI_Friend.btn_Clan");
 		Assert.True(w.Until(() => UI_Friend.instance.scroll_clan.Count == 1), "clan list\n" + w.Log);
 		Assert.Equal(p3.Codename, UI_Friend.instance.scroll_clan.GetItem(0).transform.GetComponent<ST_PLAYER>().codename);
+
+		// the invited player joins while the list is open: his info still fills the room's slot
+		Assert.Null(w.server.JoinRoom(p2.Id, slot));
+		Assert.True(w.Until(() => Slot(1) == p2.Codename), "joined player not shown\n" + w.Log);
 	}
 
 	[Fact]
