@@ -119,13 +119,16 @@ public static class Program
 		return true;
 	}
 
-	// Type.field = text: types the text into that UITextField (or SpriteText).
+	// Type.field = text: types the text into that UITextField, which commits it as the keyboard closes (or SpriteText).
 	static bool TypeText(Match m)
 	{
 		object field = FieldValue(m.Groups[1].Value, m.Groups[2].Value);
 		string text = m.Groups[3].Value;
 		if (field is UITextField)
+		{
 			((UITextField)field).Text = text;
+			((UITextField)field).Commit();
+		}
 		else if (field is SpriteText)
 			((SpriteText)field).Text = text;
 		else

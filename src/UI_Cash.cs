@@ -470,8 +470,8 @@ public class UI_Cash : MonoBehaviour
 
     public int wpIndex = 1;
     /// <summary>
-    /// Returns 1 when it adds the CASH row, or 0 when the list already had rows. The row name
-    /// "CASH" is what btn_WeaponTDP matches.
+    /// Returns 2 when it adds the CASH and CASH_MC rows, or 0 when the list already had rows. The
+    /// row names are what btn_WeaponTDP matches.
     /// </summary>
     public int set_ShopTDP(UIScrollList list)
     {
@@ -485,6 +485,16 @@ public class UI_Cash : MonoBehaviour
             SpriteText title = t.Find("text").transform.GetComponent<SpriteText>();
             title.Text = "หักเงินผ่านเครดิต";
             t.name = "CASH";
+
+            wpIndex++;
+
+            //캐쉬상점 맹 carrier charge
+            list_item = list.CreateItem(item_cash);
+            t = list_item.transform;
+
+            title = t.Find("text").transform.GetComponent<SpriteText>();
+            title.Text = "หักเงินผ่านมือถือ";
+            t.name = "CASH_MC";
 
             wpIndex++;
         }

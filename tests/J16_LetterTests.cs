@@ -165,12 +165,12 @@ public class J16_LetterTests
 		}
 	}
 
-	// Types the recipient and text, commits the fields (their methodToInvoke) and taps Ok.
+	// Types the text and recipient (each committed as the keyboard closes) and taps Ok.
 	static void Send(World w, string to, string text)
 	{
-		w.Tap("Info_Letter_Write.input_name = " + to);
 		Info_Letter_Write.instance.input_info.Text = text;	// may hold line breaks, which a host line cannot
-		w.Tap("Info_Letter_Write.set_Done");
+		Info_Letter_Write.instance.input_info.Commit();
+		w.Tap("Info_Letter_Write.input_name = " + to);
 		w.Tap("Info_Letter_Write.btn_Ok");
 	}
 

@@ -197,11 +197,9 @@ public class J21_ClanTests
 		Assert.Equal(UserData.instance.my_data.codename, row.txt_sender.Text);
 
 		w.Tap("Info_Guild_Board.input_notice = ");
-		w.Tap("Info_Guild_Board.set_Notice");
 		Assert.Equal(Language.getStr("CLAN_NOTICE_EMPTY"), PopupMsg());
 		w.Tap("UI_Popup.btn_Ok");
 		w.Tap("Info_Guild_Board.input_notice = Meet at nine");
-		w.Tap("Info_Guild_Board.set_Notice");
 		Assert.True(Logged(w, "BOARD " + me.Id + " " + k.Id + " 1 Meet at nine"), w.Log);
 		Assert.True(w.Until(() => b.list.Count == 1 && k.NoticeId == 1 && b.input_notice.Text == "Meet at nine"), w.Log);
 	}
@@ -217,11 +215,12 @@ public class J21_ClanTests
 		Assert.False(b.input_notice.controlIsEnabled);
 		Assert.False(b.mark_write.gameObject.active);
 		Assert.True(w.Until(() => b.input_notice.Text == Language.getStr("CLAN_NOTICE_DEFAULT")), w.Log);
-		// Even sent, the server refuses a member's notice.
+		// A member's typed notice is not committed; his post is.
 		w.Tap("Info_Guild_Board.input_notice = mine now");
-		w.Tap("Info_Guild_Board.set_Notice");
-		Assert.True(Logged(w, "ERROR " + me.Id + " " + Net.PK_BOARD_ADD), w.Log);
-		Assert.Equal(string.Empty, k.Notice);
+		w.Tap("Info_Guild_Board.input_board_new = hi all");
+		w.Tap("Info_Guild_Board.btn_New");
+		Assert.True(w.Until(() => b.list.Count == 1), w.Log);
+		Assert.Equal((0, string.Empty), (k.NoticeId, k.Notice));
 	}
 
 	[Fact]

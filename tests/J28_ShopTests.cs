@@ -56,8 +56,9 @@ public class J28_ShopTests
 			Wait(w, () => UI_Cash.instance != null && UI_Cash.instance.isActive());
 			w.Frames(2);
 			UIScrollList list = UI_Cash.instance.list_weapon;
-			Assert.Equal(4, list.Count);
+			Assert.Equal(5, list.Count);
 			Assert.Equal("CASH", ((UIListItemContainer)list.GetItem(0)).gameObject.name);
+			Assert.Equal("CASH_MC", ((UIListItemContainer)list.GetItem(1)).gameObject.name);
 			Assert.Equal("ON", RowWeapon(list, "M16_Gold").img_soldout.GetCurAnim().name);			// owned
 			Assert.Equal(Language.getStr("MSG_NO_BUYABLE"), RowWeapon(list, "Barrett").txt_day.Text);	// rank 5 item
 			Item_Weapon eagle = RowWeapon(list, "Desert_Eagle");
@@ -87,11 +88,11 @@ public class J28_ShopTests
 			// ETC: bombs then skill sets, each opening its popup
 			w.Tap("UI_Cash.btn_Etc_Change");
 			Wait(w, () => UI_Cash.instance.list_etc.gameObject.active);
-			Assert.Equal(7, UI_Cash.instance.list_etc.Count);
-			w.Tap("UI_Cash.list_etc[2]/btn");
+			Assert.Equal(8, UI_Cash.instance.list_etc.Count);
+			w.Tap("UI_Cash.list_etc[3]/btn");
 			Assert.Equal("120", Info_Shop_Bomb.instance.txt_price.Text);
 			w.Tap("Info_Shop_Bomb.btn_Exit");
-			w.Tap("UI_Cash.list_etc[4]/btn");
+			w.Tap("UI_Cash.list_etc[5]/btn");
 			Assert.NotNull(Info_Shop_Skill.instance);
 			w.Tap("Info_Shop_Skill.btn_Exit");
 
@@ -113,7 +114,7 @@ public class J28_ShopTests
 			Lobby(w);
 			w.Tap("UI_Lobby.btn_Cash");
 			w.Tap("UI_Cash.btn_Etc_Change");
-			w.Tap("UI_Cash.list_etc[1]/btn");								// bomb S, 50
+			w.Tap("UI_Cash.list_etc[2]/btn");								// bomb S, 50
 			w.Tap("Info_Shop_Bomb.btn_Buy");
 			Wait(w, () => Info_Shop_Bomb.instance == null);
 			Assert.Equal(150, Cash(w));
@@ -125,7 +126,7 @@ public class J28_ShopTests
 				Assert.True(UI_Main.instance.is_BuyItem(game));
 			}
 
-			w.Tap("UI_Cash.list_etc[6]/btn");								// skill set L, 250: too little cash
+			w.Tap("UI_Cash.list_etc[7]/btn");								// skill set L, 250: too little cash
 			w.Tap("Info_Shop_Skill.btn_Buy");
 			Assert.Equal(string.Format(Language.getStr("MOVE_CASH"), 100), Msg());
 			w.Tap("UI_Main.popup_CashWindow yes");
@@ -133,7 +134,7 @@ public class J28_ShopTests
 			w.Tap("UI_Item_Cash.btn_Exit");
 			w.Tap("Info_Shop_Skill.btn_Exit");
 
-			w.Tap("UI_Cash.list_etc[4]/btn");								// skill set S, 80
+			w.Tap("UI_Cash.list_etc[5]/btn");								// skill set S, 80
 			w.Tap("Info_Shop_Skill.btn_Buy");
 			Wait(w, () => Info_Shop_Skill.instance == null);
 			Assert.Equal(70, Cash(w));
@@ -177,7 +178,8 @@ public class J28_ShopTests
 		using (var w = new World())
 		{
 			Lobby(w);
-			w.Tap("UI_Item_CashTDP.view true");
+			w.Tap("UI_Lobby.btn_Cash");
+			w.Tap("UI_Cash.list_weapon[1]/btn");
 			UIButton[] btn = UI_Item_CashTDP.instance.btn;
 			string[] price = { "50 B", "150 B", "300 B" }, cash = { "50", "160", "330" }, bonus = { "0", "10", "30" };
 			for (int i = 0; i < 3; i++)

@@ -45,6 +45,9 @@ public class UITextField : AutoSpriteControlBase
             spriteText.Text = text;
         }
     }
+
+    // The keyboard closing: the typed text is committed like a tap (delegates, then methodToInvoke).
+    public void Commit() { Tap(); }
 }
 
 public class UIScrollList : MonoBehaviour, IUIObject
