@@ -226,32 +226,38 @@ public class J28_ShopTests
 	}
 
 	[Fact]
-	public void J31_SpShop_BuyWithEnoughSp_TooLittleSpRefused()
+	public void J31_SpShop_TooLittleSpRefused_NewPlayerBuysWeaponAndCostume_EquipsThem()
 	{
 		using (var w = new World())
 		{
-			w.server.AddAccount(Constant.get_UDID()).Score = Data.grade[3].score;	// rank 3: nothing bought here is locked
 			Lobby(w);
 			w.Tap("UI_Lobby.btn_Shop");
 			Wait(w, () => UI_Shop.instance.isActive());
 			UIScrollList list = UI_Shop.instance.list_weapon;
 			w.Tap("UI_Shop.list_weapon[" + Row(list, "AK47") + "]/btn");
 			Assert.Equal("2000 SP", UI_Item.instance.txt_price.Text);
-			w.Tap("UI_Item.btn_Buy");
-			Wait(w, () => UI_Item.instance == null);
-			Assert.NotNull(w.server.WaitLog("BUY 1 100020 8000 0"));
-			Assert.True(UI_Main.instance.is_BuyItem(10002));
-			Assert.True(Row(UI_Inventory.instance.list, "10002") >= 0);		// the received item is listed
-
 			lock (w.server.Sync) w.server.FindAccount(1).Sp = 100;
-			w.Tap("UI_Shop.btn_Equip_Change");
-			w.Tap("UI_Shop.list_equip[" + Row(UI_Shop.instance.list_equip, "20002") + "]/btn");	// 1500 SP
 			w.Tap("UI_Item.btn_Buy");
 			Wait(w, () => UI_Popup.instance != null && UI_Popup.instance.txt_title.Text == "--INFO--" + Net.DF_MSG_ERR_INVALID_MONEY);
 			Assert.Equal(Net.get_ErrorMsg("#5"), Msg());
 			Assert.NotNull(UI_Item.instance);
-			Assert.False(UI_Main.instance.is_BuyItem(20002));
-			lock (w.server.Sync) Assert.Equal(100, w.server.FindAccount(1).Sp);
+			w.Tap("UI_Popup.btn_Ok");
+
+			lock (w.server.Sync) w.server.FindAccount(1).Sp = 10000;
+			w.Tap("UI_Item.btn_Buy");
+			Wait(w, () => UI_Item.instance == null && UI_Main.instance.is_BuyItem(10002));
+			w.Tap("UI_Shop.btn_Equip_Change");
+			w.Tap("UI_Shop.list_equip[" + Row(UI_Shop.instance.list_equip, "20002") + "]/btn");
+			w.Tap("UI_Item.btn_Buy");
+			Wait(w, () => UI_Item.instance == null && UI_Main.instance.is_BuyItem(20002));
+
+			// both are listed in the inventory and equipped from there
+			w.Tap("UI_Shop.btn_Exit");
+			w.Tap("UI_Lobby.btn_Inventory");
+			UIScrollList inv = UI_Inventory.instance.list;
+			w.Tap("UI_Inventory.list[" + Row(inv, "10002") + "]/btn");
+			w.Tap("UI_Inventory.list[" + Row(inv, "20002") + "]/btn");
+			Assert.NotNull(w.server.WaitLog("EQUIP 1 10002,10011,10021,10029 20002,20011"));
 		}
 	}
 

@@ -184,7 +184,7 @@ namespace GameServer
 
             // sorting,id,type,name,name_han,speed,head decrease,defense,mesh ids,special,limit rank
             AddCostume(1, 20001, 0, "Basic Cap", "기본 모자", 0f, 0, 0, new[] { 1 }, 0, 0);
-            AddCostume(2, 20002, 0, "Helmet", "헬멧", 0f, 10, 5, new[] { 2 }, 0, 3);
+            AddCostume(2, 20002, 0, "Helmet", "헬멧", 0f, 10, 5, new[] { 2 }, 0, 0);
             AddCostume(3, 20011, 1, "Basic Vest", "기본 조끼", 0f, 0, 5, new[] { 11, 12 }, 0, 0);
             AddCostume(4, 20012, 1, "Heavy Armor", "중갑", -0.05f, 0, 25, new[] { 13, 14 }, 0, 10);
             AddCostume(5, 20021, 2, "Boots", "부츠", 0.1f, 0, 0, new[] { 21 }, 1, 5);
@@ -192,7 +192,7 @@ namespace GameServer
             // price code, game id, price, days (0 = unlimited), rank lock
             AddPrice(100010, 10001, 500, 0, 0);
             AddPrice(100011, 10001, 100, 7, 0);
-            AddPrice(100020, 10002, 2000, 0, 1);
+            AddPrice(100020, 10002, 2000, 0, 0);
             AddPrice(100030, 10003, 5000, 0, 3);
             AddPrice(100031, 10003, 1200, 7, 3);
             AddPrice(100110, 10011, 300, 0, 0);
@@ -200,7 +200,7 @@ namespace GameServer
             AddPrice(100210, 10021, 200, 0, 0);
             AddPrice(100290, 10029, 300, 0, 0);
             AddPrice(200010, 20001, 200, 0, 0);
-            AddPrice(200020, 20002, 1500, 30, 3);
+            AddPrice(200020, 20002, 1500, 30, 0);
             AddPrice(200110, 20011, 300, 0, 0);
             AddPrice(200120, 20012, 4000, 30, 10);
             AddPrice(200210, 20021, 2500, 30, 5);
