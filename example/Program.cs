@@ -1,5 +1,6 @@
 // The host: loads the Title scene, runs frames about 30 times a second, and delivers each stdin line as a touch.
 using System;
+using System.Collections;
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Globalization;
@@ -30,6 +31,16 @@ public static class Program
 		}
 		Net.IP_LOGIN = host;
 		Net.PORT_LOGIN = port;
+
+		// What the service config and the phone's carrier would set: the ad ids (comma-separated,
+		// the third the AdMob id; set means ads on) and the carrier.
+		string ads = Environment.GetEnvironmentVariable("GAME_AD_IDS");
+		if (!string.IsNullOrEmpty(ads))
+		{
+			Constant.CONFIG_AD = new ArrayList(ads.Split(','));
+			Constant.CONFIG_SHOW_AD = true;
+		}
+		Constant.CARRRIER_IS_TH = Environment.GetEnvironmentVariable("GAME_CARRIER") == "TH";
 
 		Object title = Resources.Load("Title");
 		if (title == null)

@@ -158,7 +158,6 @@ public class MNG_Ad : MonoBehaviour
 		if( adColony != null ){
 			Instance.PlayAVideo(adColony);
 			adColony = null;
-			sendAdBonusSP();
 			return true;
 		}
 

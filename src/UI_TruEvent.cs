@@ -60,6 +60,7 @@ public class UI_TruEvent : MonoBehaviour
 		{
 			UI_Main.instance.snd_no.Play();
 		}
+		UI_Popup.view(false);
     }
 
     IEnumerator queryEvent()

@@ -254,7 +254,6 @@ public class J32_MenuTests
 		ProxyTo(w.server.WebPort);
 		Constant.CONFIG_SHOW_AD = true;
 		Constant.CONFIG_AD = new System.Collections.ArrayList { "", "", "ADMOB_PUBLISHER_ID" };
-		AdColony.VideoAvailable = true;
 		PlayerPrefs.SetInt("SF_TUTORIAL", 1);
 		w.EnterLobby();
 		server::GameServer.Account me;
@@ -265,18 +264,17 @@ public class J32_MenuTests
 		// Yes to the offer plays the video; its end sends the bonus request through the web port.
 		Assert.True(PopupShows("--Reward SP--", "Can you recieve Reward SP Point?"), w.Log);
 		UI_Popup.instance.yes.Tap();
-		// The stand-in's video ends at once, and showRewardVideo sends the bonus too: two gifts.
-		Func<int> giftCount = () => Array.FindAll(w.server.LogSnapshot(), l => l.StartsWith("GIFT " + MyId + " ")).Length;
-		Assert.True(w.Until(() => giftCount() == 2), w.Log);
-		int gifts = 0;
-		foreach (string l in w.server.LogSnapshot())
-			if (l.StartsWith("GIFT " + MyId + " ")) gifts += int.Parse(l.Split(' ')[2]);
+		// The stand-in's video ends at once: one video, one bonus.
+		string gift = w.server.WaitLog("GIFT " + MyId + " ");
+		Assert.NotNull(gift);
+		int gifts = int.Parse(gift.Split(' ')[2]);
 
 		// The lobby claims the gifts from "solvilor" when it shows again.
 		w.Tap("UI_Lobby.view false");
 		w.Tap("UI_Lobby.view true");
 		Assert.True(w.Until(() => GiftsClaimed(w) && UserData.instance.my_data.sp == me.Sp), w.Log);
 		Assert.Equal(sp + gifts, me.Sp);
+		Assert.Single(w.server.LogSnapshot(), l => l.StartsWith("GIFT "));
 
 		// The exit banner quits.
 		w.Tap("MNG_Ad.showExitBanner");
@@ -288,7 +286,6 @@ public class J32_MenuTests
 	{
 		using var w = new World();
 		ProxyTo(w.server.WebPort);
-		AdColony.VideoAvailable = true;
 		PlayerPrefs.SetInt("SF_TUTORIAL", 1);
 		w.EnterLobby();
 		w.Frames(10);
