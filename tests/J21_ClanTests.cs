@@ -50,7 +50,8 @@ public class J21_ClanTests
 	{
 		using var w = new World();
 		Account me = Seed(w);
-		me.Win = 2; me.Lose = 1; me.Kill = 10; me.Death = 3; me.Score = 1234; me.Rank = 7; me.Items[0] = 3;
+		me.Win = 2; me.Lose = 1; me.Kill = 10; me.Death = 3; me.Score = 1234; me.Items[0] = 3;
+		w.server.AddAccount("top").Score = 5000;									// ranked above me
 		Lobby(w);
 		w.Tap("UI_Lobby.btn_Info");
 		Info_Idcard card = Info_Idcard.instance;
@@ -60,7 +61,7 @@ public class J21_ClanTests
 		Assert.Equal("3.333", card.str_kill_death.Text);
 		Assert.Equal("10", card.str_kill.Text);
 		Assert.Equal("1234", card.str_score.Text);
-		Assert.Equal("7", card.str_ranking.Text);
+		Assert.Equal("2", card.str_ranking.Text);
 		Assert.Equal("3", card.txt_item_primary.Text);
 		Assert.Equal(Language.getStr("TXT_RANKING"), card.txt_subject[9].Text);
 		Assert.Equal("---", card.str_clan.Text);

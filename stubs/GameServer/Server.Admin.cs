@@ -1,4 +1,4 @@
-// The game-server stand-in for this project: console commands (notice, error, kick, levelup, quit). A plain stand-in: no matchmaking, no simulation, no billing.
+// The game-server stand-in for this project: console commands (notice, error, kick, levelup, friend, letter, quit). A plain stand-in: no matchmaking, no simulation, no billing.
 using System.Text;
 
 namespace GameServer
@@ -7,7 +7,8 @@ namespace GameServer
     {
         /// <summary>
         /// Runs one console command and returns the line to show. Commands:
-        /// notice &lt;text&gt; | error &lt;user_id&gt; &lt;code&gt; &lt;#N text&gt; | kick &lt;user_id&gt; | levelup &lt;user_id&gt; | status | quit.
+        /// notice &lt;text&gt; | error &lt;user_id&gt; &lt;code&gt; &lt;#N text&gt; | kick &lt;user_id&gt; | levelup &lt;user_id&gt; |
+        /// friend &lt;user_id&gt; &lt;user_id&gt; | letter &lt;user_id&gt; &lt;type&gt; &lt;data&gt; [text] | status | quit.
         /// </summary>
         public string Command(string line)
         {
@@ -23,10 +24,12 @@ namespace GameServer
                 case "error": return AdminError(rest);
                 case "kick": return AdminKick(rest);
                 case "levelup": return AdminLevelUp(rest);
+                case "friend": return AdminFriend(rest);
+                case "letter": return AdminLetter(rest);
                 case "status": return AdminStatus();
                 case "quit": Stop(); return "bye";
             }
-            return "commands: notice <text> | error <user_id> <code> <#N text> | kick <user_id> | levelup <user_id> | status | quit";
+            return "commands: notice <text> | error <user_id> <code> <#N text> | kick <user_id> | levelup <user_id> | friend <user_id> <user_id> | letter <user_id> <type> <data> [text] | status | quit";
         }
 
         // PK_NOTICE_CHANNEL to every channel connection: the UTF-8 text
@@ -85,6 +88,38 @@ namespace GameServer
                 Record("LEVELUP " + id + " " + a.Rank);
                 return "levelup sent to " + id;
             }
+        }
+
+        // makes two accounts each other's friend
+        string AdminFriend(string args)
+        {
+            string[] p = args.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            int id1, id2;
+            if (p.Length != 2 || !int.TryParse(p[0], out id1) || !int.TryParse(p[1], out id2) || id1 == id2)
+                return "friend <user_id> <user_id>";
+            lock (Sync)
+            {
+                Account a = FindAccount(id1), b = FindAccount(id2);
+                if (a == null || b == null) return "friend: no such user";
+                if (!a.Friends.Contains(b.Id)) a.Friends.Add(b.Id);
+                if (!b.Friends.Contains(a.Id)) b.Friends.Add(a.Id);
+                Record("FRIEND " + a.Id + " " + b.Id);
+                return a.Codename + " and " + b.Codename + " are friends";
+            }
+        }
+
+        // a letter from the operator (ADMIN): type and data as the client reads them (LETTER_GUILD, LETTER_SP, LETTER_ITEM)
+        string AdminLetter(string args)
+        {
+            string[] p = args.Split(' ', 4, StringSplitOptions.RemoveEmptyEntries);
+            int id, type, data;
+            if (p.Length < 3 || !int.TryParse(p[0], out id) || !int.TryParse(p[1], out type) || !int.TryParse(p[2], out data))
+                return "letter <user_id> <type> <data> [text]";
+            Account a;
+            lock (Sync) a = FindAccount(id);
+            if (a == null) return "letter: no user " + id;
+            Letter l = AddLetter(a, 0, ADMIN, type, data, p.Length > 3 ? p[3] : string.Empty);
+            return "letter " + l.Id + " sent to " + id;
         }
 
         string AdminStatus()

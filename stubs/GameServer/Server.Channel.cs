@@ -64,6 +64,7 @@ namespace GameServer
         /// </summary>
         public byte[] UserInfoRecord(Account a)
         {
+            a.Rank = Accounts.Count(x => x.Score > a.Score || (x.Score == a.Score && x.Id < a.Id)) + 1;     // RankUser's order
             PacketWriter w = new PacketWriter();
             w.Int(a.Id).Str(a.Codename, 20).Int(a.Sp).Int(a.Win).Int(a.Lose).Int(a.Kill).Int(a.Death).Int(a.Score);
             for (int i = 0; i < 4; i++) w.Int(a.Weapons[i]);
