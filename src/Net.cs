@@ -1470,8 +1470,9 @@ public class Net : MonoBehaviour
         }
         catch (Exception e)
         {
-            // Any failure while receiving closes the socket instead of retrying. After that
-            // isConnect reports 0 and Connect can open a fresh socket.
+            // A failure while receiving closes the socket it came from, when that is still the
+            // current one, instead of retrying; a newer socket is left alone. After that isConnect
+            // reports 0 and Connect can open a fresh socket.
             if (ar.AsyncState == sock) Shutdown("[ERROR] ReceiveComplete = " + e.Message);
         }
     }
