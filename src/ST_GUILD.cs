@@ -5,8 +5,6 @@ using UnityEngine;
 /// </summary>
 public class ST_GUILD : MonoBehaviour
 {
-	public const int DETAIL_SIZE = 260;		/* id, name(20), mark 4 bytes, master id, master name(20), members, max members, info(200)	*/
-
 	public int id;
 	public string name_clan = string.Empty;
 	public int[] mark = new int[4];

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// An alarm over the menus: shows a message and keeps the room id it is about (an invitation).
+/// An alarm over the menus: shows a message; an invitation (a room id) is a yes/no popup instead.
 /// </summary>
 public class UI_Alarm : MonoBehaviour
 {
@@ -9,7 +9,6 @@ public class UI_Alarm : MonoBehaviour
 
 	public UIPanel		panel;
 	public SpriteText	txt_msg;
-	public int			room_id;
 
 	public static void view(bool isflag, int room_id, string msg)
 	{
@@ -28,7 +27,6 @@ public class UI_Alarm : MonoBehaviour
 				GameObject inst = (GameObject)Instantiate(Resources.Load("panel/alarm"));
 				instance = inst.transform.Find("script").GetComponent<UI_Alarm>();
 			}
-			instance.room_id = room_id;
 			instance.txt_msg.Text = msg;
 			instance.panel.BringIn();
 		}

@@ -12,8 +12,6 @@ public class UI_Popup : MonoBehaviour
 	}
 
 	public const int TYPE_INFO = 0;
-	public const int TYPE_ERROR = 1;
-	public const int TYPE_UPDATE = 20;
 	public const int TYPE_EXIT = 30;			/* ok quits the application			*/
 
 	public static UI_Popup instance = null;

@@ -1,15 +1,8 @@
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
 public class J01_LoginTests
 {
-	static bool OnChannels(World w)
-	{
-		return UI_Channel.instance != null && UI_Channel.instance.isActive() && UI_Channel.instance.list.Count > 0;
-	}
-
 	[Fact]
 	public void J01_NewDeviceGetsAnAccountAndSeesTheChannels_SecondStartLogsIn()
 	{

@@ -112,7 +112,7 @@ public class J08_LobbyTests
 	}
 
 	[Fact]
-	public void J09_JoinFullOrMissingRoom_ServerError_ResetsChannelStep()
+	public void J09_JoinFullRoom_ServerError_ResetsChannelStep()
 	{
 		using var w = new World();
 		Account p2 = w.server.AddPlayer("p2");
@@ -123,17 +123,12 @@ public class J08_LobbyTests
 		Assert.True(w.Until(() => Row(5).txt_count.Text == "6/6"), "full room not listed\n" + w.Log);
 
 		var depth = typeof(UI_Channel).GetField("depth", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-		foreach (string tap in new[] { "UI_Lobby.room_list[4]", "Net.send_RoomJoin 44" })
-		{
-			depth.SetValue(UI_Channel.instance, 10000);
-			w.Tap(tap);
-			if (tap.StartsWith("UI_Lobby")) w.Tap("UI_Lobby.btn_Room");
-			Assert.True(w.Until(() => UI_Popup.instance != null && UI_Popup.instance.txt_msg.Text == Net.get_ErrorMsg("#11")), "no error for " + tap + "\n" + w.Log);
-			Assert.Equal(0, depth.GetValue(UI_Channel.instance));
-			Assert.True(UI_Lobby.instance.isActive());
-			w.Tap("UI_Popup.btn_Ok");
-			Assert.True(w.Until(() => LoadingBar.instance == null));
-		}
+		depth.SetValue(UI_Channel.instance, 10000);
+		w.Tap("UI_Lobby.room_list[4]");
+		w.Tap("UI_Lobby.btn_Room");
+		Assert.True(w.Until(() => UI_Popup.instance != null && UI_Popup.instance.txt_msg.Text == Net.get_ErrorMsg("#11")), "no error\n" + w.Log);
+		Assert.Equal(0, depth.GetValue(UI_Channel.instance));
+		Assert.True(UI_Lobby.instance.isActive());
 		Assert.Equal(0, Me(w).RoomId);
 	}
 
@@ -258,12 +253,11 @@ public class J08_LobbyTests
 		Assert.True(row.is_invite);
 		w.Tap("UI_Friend.scroll_user[0]/btn_select");
 		Assert.Equal(Constant.TXT("TXT_MSG_INVITED", ""), MessageError.instance.send_msg);
-		w.Frames(5);
-		Assert.Single(w.server.LogSnapshot(), l => l.StartsWith("INVITE "));
 
 		// a name shows the player's details
 		w.Tap("UI_Friend.scroll_user[0]/btn_name");
 		Assert.True(w.Until(() => UI_Detail.instance != null && UI_Detail.instance.txt_name.Text == p2.Codename), "no detail\n" + w.Log);
+		Assert.Single(w.server.LogSnapshot(), l => l.StartsWith("INVITE "));		// the second press sent nothing
 		w.Tap("UI_Detail.btn_Exit");
 
 		// friend tab: not known to be in the lobby, so a whisper goes instead
@@ -290,8 +284,8 @@ public class J08_LobbyTests
 		Account me;
 		lock (w.server.Sync) me = w.server.Accounts[0];
 		Assert.Single(me.Letters);									// the welcome SP gift
-		w.server.AddLetter(me, 0, "solvilor", Server.LETTER_ITEM, 100020, "gift");
-		w.server.AddLetter(me, 9, "friend", 0, 0, "hello");
+		w.server.AddLetter(me, "solvilor", Server.LETTER_ITEM, 100020, "gift");
+		w.server.AddLetter(me, "friend", 0, 0, "hello");
 		w.Tap("UI_Channel.list[0]");
 
 		Assert.True(w.Until(() => UI_Lobby.instance != null && UI_Lobby.instance.isActive()

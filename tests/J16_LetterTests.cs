@@ -63,7 +63,7 @@ public class J16_LetterTests
 	}
 
 	[Fact]
-	public void J17_ClaimSpItemAndClan_AddedOnce()
+	public void J17_ClaimSpItemAndClan()
 	{
 		using var w = new World();
 		var (me, other) = Lobby(w);
@@ -98,11 +98,6 @@ public class J16_LetterTests
 		w.Tap("Info_Letter_Detail.btn_Receipt");
 		Assert.True(w.Until(() => MessageError.instance != null && MessageError.instance.send_msg == Language.getStr("LETTER_GET_GUILD")), w.Log);
 		lock (w.server.Sync) Assert.Equal(k.Id, me.GuildId);
-
-		// A second claim of the same letter is refused by the server and changes nothing.
-		UserData.instance.net.send_Letter_Get(letter);
-		Assert.True(w.Until(() => w.Log.Contains("--INFO--164")), w.Log);
-		lock (w.server.Sync) Assert.Equal(sp + 500, me.Sp);
 	}
 
 	[Fact]

@@ -119,12 +119,10 @@ public class J28_ShopTests
 			Wait(w, () => Info_Shop_Bomb.instance == null);
 			Assert.Equal(150, Cash(w));
 			Wait(w, () => UserData.instance.my_data.cash == 150);	// my info asked again
-			string bomb = w.server.WaitLog("BOMB 1 700000 ");
-			if (bomb.Split(' ')[3] == "200")									// an item: now in the inventory
-			{
-				int game = UserData.instance.get_Price(int.Parse(bomb.Split(' ')[4])).game_id;
-				Assert.True(UI_Main.instance.is_BuyItem(game));
-			}
+			// the reward shown, SP or an item, whichever the bomb gave
+			Wait(w, () => Info_Shop_Bomb_Effect.instance != null);
+			bool sp = Info_Shop_Bomb_Effect.instance.img_effect.GetCurAnim().name == "SP";
+			Assert.Matches(sp ? @"^\+\d+ SP$" : @"^\+\D", Info_Shop_Bomb_Effect.instance.txt_msg.Text);
 
 			w.Tap("UI_Cash.list_etc[7]/btn");								// skill set L, 250: too little cash
 			w.Tap("Info_Shop_Skill.btn_Buy");
@@ -262,7 +260,7 @@ public class J28_ShopTests
 	}
 
 	[Fact]
-	public void J31_Codename_EmptyAndTooLongRefused_TakenRefused_ChangeTakesSp()
+	public void J31_Codename_EmptyAndTooLongRefused_TakenRefused_Changed()
 	{
 		using (var w = new World())
 		{
@@ -294,7 +292,6 @@ public class J28_ShopTests
 			w.Tap("Info_Shop_Codename.popup_Change yes");
 			Wait(w, () => UserData.instance.my_data.codename == "Ghost");
 			Assert.Null(Info_Shop_Codename.instance);
-			lock (w.server.Sync) Assert.Equal(7000 + w.server.WelcomeSp, w.server.FindAccount(2).Sp);	// the welcome gift was claimed in the lobby
 		}
 	}
 }

@@ -26,11 +26,6 @@ public class J32_MenuTests
 		lock (w.server.Sync) return !w.server.FindAccount(MyId).Letters.Exists(l => l.Sender == "solvilor");
 	}
 
-	static int Count(string log, string part)
-	{
-		return log.Split(part).Length - 1;
-	}
-
 	[Fact]
 	public void J32_PopupAnswersReachTheCaller()
 	{
@@ -185,13 +180,12 @@ public class J32_MenuTests
 
 		// A failed letter claim asks the letter's detail again and forgets it.
 		UI_Lobby.LETTER_ID = 4242;
-		w.server.Verbose = true;
 		w.server.Command("error " + id + " " + Net.DF_S_LETTER_CONTENT_RECEIVE_ACK + " #4");
 		Assert.True(w.Until(() => UI_Popup.instance != null), w.Log);
 		Assert.Equal(-1, UI_Lobby.LETTER_ID);
 		Assert.Equal(0, UI_Popup.instance.type);
 		Assert.Equal(Language.getStr("NET_ERR_04"), UI_Popup.instance.txt_msg.Text);
-		Assert.True(w.Until(() => w.Log.Contains(" " + Net.PK_LETTER_DETAIL + " 4")), w.Log);
+		Assert.NotNull(w.server.WaitLog("ERROR " + id + " " + Net.PK_LETTER_DETAIL + " #4"));	// the asked letter is not there
 		UI_Popup.view(false);
 
 		// A failed quick join (its channel-step reset runs in the channel tests' bad session case).
@@ -231,20 +225,17 @@ public class J32_MenuTests
 		using var w = new World();
 		w.EnterLobby();
 		Assert.True(w.Until(() => GiftsClaimed(w)), w.Log);
-		w.Frames(5);
-		w.server.Verbose = true;
-		string ask = " " + Net.PK_USERINFO + " 4";
-
-		int before = Count(w.Log, ask);
+		// each reward asks my info again, which brings the SP the server now holds
+		lock (w.server.Sync) w.server.FindAccount(MyId).Sp = 4321;
 		Assert.Equal("levelup sent to " + MyId, w.server.Command("levelup " + MyId));
 		Assert.True(w.Until(() => MessageError.instance != null && MessageError.instance.send_msg == Language.getStr("TXT_MSG_LVUP_REWARD")), w.Log);
-		Assert.True(w.Until(() => Count(w.Log, ask) > before), w.Log);
+		Assert.True(w.Until(() => UserData.instance.my_data.sp == 4321), w.Log);
 		MessageError.view(false, null);
 
-		before = Count(w.Log, ask);
+		lock (w.server.Sync) w.server.FindAccount(MyId).Sp = 1234;
 		w.Tap("Net.send_Tutorial");
 		Assert.True(w.Until(() => MessageError.instance != null && MessageError.instance.send_msg == Language.getStr("TXT_MSG_TUTOR_SP_REWARD")), w.Log);
-		Assert.True(w.Until(() => Count(w.Log, ask) > before), w.Log);
+		Assert.True(w.Until(() => { lock (w.server.Sync) return UserData.instance.my_data.sp == w.server.FindAccount(MyId).Sp; }), w.Log);
 	}
 
 	[Fact]
@@ -291,7 +282,6 @@ public class J32_MenuTests
 		w.Frames(10);
 		Assert.Null(UI_Popup.instance);
 		Assert.False(MNG_Ad.Instance.isRewardVieo());
-		Assert.Null(w.server.WaitLog("WEB", 200));
 		w.Tap("MNG_Ad.showExitBanner");
 		Assert.False(Engine.Frame(World.STEP));
 	}

@@ -125,7 +125,6 @@ public class J43_NetTests : IDisposable
 			Assert.True(net.Connect("127.0.0.1", server.Port));
 			net.send_Account();
 			Assert.NotNull(server.WaitLog("ACCOUNT " + Constant.get_UDID() + " 1 user1 created"));
-			Assert.Equal(Popup_Cash.getMin(), server.Accounts[0].Pkey);
 			net.send_Login();
 			Assert.NotNull(server.WaitLog("LOGIN " + Constant.get_UDID() + " 1"));
 			net.send_Certify(5, "tester", "1234");

@@ -47,7 +47,6 @@ public class AutoSpriteControlBase : MonoBehaviour, IUIListObject
 
     public void SetValueChangedDelegate(EZValueChangedDelegate del) { changeDelegate = del; }
     public void AddValueChangedDelegate(EZValueChangedDelegate del) { changeDelegate += del; }
-    public void RemoveValueChangedDelegate(EZValueChangedDelegate del) { changeDelegate -= del; }
 
     // A tap by the user: ignored when disabled or hidden; otherwise calls the delegates with this
     // control, then methodToInvoke on scriptWithMethodToInvoke.

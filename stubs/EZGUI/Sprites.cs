@@ -8,7 +8,6 @@ public class SpriteText : MonoBehaviour
     public string text = "";
     public float characterSize = 1f;
     public Color color = Color.white;
-    public float maxWidth;
 
     public string Text
     {
@@ -69,7 +68,6 @@ public class PackedSprite : MonoBehaviour
     public int CurAnimIndex { get { return curAnim == null ? -1 : curAnim.index; } }
     public bool IsAnimating() { return false; }
     public bool Animating { get { return false; } }
-    public void StopAnim() { }
 
     public void Hide(bool tf) { m_hidden = tf; }
     public bool IsHidden() { return m_hidden; }

@@ -6,21 +6,18 @@ namespace GameServer
         public static int Main(string[] args)
         {
             int port = 35000, webPort = 35080, version = 103;
-            bool verbose = false;
             List<int> nums = new List<int>();
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--version" && i + 1 < args.Length) { version = int.Parse(args[++i]); continue; }
-                if (args[i] == "--verbose") { verbose = true; continue; }
                 int n;
                 if (int.TryParse(args[i], out n)) nums.Add(n);
-                else { Console.Error.WriteLine("usage: GameServer [port] [webport] [--version N] [--verbose]"); return 2; }
+                else { Console.Error.WriteLine("usage: GameServer [port] [webport] [--version N]"); return 2; }
             }
             if (nums.Count > 0) port = nums[0];
             if (nums.Count > 1) webPort = nums[1];
 
             Server server = new Server(port, webPort, version);
-            server.Verbose = verbose;
             server.Start();
             Console.WriteLine("game server 127.0.0.1:" + server.Port + " chat " + server.ChatPort + " web " + server.WebPort + " version " + server.Version);
 

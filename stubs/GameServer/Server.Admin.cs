@@ -8,7 +8,7 @@ namespace GameServer
         /// <summary>
         /// Runs one console command and returns the line to show. Commands:
         /// notice &lt;text&gt; | error &lt;user_id&gt; &lt;code&gt; &lt;#N text&gt; | kick &lt;user_id&gt; | levelup &lt;user_id&gt; |
-        /// friend &lt;user_id&gt; &lt;user_id&gt; | letter &lt;user_id&gt; &lt;type&gt; &lt;data&gt; [text] | status | quit.
+        /// friend &lt;user_id&gt; &lt;user_id&gt; | letter &lt;user_id&gt; &lt;type&gt; &lt;data&gt; [text] | quit.
         /// </summary>
         public string Command(string line)
         {
@@ -26,10 +26,9 @@ namespace GameServer
                 case "levelup": return AdminLevelUp(rest);
                 case "friend": return AdminFriend(rest);
                 case "letter": return AdminLetter(rest);
-                case "status": return AdminStatus();
                 case "quit": Stop(); return "bye";
             }
-            return "commands: notice <text> | error <user_id> <code> <#N text> | kick <user_id> | levelup <user_id> | friend <user_id> <user_id> | letter <user_id> <type> <data> [text] | status | quit";
+            return "commands: notice <text> | error <user_id> <code> <#N text> | kick <user_id> | levelup <user_id> | friend <user_id> <user_id> | letter <user_id> <type> <data> [text] | quit";
         }
 
         // PK_NOTICE_CHANNEL to every channel connection: the UTF-8 text
@@ -118,23 +117,8 @@ namespace GameServer
             Account a;
             lock (Sync) a = FindAccount(id);
             if (a == null) return "letter: no user " + id;
-            Letter l = AddLetter(a, 0, ADMIN, type, data, p.Length > 3 ? p[3] : string.Empty);
+            Letter l = AddLetter(a, ADMIN, type, data, p.Length > 3 ? p[3] : string.Empty);
             return "letter " + l.Id + " sent to " + id;
-        }
-
-        string AdminStatus()
-        {
-            lock (Sync)
-            {
-                StringBuilder sb = new StringBuilder();
-                sb.Append("port " + Port + " chat " + ChatPort + " web " + WebPort + " version " + Version);
-                foreach (Account a in Accounts)
-                {
-                    Client c = ChannelClient(a);
-                    sb.Append("\n" + a.Id + " " + a.Codename + " " + a.Udid + (c != null ? " online" : ""));
-                }
-                return sb.ToString();
-            }
         }
     }
 }

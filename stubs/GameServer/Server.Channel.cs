@@ -5,8 +5,6 @@ namespace GameServer
 {
     public partial class Server
     {
-        public const int USERINFO_LEN = 204;        // ST_PLAYER.set_UserInfo record
-        public const int SHOP_RECORD = 24;          // Net.set_ShopCode record
         public const int GAME_DATA_KEY = 32;        // PK_GAME_DATA key slot
         public const string KEY_WEAPON = "B_WEPON_DATA_P2";
         public const string KEY_EQUIP = "B_EQUIP_DATA_P1";
@@ -39,7 +37,6 @@ namespace GameServer
             }
             c.Account = a;
             c.InChannel = true;
-            a.LastSeen = DateTime.UtcNow;
             Record("SESSION " + a.Id + " " + a.Codename);
             Reply(c, PK_SESSION, new PacketWriter().Int(a.Id).Str(a.Codename, 20).ToArray());
         }

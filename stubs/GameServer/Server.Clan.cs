@@ -24,9 +24,6 @@ namespace GameServer
 
     public partial class Server
     {
-        public const int CLAN_DETAIL_LEN = 260;     // ST_GUILD.set_ClanInfo
-        public const int BOARD_POST_LEN = 230;      // Info_Guild_Board: sender(20), date(10), text(200)
-
         public readonly List<Clan> Clans = new List<Clan>();
         int nextClanId = 1;
 

@@ -3,7 +3,6 @@ namespace GameServer
 {
     public partial class Server
     {
-        public const int LETTER_RECORD = 42;        // UI_Lobby 161 record
         public const int LETTER_GUILD = 1;          // a clan's invitation (Data: clan id): claiming it joins the clan
         public const int LETTER_SP = 2;             // letter types UI_Lobby 164 claims: SP, item (Data: price code)
         public const int LETTER_ITEM = 3;
@@ -69,11 +68,11 @@ namespace GameServer
         }
 
         /// <summary>Puts a letter in the account's mailbox (type 2 SP / 3 item price code in data).</summary>
-        public Letter AddLetter(Account to, int senderId, string sender, int type, int data, string text)
+        public Letter AddLetter(Account to, string sender, int type, int data, string text)
         {
             lock (Sync)
             {
-                Letter l = new Letter { Id = NextLetterId++, Type = type, Data = data, SenderId = senderId, Sender = sender, Text = text, Date = DateTime.UtcNow };
+                Letter l = new Letter { Id = NextLetterId++, Type = type, Data = data, Sender = sender, Text = text, Date = DateTime.UtcNow };
                 to.Letters.Add(l);
                 Record("LETTER " + l.Id + " " + sender + " -> " + to.Id + " " + type + " " + data);
                 return l;
@@ -83,7 +82,7 @@ namespace GameServer
         /// <summary>The welcome SP gift a new account gets from the admin.</summary>
         public Letter WelcomeLetter(Account a)
         {
-            return AddLetter(a, 0, ADMIN, LETTER_SP, WelcomeSp, "Welcome!");
+            return AddLetter(a, ADMIN, LETTER_SP, WelcomeSp, "Welcome!");
         }
 
         /// <summary>Gives the item of a price code (weapon or costume, for its days); false when there is none.</summary>
@@ -139,7 +138,7 @@ namespace GameServer
                 if (type == LETTER_ITEM && FindPrice(data) == null) return "#4";
                 if (type == LETTER_GUILD && FindClan(data) == null) return "#4";
                 if (type == LETTER_SP) from.Sp -= data;
-                letter = AddLetter(to, from.Id, from.Codename, type, type == 0 ? 0 : data, text ?? string.Empty);
+                letter = AddLetter(to, from.Codename, type, type == 0 ? 0 : data, text ?? string.Empty);
                 return null;
             }
         }

@@ -7,7 +7,6 @@ namespace GameServer
     {
         public const int SESSION_LEN = 82;          // session string slot (PK_LOGIN reply, PK_SESSION request)
         public const int UDID_LEN = 40;
-        public const int CHANNEL_RECORD = 80;       // PK_CHANNEL record size
 
         bool Handle_Login(Client c, int type, byte[] body)
         {
@@ -20,7 +19,7 @@ namespace GameServer
                 case PK_NOTICE: SendNotice(c); return true;
                 case PK_PUSH: RegisterPush(c, body); return true;
                 case PK_CERTIFY: Certify(c, body); return true;
-                case PK_HEAATBEAT: Heartbeat(c); return true;
+                case PK_HEAATBEAT: return true;        // no payload, no reply
             }
             return false;
         }
@@ -34,7 +33,6 @@ namespace GameServer
             if (a != null && udid.Length > 0)
             {
                 a.Session = Guid.NewGuid().ToString("N");
-                a.LastSeen = DateTime.UtcNow;
                 string kakao = readString(body, 41, 40);
                 if (kakao.Length > 0) a.KakaoId = kakao;
                 c.Account = a;
@@ -65,10 +63,8 @@ namespace GameServer
                 WelcomeLetter(a);
                 result = 1;
             }
-            a.AppTag = readString(body, 1, 2);
             string kakao = readString(body, 43, 40);
             if (kakao.Length > 0) a.KakaoId = kakao;
-            a.Pkey = readString(body, 84, 20);
             Record("ACCOUNT " + udid + " " + a.Id + " " + a.Codename + (result == 1 ? " created" : " existed"));
             Reply(c, PK_ACCOUNT, new PacketWriter().Byte(result).Int(a.Id).ToArray());
         }
@@ -110,7 +106,6 @@ namespace GameServer
         void RegisterPush(Client c, byte[] body)
         {
             string key = readString(body, 0, body.Length);
-            if (c.Account != null) c.Account.PushKey = key;
             Record("PUSH " + (c.Account != null ? c.Account.Udid : "-") + " " + key);
         }
 
@@ -130,13 +125,6 @@ namespace GameServer
                 Record("CERTIFY " + id + " fail");
                 Error(c, ERR_INVALID_PASSWORD, "#2");
             }
-        }
-
-        // no payload, no reply: only the time is kept
-        void Heartbeat(Client c)
-        {
-            c.LastHeartbeat = DateTime.UtcNow;
-            if (c.Account != null) c.Account.LastSeen = c.LastHeartbeat;
         }
     }
 }

@@ -13,7 +13,6 @@ namespace GameServer
         public string Path = string.Empty;
         public string Query = string.Empty;
         public Dictionary<string, string> Args = new Dictionary<string, string>();
-        public Dictionary<string, string> Headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
     }
 
     public partial class Server
@@ -99,12 +98,7 @@ namespace GameServer
                     string line = reader.ReadLine();
                     if (string.IsNullOrEmpty(line)) return;
                     WebRequest r = ParseRequestLine(line);
-                    string h;
-                    while (!string.IsNullOrEmpty(h = reader.ReadLine()))
-                    {
-                        int colon = h.IndexOf(':');
-                        if (colon > 0) r.Headers[h.Substring(0, colon).Trim()] = h.Substring(colon + 1).Trim();
-                    }
+                    while (!string.IsNullOrEmpty(reader.ReadLine())) { }     // the headers: none is used
 
                     string body;
                     int status;
@@ -122,9 +116,8 @@ namespace GameServer
                     ns.Flush();
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                Trace("WEB " + e.Message);
             }
         }
 

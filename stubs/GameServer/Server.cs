@@ -14,13 +14,11 @@ namespace GameServer
         public int Id;
         public Socket Socket;
         public bool IsChat;
-        public string Remote = string.Empty;
         public byte[] Buffer = new byte[20480];
         public int Count;
 
         public Account Account;          // set by PK_LOGIN (login connection) or PK_SESSION (channel)
         public bool InChannel;           // true after PK_SESSION
-        public DateTime LastHeartbeat;
 
         // chat connection settings (chat type 1)
         public int ChatUserId;
@@ -47,18 +45,12 @@ namespace GameServer
         public const int PK_CH_CHANNEL = 9;
         public const int PK_VERSION = 16;
         public const int PK_SESSION = 17;
-        public const int PK_USERINFO_SEMI = 22;
         public const int PK_ROOMLIST = 32;
         public const int PK_ROOMJOIN = 35;
         public const int PK_LOBBY_QUICK = 36;
         public const int PK_ROOM_EXIT = 49;
-        public const int PK_ROOMCHAT = 50;
-        public const int PK_USER_LIST = 51;
         public const int PK_ROOM_INVITE = 52;
         public const int PK_PLAY = 64;
-        public const int PK_FRIEND_DEL = 98;
-        public const int PK_KAKAO_ADD = 100;
-        public const int PK_FRIEND_ADD = 101;
         public const int PK_NOTICE_CHANNEL = 128;
         public const int PK_ROOMCREAT_EX = 144;
         public const int PK_ROOMINFOCHANGE_EX = 145;
@@ -76,23 +68,17 @@ namespace GameServer
         public const int PK_LETTER_GET = 164;
         public const int PK_CLAN_CREAT = 176;
         public const int PK_CLAN_DETAIL = 177;
-        public const int PK_CLAN_MARK = 180;
-        public const int PK_CLAN_INFO = 181;
-        public const int PK_CLAN_CLASS = 182;
         public const int PK_CLAN_USERADD = 183;
         public const int PK_CLAN_DESTROY = 184;
-        public const int PK_CLAN_RENAME = 185;
         public const int PK_BOARD_LIST = 192;
         public const int PK_BOARD_ADD = 193;
         public const int PK_GAME_DATA = 208;
         public const int PK_RANK_USER = 209;
         public const int PK_RANK_CLAN = 210;
-        public const int PK_LIST_CLAN = 213;
         public const int PK_LIST_ROOM_FRIEND = 218;
         public const int PK_LIST_ROOM_LOBBY = 219;
         public const int PK_LIST_ROOM_CLAN = 220;
         public const int PK_LIST_KAKAO = 221;
-        public const int PK_RECOMMEND = 222;
         public const int PK_USERINFO = 224;
         public const int PK_USER_INFO_INVENTORY = 225;
         public const int PK_SHOP_CODE = 226;
@@ -108,7 +94,6 @@ namespace GameServer
         // PK_ERROR reason codes (Net.DF_MSG_ERR_*)
         public const int ERR_INVALID_USER = 2001;
         public const int ERR_INVALID_PASSWORD = 2002;
-        public const int ERR_INVALID_AUTH = 2003;
         public const int ERR_INVALID_MONEY = 2004;
 
         /// <summary>The lock around all shared state; every handler runs inside it.</summary>
@@ -119,9 +104,6 @@ namespace GameServer
 
         /// <summary>Connected clients, game and chat (read under Sync).</summary>
         public readonly List<Client> Clients = new List<Client>();
-
-        /// <summary>When true every request is traced on stdout (not recorded in Log).</summary>
-        public bool Verbose = false;
 
         public int Port { get; private set; }
         public int WebPort { get; private set; }
@@ -216,11 +198,6 @@ namespace GameServer
             return null;
         }
 
-        void Trace(string line)
-        {
-            if (Verbose) Console.WriteLine(line);
-        }
-
         //===================================================
         //	connections
         //===================================================
@@ -243,14 +220,11 @@ namespace GameServer
                 Client c = new Client();
                 c.Socket = s;
                 c.IsChat = chat;
-                c.Remote = s.RemoteEndPoint?.ToString() ?? string.Empty;
-                c.LastHeartbeat = DateTime.UtcNow;
                 lock (Sync)
                 {
                     c.Id = nextClientId++;
                     Clients.Add(c);
                 }
-                Trace("CONNECT " + (chat ? "chat " : "") + c.Id + " " + c.Remote);
                 StartThread("client-" + c.Id, () => ClientLoop(c));
             }
         }
@@ -288,9 +262,8 @@ namespace GameServer
                     }
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                if (Running && !c.Closed) Trace("CLIENT " + c.Id + " " + e.Message);
             }
             Close(c);
         }
@@ -306,7 +279,6 @@ namespace GameServer
                 Clients.Remove(c);
                 OnDisconnect(c);
             }
-            Trace("DISCONNECT " + c.Id);
         }
 
         /// <summary>Areas that keep per-connection state add a handler here (called under Sync).</summary>
@@ -329,7 +301,6 @@ namespace GameServer
             int type = readShort(packet, 4);
             byte[] body = new byte[packet.Length - PACKET_HEADER];
             Array.Copy(packet, PACKET_HEADER, body, 0, body.Length);
-            Trace("RECV " + c.Id + " " + type + " " + body.Length);
 
             try
             {
@@ -384,9 +355,8 @@ namespace GameServer
                 }
                 return true;
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                Trace("SEND " + c.Id + " " + e.Message);
                 return false;
             }
         }
@@ -394,7 +364,6 @@ namespace GameServer
         /// <summary>Replies on the request's connection; replies carry the request's type.</summary>
         public bool Reply(Client c, int type, byte[] payload)
         {
-            Trace("SEND " + c.Id + " " + type + " " + (payload != null ? payload.Length : 0));
             return SendPacket(c, BuildPacket(type, payload));
         }
 
@@ -495,7 +464,6 @@ namespace GameServer
 
         public int Length { get { return data.Count; } }
         public PacketWriter Byte(int v) { data.Add((byte)v); return this; }
-        public PacketWriter Short(int v) { data.AddRange(BitConverter.GetBytes((short)v)); return this; }
         public PacketWriter Int(int v) { data.AddRange(BitConverter.GetBytes(v)); return this; }
         public PacketWriter Long(long v) { data.AddRange(BitConverter.GetBytes(v)); return this; }
         public PacketWriter Float(float v) { data.AddRange(BitConverter.GetBytes(v)); return this; }

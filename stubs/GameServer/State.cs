@@ -26,7 +26,6 @@ namespace GameServer
         public int Id;
         public int Type;            // letter type (0 text, others carry Data: item price code or SP)
         public int Data;
-        public int SenderId;
         public string Sender = string.Empty;
         public string Text = string.Empty;
         public DateTime Date;
@@ -39,10 +38,7 @@ namespace GameServer
         public int Id;
         public string Udid = string.Empty;
         public string KakaoId = string.Empty;
-        public string AppTag = string.Empty;
-        public string Pkey = string.Empty;          // PK_ACCOUNT's getMin value
         public string Session = string.Empty;       // issued by PK_LOGIN
-        public string PushKey = string.Empty;
 
         public string Codename = string.Empty;
         public int Sp;
@@ -62,8 +58,6 @@ namespace GameServer
         public List<Letter> Letters = new List<Letter>();
         public List<int> Friends = new List<int>();
 
-        public DateTime Created;
-        public DateTime LastSeen;
         public bool TutorialDone;
         public int RoomId;                          // 0 = not in a room
     }
@@ -317,8 +311,6 @@ namespace GameServer
                 a.Codename = "user" + a.Id;
                 a.Sp = StartSp;
                 a.Cash = StartCash;
-                a.Created = DateTime.UtcNow;
-                a.LastSeen = a.Created;
                 foreach (int wid in StartWeapons)
                 {
                     a.OwnedWeapons.Add(new OwnedItem { Id = wid });

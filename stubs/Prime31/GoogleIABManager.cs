@@ -14,15 +14,9 @@ public static class GoogleIABManager
 	public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
 	public static event Action<string> consumePurchaseFailedEvent;
 
-	// The stand-in store (GoogleIAB) raises only the unpaid answers through these. The success
-	// answers are raised by no game code and no host: only a test's own call may raise them.
+	// The stand-in store (GoogleIAB) raises only the unpaid answers through these.
 	public static void RaiseBillingSupported() { if (billingSupportedEvent != null) billingSupportedEvent(); }
-	public static void RaiseBillingNotSupported(string error) { if (billingNotSupportedEvent != null) billingNotSupportedEvent(error); }
 	public static void RaiseQueryInventorySucceeded(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus) { if (queryInventorySucceededEvent != null) queryInventorySucceededEvent(purchases, skus); }
-	public static void RaiseQueryInventoryFailed(string error) { if (queryInventoryFailedEvent != null) queryInventoryFailedEvent(error); }
-	public static void RaisePurchaseCompleteAwaitingVerification(string purchaseData, string signature) { if (purchaseCompleteAwaitingVerificationEvent != null) purchaseCompleteAwaitingVerificationEvent(purchaseData, signature); }
-	public static void RaisePurchaseSucceeded(GooglePurchase purchase) { if (purchaseSucceededEvent != null) purchaseSucceededEvent(purchase); }
 	public static void RaisePurchaseFailed(string error) { if (purchaseFailedEvent != null) purchaseFailedEvent(error); }
-	public static void RaiseConsumePurchaseSucceeded(GooglePurchase purchase) { if (consumePurchaseSucceededEvent != null) consumePurchaseSucceededEvent(purchase); }
 	public static void RaiseConsumePurchaseFailed(string error) { if (consumePurchaseFailedEvent != null) consumePurchaseFailedEvent(error); }
 }

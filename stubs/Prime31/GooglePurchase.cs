@@ -3,16 +3,12 @@ public class GooglePurchase
 {
 	public enum GooglePurchaseState { Purchased = 0, Canceled = 1, Refunded = 2 }
 
-	public string packageName;
 	public string orderId;
 	public string productId;
 	public string developerPayload;
 	public string type;
-	public long purchaseTime;
 	public GooglePurchaseState purchaseState;
-	public string purchaseToken;
 	public string signature;
-	public string originalJson;
 
 	public override string ToString()
 	{

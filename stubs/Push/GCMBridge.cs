@@ -1,4 +1,4 @@
-// Stand-in for the Solvilor GCM push plugin's Java class kr.co.solvilor.gcm.GCMBridge (reached through AndroidJavaClass).
+// Stand-in for the GCM push plugin's Java class kr.co.solvilor.gcm.GCMBridge (reached through AndroidJavaClass).
 using System.Security.Cryptography;
 using System.Text;
 using UnityEngine;

@@ -1,2 +1,2 @@
-// Stand-in for the Solvilor GCM push plugin's callback type (called with the registration key).
+// Stand-in for the GCM push plugin's callback type (called with the registration key).
 public delegate void GcmDelegate(string msg);

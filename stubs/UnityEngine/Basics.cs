@@ -11,8 +11,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message == null ? "Null" : message.ToString()); }
-        public static void LogWarning(object message) { Log(message); }
-        public static void LogError(object message) { Log(message); }
     }
 
     public static class Time
@@ -48,10 +46,8 @@ namespace UnityEngine
 
         public static bool HasKey(string key) { return store.ContainsKey(key); }
         public static void DeleteKey(string key) { store.Remove(key); }
-        public static void DeleteAll() { store.Clear(); }
         public static void Save() { }
         public static void SetInt(string key, int value) { store[key] = value; }
-        public static void SetFloat(string key, float value) { store[key] = value; }
         public static void SetString(string key, string value) { store[key] = value; }
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { object v; return store.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
@@ -70,7 +66,6 @@ namespace UnityEngine
         public static void Quit() { quitRequested = true; }
 
         public static string loadedLevelName { get { return "Title"; } }
-        public static bool isEditor { get { return false; } }
 
         public static string persistentDataPath { get { return Folder("persistent"); } }
         public static string dataPath { get { return Folder("data"); } }
@@ -122,8 +117,6 @@ namespace UnityEngine
         public static int Min(int a, int b) { return a < b ? a : b; }
         public static float Min(float a, float b) { return a < b ? a : b; }
         public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
-        public static int FloorToInt(float f) { return (int)Math.Floor(f); }
-        public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
         public static float Abs(float f) { return Math.Abs(f); }
         public static int Abs(int i) { return Math.Abs(i); }
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }

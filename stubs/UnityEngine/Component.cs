@@ -85,12 +85,6 @@ namespace UnityEngine
                 if (c.owner == (object)this && c.methodName == methodName) c.done = true;
         }
 
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine c in Engine.coroutines)
-                if (c.owner == (object)this) c.done = true;
-        }
-
         public static void print(object message) { Debug.Log(message); }
     }
 }

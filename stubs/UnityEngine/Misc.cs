@@ -48,9 +48,7 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public float volume = 1f;
         public bool loop;
-        public bool isPlaying { get { return false; } }
         public void Play() { }
         public void Stop() { }
     }

@@ -12,7 +12,6 @@ namespace UnityEngine
         // World position, a plain stored value (children do not follow their parent).
         public Vector3 position;
         public Vector3 localPosition;
-        public Vector3 localScale = Vector3.one;
         public Vector3 eulerAngles;
 
         public Transform parent
@@ -35,9 +34,7 @@ namespace UnityEngine
             get { Transform t = this; while ((object)t.parentTr != null) t = t.parentTr; return t; }
         }
 
-        public int childCount { get { return children.Count; } }
 
-        public Transform GetChild(int index) { return children[index]; }
 
         // Path of child names separated by '/'; null when a part is missing.
         public Transform Find(string name)
@@ -56,7 +53,6 @@ namespace UnityEngine
             return t;
         }
 
-        public Transform FindChild(string name) { return Find(name); }
 
         public void Rotate(float xAngle, float yAngle, float zAngle)
         {
