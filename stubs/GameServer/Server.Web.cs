@@ -38,7 +38,7 @@ namespace GameServer
             return r.Args.TryGetValue(key, out v) ? v : string.Empty;
         }
 
-        // MNG_Ad.sendBonusSP: Id=<user id>&Type=2&Data=<sp> -> an SP gift letter from "solvilor"
+        // MNG_Ad.sendBonusSP: Id=<user id>&Type=2&Data=<sp> -> an SP gift letter from ADMIN
         int WebGift(WebRequest r, out string body)
         {
             int id, type, sp;
@@ -49,7 +49,7 @@ namespace GameServer
                 body = "bad gift";
                 return 400;
             }
-            a.Letters.Add(new Letter { Id = NextLetterId++, Type = 2, Data = sp, Sender = "solvilor", Text = Arg(r, "WhyInput"), Date = DateTime.Now });
+            AddLetter(a, ADMIN, LETTER_SP, sp, Arg(r, "WhyInput"));
             Record("GIFT " + id + " " + sp);
             body = "OK";
             return 200;
