@@ -410,8 +410,6 @@ public class UI_Main : MonoBehaviour {
 			case Packet.DF_S_MYINFO_GRP_ACK:
 				set_Rcv_Myinfo(data);
 
-				if(UI_Friend.instance!=null)
-					UI_Friend.instance.set_Receive(flag , data);
 				if(UI_Channel.instance!=null && UI_Channel.instance.isActive())
 				{
 					UI_Channel.instance.set_Receive(flag , data);			
@@ -432,6 +430,10 @@ public class UI_Main : MonoBehaviour {
 				{
 					UI_Room.instance.set_Receive(flag , data);								
 				}					
+				else if(UI_Friend.instance!=null)
+				{
+					UI_Friend.instance.set_Receive(flag , data);
+				}
 				
 				break;	
 			

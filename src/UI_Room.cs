@@ -95,7 +95,7 @@ public class UI_Room : MonoBehaviour
 
 	/// <summary>
 	/// 146: the room record; players not known yet are asked (PK_USERINFO).
-	/// 224: a seated player's info.
+	/// 224: a seated player's info; any other player's goes on to the list opened over the room.
 	/// </summary>
 	public void set_Receive(int flag, byte[] data)
 	{
@@ -115,7 +115,11 @@ public class UI_Room : MonoBehaviour
 		{
 			int id = Net.readInt(data, 0);
 			if(room.get_Index(id) < 0)
+			{
+				if(UI_Friend.instance != null)
+					UI_Friend.instance.set_Receive(flag, data);
 				return;
+			}
 			ST_PLAYER st = room.get_Data(id);
 			if(st == null)
 				st = room.get_BlankData();

@@ -270,9 +270,13 @@ public class J08_LobbyTests
 		Assert.True(w.Until(() => UI_Friend.instance.scroll_clan.Count == 1), "clan list\n" + w.Log);
 		Assert.Equal(p3.Codename, UI_Friend.instance.scroll_clan.GetItem(0).transform.GetComponent<ST_PLAYER>().codename);
 
-		// the invited player joins while the list is open: his info still fills the room's slot
+		// the invited player joins while the lobby tab lists him: his info fills the room's slot and
+		// opens no detail
+		w.Tap("UI_Friend.btn_User");
+		Assert.True(w.Until(() => users.Count == 2), "lobby list\n" + w.Log);
 		Assert.Null(w.server.JoinRoom(p2.Id, slot));
 		Assert.True(w.Until(() => Slot(1) == p2.Codename), "joined player not shown\n" + w.Log);
+		Assert.Null(UI_Detail.instance);
 	}
 
 	[Fact]
