@@ -470,8 +470,8 @@ public class UI_Cash : MonoBehaviour
 
     public int wpIndex = 1;
     /// <summary>
-    /// Returns 2 when it adds the CASH and CASH_MC rows, or 0 when the list already had rows. The
-    /// row names are what btn_WeaponTDP matches.
+    /// Returns 3 when it adds the CASH, CASH_MC and CASH_PP rows, or 0 when the list already had
+    /// rows. The row names are what btn_WeaponTDP matches.
     /// </summary>
     public int set_ShopTDP(UIScrollList list)
     {
@@ -495,6 +495,16 @@ public class UI_Cash : MonoBehaviour
             title = t.Find("text").transform.GetComponent<SpriteText>();
             title.Text = "หักเงินผ่านมือถือ";
             t.name = "CASH_MC";
+
+            wpIndex++;
+
+            //prepaid card refill
+            list_item = list.CreateItem(item_cash);
+            t = list_item.transform;
+
+            title = t.Find("text").transform.GetComponent<SpriteText>();
+            title.Text = "เติมเงินผ่านบัตรเงินสด";
+            t.name = "CASH_PP";
 
             wpIndex++;
         }

@@ -56,7 +56,7 @@ public class J28_ShopTests
 			Wait(w, () => UI_Cash.instance != null && UI_Cash.instance.isActive());
 			w.Frames(2);
 			UIScrollList list = UI_Cash.instance.list_weapon;
-			Assert.Equal(5, list.Count);
+			Assert.Equal(6, list.Count);
 			Assert.Equal("CASH", ((UIListItemContainer)list.GetItem(0)).gameObject.name);
 			Assert.Equal("CASH_MC", ((UIListItemContainer)list.GetItem(1)).gameObject.name);
 			Assert.Equal("ON", RowWeapon(list, "M16_Gold").img_soldout.GetCurAnim().name);			// owned
@@ -88,11 +88,11 @@ public class J28_ShopTests
 			// ETC: bombs then skill sets, each opening its popup
 			w.Tap("UI_Cash.btn_Etc_Change");
 			Wait(w, () => UI_Cash.instance.list_etc.gameObject.active);
-			Assert.Equal(8, UI_Cash.instance.list_etc.Count);
-			w.Tap("UI_Cash.list_etc[3]/btn");
+			Assert.Equal(9, UI_Cash.instance.list_etc.Count);
+			w.Tap("UI_Cash.list_etc[4]/btn");
 			Assert.Equal("120", Info_Shop_Bomb.instance.txt_price.Text);
 			w.Tap("Info_Shop_Bomb.btn_Exit");
-			w.Tap("UI_Cash.list_etc[5]/btn");
+			w.Tap("UI_Cash.list_etc[6]/btn");
 			Assert.NotNull(Info_Shop_Skill.instance);
 			w.Tap("Info_Shop_Skill.btn_Exit");
 
@@ -114,7 +114,7 @@ public class J28_ShopTests
 			Lobby(w);
 			w.Tap("UI_Lobby.btn_Cash");
 			w.Tap("UI_Cash.btn_Etc_Change");
-			w.Tap("UI_Cash.list_etc[2]/btn");								// bomb S, 50
+			w.Tap("UI_Cash.list_etc[3]/btn");								// bomb S, 50
 			w.Tap("Info_Shop_Bomb.btn_Buy");
 			Wait(w, () => Info_Shop_Bomb.instance == null);
 			Assert.Equal(150, Cash(w));
@@ -124,7 +124,7 @@ public class J28_ShopTests
 			bool sp = Info_Shop_Bomb_Effect.instance.img_effect.GetCurAnim().name == "SP";
 			Assert.Matches(sp ? @"^\+\d+ SP$" : @"^\+\D", Info_Shop_Bomb_Effect.instance.txt_msg.Text);
 
-			w.Tap("UI_Cash.list_etc[7]/btn");								// skill set L, 250: too little cash
+			w.Tap("UI_Cash.list_etc[8]/btn");								// skill set L, 250: too little cash
 			w.Tap("Info_Shop_Skill.btn_Buy");
 			Assert.Equal(string.Format(Language.getStr("MOVE_CASH"), 100), Msg());
 			w.Tap("UI_Main.popup_CashWindow yes");
@@ -132,7 +132,7 @@ public class J28_ShopTests
 			w.Tap("UI_Item_Cash.btn_Exit");
 			w.Tap("Info_Shop_Skill.btn_Exit");
 
-			w.Tap("UI_Cash.list_etc[5]/btn");								// skill set S, 80
+			w.Tap("UI_Cash.list_etc[6]/btn");								// skill set S, 80
 			w.Tap("Info_Shop_Skill.btn_Buy");
 			Wait(w, () => Info_Shop_Skill.instance == null);
 			Assert.Equal(70, Cash(w));
@@ -191,6 +191,10 @@ public class J28_ShopTests
 			Assert.Contains("[WebView] http://charging.example/MobileCharging/ProfileAuthen.aspx?AppID=YOUR_APP_ID&EncryptSecret=" + md5
 				+ "&DeviceID=" + Constant.get_UDID() + "&MobileAccountID=" + UserData.instance.my_data.id + "&Price=150", w.Log);
 			Assert.Null(UI_Item_CashTDP.instance);
+
+			// the prepaid-card row opens the refill page for this player
+			w.Tap("UI_Cash.list_weapon[2]/btn");
+			Assert.Contains("[WebView] https://billing.example/mobile/ppcardrefill.asp?guserno=" + UserData.instance.my_data.id + "&", w.Log);
 		}
 	}
 
