@@ -255,10 +255,13 @@ public class J32_MenuTests
 		// Yes to the offer plays the video; its end sends the bonus request through the web port.
 		Assert.True(PopupShows("--Reward SP--", "Can you recieve Reward SP Point?"), w.Log);
 		UI_Popup.instance.yes.Tap();
-		// The stand-in's video ends at once: one video, one bonus.
+		// The video ends on a later frame: one video, one bonus, and the thank-you stays up until OK.
+		Assert.True(w.Until(() => PopupShows("--INFO--", "Thank you ,Recieved SP!")), w.Log);
 		string gift = w.server.WaitLog("GIFT " + MyId + " ");
 		Assert.NotNull(gift);
 		int gifts = int.Parse(gift.Split(' ')[2]);
+		w.Tap("UI_Popup.btn_Ok");
+		Assert.Null(UI_Popup.instance);
 
 		// The lobby claims the gifts from "solvilor" when it shows again.
 		w.Tap("UI_Lobby.view false");

@@ -1,5 +1,5 @@
-// Stand-in for the AdColony video-ad SDK. Every zone has a video; showing one "plays" it at once
-// and reports it finished.
+// Stand-in for the AdColony video-ad SDK. Every zone has a video; showing one "plays" it and
+// reports it finished on a later frame, as the SDK does once the video has played.
 using UnityEngine;
 
 public static class AdColony
@@ -26,7 +26,17 @@ public static class AdColony
 	public static bool ShowVideoAd(string zone_id)
 	{
 		Debug.Log("[AdColony] would show a video for zone " + zone_id);
-		if (OnVideoFinished != null) OnVideoFinished(true);
+		new GameObject("AdColony").AddComponent<AdColonyVideo>();
 		return true;
+	}
+}
+
+// The shown video: it reports the finish on its first update and goes.
+public class AdColonyVideo : MonoBehaviour
+{
+	void Update()
+	{
+		if (AdColony.OnVideoFinished != null) AdColony.OnVideoFinished(true);
+		Destroy(gameObject);
 	}
 }
