@@ -100,7 +100,7 @@ public class UI_Inventory : MonoBehaviour
 			UIListItemContainer row = list.CreateItem(item_equip);
 			row.gameObject.name = "" + game_id;
 			row.transform.Find("txt_name").GetComponent<SpriteText>().Text = c.Name;
-			row.transform.Find("txt_day").GetComponent<SpriteText>().Text = get_TimeText(UserData.instance.my_data.get_ExpireDay(false, game_id));
+			row.transform.Find("txt_day").GetComponent<SpriteText>().Text = get_TimeText(UserData.instance.my_data.get_ExpireDay(false, game_id) - 1);
 			set_Check();
 		}
 	}
