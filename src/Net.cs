@@ -171,7 +171,7 @@ public class Net : MonoBehaviour
     /// <summary>
     /// Returns early when a socket is already connected. Otherwise it resets the receive state and
     /// blocks in a synchronous connect, then posts the first asynchronous receive. Any exception is
-    /// logged and reported as false.
+    /// logged, closes the new socket and is reported as false.
     /// </summary>
     public bool Connect(string ip, int port)
     {
@@ -200,6 +200,7 @@ public class Net : MonoBehaviour
         catch (Exception e)
         {
             Debug.Log("Socket Connect Fail !!!!" + e.Message);
+            if (sock != null) sock.Close();
         }
         return false;
     }
@@ -1298,8 +1299,8 @@ public class Net : MonoBehaviour
     public static string readStringU(byte[] ary, int ind, int len) { int end = len; for (int i = 0; i < len; i++) { if (ary[ind + i] == 0x00) { end = i; break; } } string str = enc.GetString(ary, ind, end); return str; }
 
     /// <summary>
-    /// Shutdown, disconnect and close run in order. An exception partway stops the later steps and
-    /// is only logged. sock is left non-null, so isConnect relies on Connected going false.
+    /// Shutdown, disconnect and close run in order. An exception partway is logged and the socket
+    /// is still closed. sock is left non-null, so isConnect relies on Connected going false.
     /// </summary>
     public void Shutdown(string msg)
     {
@@ -1314,6 +1315,7 @@ public class Net : MonoBehaviour
         catch (Exception e)
         {
             Debug.Log("Shutdown = " + e.Message);
+            sock.Close();
         }
     }
 

@@ -34,6 +34,7 @@ public class J01_LoginTests
 		{
 			Assert.True(w.Until(() => UI_Popup.instance != null));
 			Assert.Equal(Language.getStr("network fail"), UI_Popup.instance.txt_msg.Text);
+			Assert.True(J43_NetTests.Released(UserData.instance.net));		// the failed connect keeps no socket open
 		}
 	}
 

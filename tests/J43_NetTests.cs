@@ -54,6 +54,14 @@ public class J43_NetTests : IDisposable
 		}
 	}
 
+	// The socket Net holds is released once its handle is closed.
+	public static bool Released(Net net)
+	{
+		Socket s = (Socket)typeof(Net).GetField("sock", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(net);
+		for (int i = 0; i < 400 && !s.SafeHandle.IsClosed; i++) Thread.Sleep(5);
+		return s.SafeHandle.IsClosed;
+	}
+
 	bool Queued(int n)
 	{
 		for (int i = 0; i < 200 && net.rcv_list.Count < n; i++) Thread.Sleep(5);
