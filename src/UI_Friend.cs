@@ -84,6 +84,7 @@ public class UI_Friend : MonoBehaviour
 
 		txt_listnone.Text = string.Empty;
 		panel.BringIn();
+		state = 0;	// the first load is no tap: btn_User plays no click for it
 		btn_User();
 
         LoadingBar.view(2.0f, panel.transform);
@@ -148,9 +149,8 @@ public class UI_Friend : MonoBehaviour
 		}
 		else if (flag == 220 || flag == 218 || flag == 219)
 		{
-			// All three list replies go to whichever scroll list matches the current state. A
-			// reply that arrives after the tab has changed fills the new tab.
-			add_ListComponent(data, get_ScrollList());
+			// Each list reply fills the tab it was asked for, even when the tab has changed since.
+			add_ListComponent(data, flag == 218 ? scroll_friend : (flag == 219 ? scroll_user : scroll_clan));
 			LoadingBar.view(false);
 		}	
 
@@ -324,7 +324,7 @@ public class UI_Friend : MonoBehaviour
 		if (instance == null)
 			return;
         LoadingBar.view(2.0f);
-		// state is only 0 before view() sets it, so the click sound is skipped in that case.
+		// state is 0 only for Start's first load, so that load plays no click sound.
 		if (state != 0)
 			UI_Main.instance.snd_check.Play();
 		is_set = false;

@@ -270,6 +270,13 @@ public class J08_LobbyTests
 		Assert.True(w.Until(() => UI_Friend.instance.scroll_clan.Count == 1), "clan list\n" + w.Log);
 		Assert.Equal(p3.Codename, UI_Friend.instance.scroll_clan.GetItem(0).transform.GetComponent<ST_PLAYER>().codename);
 
+		// two tabs tapped before the first list comes: each list fills its own tab
+		Program.Deliver("UI_Friend.btn_Friend");
+		w.Tap("UI_Friend.btn_Clan");
+		Assert.True(w.Until(() => UI_Friend.instance.scroll_friend.Count == 1 && UI_Friend.instance.scroll_clan.Count == 1, 300), "lists crossed\n" + w.Log);
+		w.Frames(10);
+		Assert.Equal(1, UI_Friend.instance.scroll_clan.Count);
+
 		// the invited player joins while the lobby tab lists him: his info fills the room's slot and
 		// opens no detail
 		w.Tap("UI_Friend.btn_User");
