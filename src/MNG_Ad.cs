@@ -41,7 +41,7 @@ public class MNG_Ad : MonoBehaviour
 	private bool isApplovin;
 
 	void Awake() {
-		if(_Instance)
+		if(!_Instance)
 		DontDestroyOnLoad (this.transform.gameObject);
 	}
 	void OnApplicationQuit()
@@ -52,7 +52,7 @@ public class MNG_Ad : MonoBehaviour
 	void OnDisable()
 	{
 		if (_Instance != null) {
-			Destroy (transform);
+			Destroy (gameObject);
 			_Instance = null;
 		}
 	}
@@ -175,7 +175,7 @@ public class MNG_Ad : MonoBehaviour
 		}
 	}
 	public void cbLoadAd ( string msg ){
-		if(msg != string.Empty || msg != null){
+		if(msg != string.Empty && msg != null){
 			 isLoadedAd = true;
 			Debug.Log("#W- cbLoadAD:"+msg);
 			bshowAd = false;
@@ -233,7 +233,7 @@ public class MNG_Ad : MonoBehaviour
 	public void showMobileCoreFullBanner(bool isFinish){
 		Debug.Log("#A:MOBILECORE FULL");
 	 	bool isMoble = AdMobileCore.ShowOfferWall(isFinish, "MNG_Ad", "ExitApp");
-		if(!isMoble){
+		if(!isMoble && isFinish){
 			ExitApp(string.Empty);
 		}
 	}

@@ -270,6 +270,11 @@ public class J32_MenuTests
 		Assert.Equal(sp + gifts, me.Sp);
 		Assert.Single(w.server.LogSnapshot(), l => l.StartsWith("GIFT "));
 
+		// More games: the fourth shows the offer wall, which does not show, and nothing quits.
+		for (int i = 0; i < 4; i++) w.Tap("MNG_Ad.showMoreGames");
+		Assert.Contains("[MobileCore] would show the offer wall (finish: False)", w.Log);
+		Assert.True(Engine.Frame(World.STEP));
+
 		// The exit banner quits.
 		w.Tap("MNG_Ad.showExitBanner");
 		Assert.False(Engine.Frame(World.STEP));
