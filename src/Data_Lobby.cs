@@ -243,12 +243,11 @@ public class Constant : Data
     // change font size
     public static float GetFontAutoSize(SpriteText text, string str, int max)
     {
-        // Shrinks the size one step at a time until the string fits within max. If it never fits,
-        // the loop does not end, and the size can fall to zero or below.
+        // Shrinks the size one step at a time until the string fits within max, or the size is 1.
         while (true)
         {
             float width = text.GetWidth(str);
-            if (width > max)
+            if (width > max && text.characterSize > 1)
             {
                 text.SetCharacterSize(text.characterSize - 1);
             }
@@ -387,10 +386,9 @@ public class Constant : Data
             foreach (DictionaryEntry d_vv in vv)
             {
                 Debug.Log("=====" + d_vv.Key + "," + d_vv.Value);
-                // The key and the value are checked separately against the whole dictionary, so a
-                // pair matches when its key is any key in _key and its value is any value in _key,
-                // not necessarily the same pair. The first match ends the search.
-                if (_key.ContainsKey((string)(d_vv.Key)) && _key.ContainsValue((string)(d_vv.Value)))
+                // A pair matches when its key is in _key with that same value. The first match
+                // ends the search.
+                if (_key.ContainsKey((string)(d_vv.Key)) && _key[(string)(d_vv.Key)] == (string)(d_vv.Value))
                 {
                     return vv;
                 }
@@ -445,9 +443,9 @@ public class Grade
     {
         this.index = a;
         this.score = b;
-        // Index 0 holds the English name and index 1 the Korean one, matching the LANGUAGE values
-        // that getName reads.
-        rank = new string[2] { name_eng, name_han };
+        // Index 0 holds the English name and index 1 the Korean one; the other LANGUAGE values that
+        // getName reads (2 to 6) get the English name.
+        rank = new string[7] { name_eng, name_han, name_eng, name_eng, name_eng, name_eng, name_eng };
         sub_class = d;
     }
 
@@ -461,9 +459,8 @@ public class Grade
 
     public string getName()
     {
-        // LANGUAGE indexes the rank array directly: the two-name constructor holds only indices 0
-        // and 1, and the seven-name one 0 to 6, so any other value throws
-        // IndexOutOfRangeException. The default of 6 works only with the seven-name constructor.
+        // LANGUAGE indexes the rank array directly: both constructors fill indices 0 to 6, so any
+        // other value throws IndexOutOfRangeException.
         return rank[Constant.LANGUAGE];
     }
 }

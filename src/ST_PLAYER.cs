@@ -146,6 +146,9 @@ public class ST_PLAYER : MonoBehaviour
 			{
 				edate[i] = 0;
 			}
+			i_grade = 0;
+			cash = 0;
+			state = 0;
 			return;
 		}
 
