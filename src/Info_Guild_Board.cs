@@ -105,13 +105,13 @@ public class Info_Guild_Board : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// 0xc0 fills the notice and the list from a packet; 0xc1 follows a post and asks for the list
-	/// again.
+	/// PK_BOARD_LIST fills the notice and the list from a packet; PK_BOARD_ADD follows a post and asks
+	/// for the list again.
 	/// </summary>
 	public void set_Receive(int flag, byte[] data){
 		switch(flag){
 			// 값 읽어들이기
-			case 0xc0:{
+			case Net.PK_BOARD_LIST:{
 				int noticeID = Net.readInt(data, 0);
 				int cnt = Net.readInt(data, 4);
 				// The layout is notice id at 0, count at 4, notice text at 8, then the entries
@@ -151,7 +151,7 @@ public class Info_Guild_Board : MonoBehaviour {
 			}
 			break;
 
-			case 0xc1:{
+			case Net.PK_BOARD_ADD:{
 				UserData.instance.net.send_Board_List(UserData.instance.my_data.guild_id, 0, 50);
 			}
 			break;

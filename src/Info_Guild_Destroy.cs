@@ -46,8 +46,8 @@ public class Info_Guild_Destroy : MonoBehaviour {
 
 	public void set_Receive(int flag, byte[] data){
 		switch(flag){
-			// 0xb8 confirms the leave. The dialog closes before the clan data is cleared below.
-			case 0xb8:{
+			// PK_CLAN_DESTROY confirms the leave. The dialog closes before the clan data is cleared below.
+			case Net.PK_CLAN_DESTROY:{
 				Info_Guild_Destroy.view(false);
 
 				Debug.Log("클랜탈퇴");

@@ -107,12 +107,12 @@ public class Info_Letter : MonoBehaviour
 	{
 		switch(flag)
 		{
-		case 160:		// PK_LETTER_WRITE
+		case Net.PK_LETTER_WRITE:
 			if(Info_Letter_Gift.instance != null)			Info_Letter_Gift.instance.set_Receive(flag, data);
 			else if(Info_Letter_Write.instance != null)		Info_Letter_Write.instance.set_Receive(flag, data);
 			break;
 
-		case 161:		// PK_LETTER_LIST
+		case Net.PK_LETTER_LIST:
 			// 42-byte records: id 0, type 4, sender 8 (20), check 28, date 32 (10).
 			list.ClearList(true);
 			int size = 42;
@@ -128,9 +128,9 @@ public class Info_Letter : MonoBehaviour
 			txt_none.Text = list.Count == 0 ? Language.getStr("NONE_LETTER_LIST") : string.Empty;
 			break;
 
-		case 162:		// PK_LETTER_DETAIL
-		case 163:		// PK_LETTER_DEL
-		case 164:		// PK_LETTER_GET
+		case Net.PK_LETTER_DETAIL:
+		case Net.PK_LETTER_DEL:
+		case Net.PK_LETTER_GET:
 			if(Info_Letter_Detail.instance != null)	Info_Letter_Detail.instance.set_Receive(flag, data);
 			break;
 		}

@@ -159,7 +159,7 @@ public class Info_Letter_Detail : MonoBehaviour
 	{
 		switch(flag)
 		{
-		case 162:		// PK_LETTER_DETAIL
+		case Net.PK_LETTER_DETAIL:
 			Debug.Log("[RCV] PK_LETTER_DETAIL");
 			// Fixed offsets: the sender occupies 20 bytes from 12, the text 300 bytes from 32, the
 			// check flag sits at 332 and the date at 336.
@@ -174,7 +174,7 @@ public class Info_Letter_Detail : MonoBehaviour
 			Info_Letter.instance.set_Check(letter.id);
 			break;
 			
-		case 163:		// PK_LETTER_DEL
+		case Net.PK_LETTER_DEL:
 			Debug.Log("[RCV] PK_LETTER_DEL ind = " + Net.readInt(data, 0));
 			int		id	= Net.readInt(data, 0);
 			
@@ -185,7 +185,7 @@ public class Info_Letter_Detail : MonoBehaviour
 			MessageError.view(true, Language.getStr("LETTER_DEL"));
 			break;
 			
-		case 164:		// PK_LETTER_GET
+		case Net.PK_LETTER_GET:
 			int		letterId	= Net.readInt(data, 0);
 			int		letterType	= Net.readInt(data, 4);
 			int		letterData	= Net.readInt(data, 8);

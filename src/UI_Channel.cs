@@ -138,7 +138,7 @@ public class UI_Channel : MonoBehaviour
 		Net			net		= UserData.instance.net;
 		ST_PLAYER	my_data	= UserData.instance.my_data;
 
-		if(flag == 17 && depth == 20000)
+		if(flag == Net.PK_SESSION && depth == 20000)
 		{
 			// channel login: my id, then everything the lobby shows
 			my_data.id = Net.readInt(data, 0);
@@ -162,21 +162,21 @@ public class UI_Channel : MonoBehaviour
 		if(depth != 30000)
 		{
 			// The chat address asked for on the lobby exit: the channel is left, its connection closed.
-			if(flag == 9 && depth == 0)
+			if(flag == Net.PK_CH_CHANNEL && depth == 0)
 				net.Shutdown("channel server close");
 			return;
 		}
 
 		switch(flag)
 		{
-		case 224:			// UI_Main has already set my_data from it
+		case Net.PK_USERINFO:			// UI_Main has already set my_data from it
 			rcv_flag |= RCV_INFO;
 			break;
-		case 226:
+		case Net.PK_SHOP_CODE:
 			net.set_ShopCode(data);
 			rcv_flag |= RCV_PRICE;
 			break;
-		case 208:
+		case Net.PK_GAME_DATA:
 			// the key(32), then the table as text
 			string key = Net.readString(data, 0, 32);
 			string[] lines = Net.get_Encoding().GetString(data, 32, data.Length - 32).Split('\n');
@@ -201,11 +201,11 @@ public class UI_Channel : MonoBehaviour
 			else if(key == Net.SPK_DATA_SC_ITEM)
 				int.TryParse(lines[0], out Constant.SC_ITEM);
 			break;
-		case 225:
+		case Net.PK_USER_INFO_INVENTORY:
 			net.set_UserInventory(data, my_data);
 			rcv_flag |= RCV_INVENTORY;
 			break;
-		case 9:				// chat server ip(20), port
+		case Net.PK_CH_CHANNEL:				// chat server ip(20), port
 			Room_Chatting.view(Net.readString(data, 0, 20), Net.readInt(data, 20));
 			rcv_flag |= RCV_CHAT;
 			break;

@@ -121,7 +121,7 @@ public class UI_Friend : MonoBehaviour
 	{
 		UI_Main main = UI_Main.instance;
 		Net net = UserData.instance.net;
-		if (flag == 224)
+		if (flag == Net.PK_USERINFO)
 		{
 			// The user-info reply is matched by id only against the tab now shown. If no row there
 			// has that id, the reply is dropped.
@@ -147,14 +147,14 @@ public class UI_Friend : MonoBehaviour
 				UI_Detail.view(m_target_gs_player);
 			}
 		}
-		else if (flag == 220 || flag == 218 || flag == 219)
+		else if (flag == Net.PK_LIST_ROOM_CLAN || flag == Net.PK_LIST_ROOM_FRIEND || flag == Net.PK_LIST_ROOM_LOBBY)
 		{
 			// Each list reply fills the tab it was asked for, even when the tab has changed since.
-			add_ListComponent(data, flag == 218 ? scroll_friend : (flag == 219 ? scroll_user : scroll_clan));
+			add_ListComponent(data, flag == Net.PK_LIST_ROOM_FRIEND ? scroll_friend : (flag == Net.PK_LIST_ROOM_LOBBY ? scroll_user : scroll_clan));
 			LoadingBar.view(false);
 		}	
 
-        else if (flag == 221)
+        else if (flag == Net.PK_LIST_KAKAO)
 		{
 			add_ListKakaoComponent(data, scroll_kakao);
 			// Enables the per-frame row building in Update. Until then the kakao app list is not

@@ -247,7 +247,7 @@ public class UI_Lobby : MonoBehaviour
 		UI_Main main_script = UI_Main.instance;
 		Net		net			= UserData.instance.net;
 
-		if(flag == 32)
+		if(flag == Net.PK_ROOMLIST)
 		{
 			int start_id = Net.readInt(data,0);
 			int count = Net.readInt(data,4);
@@ -260,7 +260,7 @@ public class UI_Lobby : MonoBehaviour
 				room_data.ID = Net.readInt(data,8+(i*4));
 			}
 		}
-		else if(flag == 144)
+		else if(flag == Net.PK_ROOMCREAT_EX)
 		{
 			int room_key = Net.readInt(data,0);
 			set_RoomInit(room_key);
@@ -273,7 +273,7 @@ public class UI_Lobby : MonoBehaviour
 			UI_Room.view(true, true);		
 			Room_Chatting.clear();
 		}
-		else if(flag == 35)
+		else if(flag == Net.PK_ROOMJOIN)
 		{
 			int room_key = Net.readInt(data,0);
 			set_RoomInit(room_key);          
@@ -284,7 +284,7 @@ public class UI_Lobby : MonoBehaviour
 			UI_Room.view(true, true);		
 			Room_Chatting.clear();
 		}
-		else if(flag == 36)
+		else if(flag == Net.PK_LOBBY_QUICK)
 		{
 			int room_key = Net.readInt(data,0);
 			// A non-positive id means no room was available for quick join.
@@ -295,7 +295,7 @@ public class UI_Lobby : MonoBehaviour
 
 			Debug.Log("0x24 [ Qucik Room Join ] id = "+room_key);
 		}
-		else if(flag == 149)
+		else if(flag == Net.PK_LOBBY_QUICK_MAKE)
 		{
 			if(UI_MakeRoom.instance != null)
 			{
@@ -307,14 +307,14 @@ public class UI_Lobby : MonoBehaviour
 				net.send_RoomCreat_Ex(slot_id,4,0,0,1);
 			}
 		}
-		else if(flag == 49)
+		else if(flag == Net.PK_ROOM_EXIT)
 		{
             net.get_ReceiveData();
 
 			Debug.Log("0x31 [ Romm Exit ]");
 			Room_Chatting.instance.script_chat.send_SettingRoom();
 		}
-		else if(flag == 146)
+		else if(flag == Net.PK_ROOMINFO_EX)
 		{
 			int room_id = Net.readInt(data,0);
 			Item_Lobby script = get_ItemScript(room_id);
@@ -323,7 +323,7 @@ public class UI_Lobby : MonoBehaviour
 				script.st_room.init_Data(data);
 			}
 		}
-		else if(flag == 161)//우편함 리스트
+		else if(flag == Net.PK_LETTER_LIST)//우편함 리스트
 		{            
             // Each letter record is 42 bytes: id at 0, type at 4, a 20-unit sender string at 8,
             // state at 28. Trailing bytes shorter than a record are ignored.
@@ -356,7 +356,7 @@ public class UI_Lobby : MonoBehaviour
 			// The counter is shown even when data is null, keeping the previous total.
 			instance.setMessages(LETTER_LIST);
 		}
-		else if(flag == 164)
+		else if(flag == Net.PK_LETTER_GET)
 		{
 			int index = Net.readInt(data, 0);
 			int post_type = Net.readInt(data,4);

@@ -89,7 +89,7 @@ public class UI_Login : MonoBehaviour
         Net             net         = UserData.instance.net;            //network information class
 
         //login result case
-        if (flag == 2)
+        if (flag == Net.PK_LOGIN)
         {
             // An empty session string means the account is not registered yet, so account creation
             // is requested instead.
@@ -106,18 +106,18 @@ public class UI_Login : MonoBehaviour
             }
         }
         //sign up case
-        else if(flag == 6)
+        else if(flag == Net.PK_CERTIFY)
         {
 			LoadingBar.view(false);
 			UI_Certify_Min.view(false);
 			net.send_Account();
         }
-        else if(flag == 1)
+        else if(flag == Net.PK_ACCOUNT)
         {
             int client_ver = Net.readByte(data,0);
             net.send_Login();
         }
-        else if (flag == 16)
+        else if (flag == Net.PK_VERSION)
         {
            UI_Channel.view(true);
 			net.send_Channel();
@@ -128,7 +128,7 @@ public class UI_Login : MonoBehaviour
 
             instance.txt.Text = "Channel receive";
         }
-        else if (flag == 3)
+        else if (flag == Net.PK_CHANNEL)
         {
 			UI_Channel channel = UI_Channel.instance;
 			channel.set_ChannelData(data);
@@ -139,7 +139,7 @@ public class UI_Login : MonoBehaviour
 			net.send_Notice();
 			instance.txt.Text = "Notice receive";
 		}
-		else if (flag == 4)
+		else if (flag == Net.PK_NOTICE)
 		{
             // The notice text fills the whole payload; the login connection is then shut down
             // before moving to the channel screen.
@@ -150,7 +150,7 @@ public class UI_Login : MonoBehaviour
 			UI_Channel.view(true);
 			UI_Channel.instance.set_Channel();
 		}
-        else if (flag == 5)
+        else if (flag == Net.PK_PUSH)
         {
 
         }

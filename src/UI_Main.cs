@@ -171,11 +171,11 @@ public class UI_Main : MonoBehaviour {
 				break;
 			//==========================================================
 				
-			case 144:	
-			case 149:	
-			case 32:	
-			case 36:	
-			case 49:	
+			case Net.PK_ROOMCREAT_EX:	
+			case Net.PK_LOBBY_QUICK_MAKE:	
+			case Net.PK_ROOMLIST:	
+			case Net.PK_LOBBY_QUICK:	
+			case Net.PK_ROOM_EXIT:	
 				if(UI_Lobby.instance.isActive())
 					UI_Lobby.instance.set_Receive(flag , data);			
 				break;
@@ -378,7 +378,7 @@ public class UI_Main : MonoBehaviour {
 			case Packet.DF_S_USER_OPTION_SAVE_ACK:
 				Info_Friend.instance.set_Receive(flag , data);	
 			break;	
-			case 98:
+			case Net.PK_FRIEND_DEL:
 				if(Info_Friend.instance!=null)
 				{
 					Info_Friend.instance.set_Receive(flag , data);						

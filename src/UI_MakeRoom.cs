@@ -64,7 +64,7 @@ public class UI_MakeRoom : MonoBehaviour
 	// 149: the free slot for a quick make (0 when none)
 	public void set_Receive(int flag, byte[] data)
 	{
-		if(flag == 149)
+		if(flag == Net.PK_LOBBY_QUICK_MAKE)
 		{
 			room_id = Net.readInt(data, 0);
 			Debug.Log("0x95 [ Quick Make ] slot = "+room_id);

@@ -100,7 +100,7 @@ public class UI_Room : MonoBehaviour
 	public void set_Receive(int flag, byte[] data)
 	{
 		ST_ROOM room = UserData.instance.room_data;
-		if(flag == 146)
+		if(flag == Net.PK_ROOMINFO_EX)
 		{
 			if(Net.readInt(data, 0) != room.ID)
 				return;
@@ -111,7 +111,7 @@ public class UI_Room : MonoBehaviour
 					UserData.instance.net.send_UserInfo(room.user[i]);
 			}
 		}
-		else if(flag == 224)
+		else if(flag == Net.PK_USERINFO)
 		{
 			int id = Net.readInt(data, 0);
 			if(room.get_Index(id) < 0)
