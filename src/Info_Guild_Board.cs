@@ -75,10 +75,10 @@ public class Info_Guild_Board : MonoBehaviour {
 		// valid.
 		int rs = UI_Util.check_StringLen(input_notice.Text, 50);
 		if(rs == 0){
-			if(UI_Popup.instance == null) UI_Popup.view(0, "--INFO--", Language.getStr("CLAN_NOTICE_EMPTY") );
+			if(UI_Popup.instance == null) UI_Popup.view(UI_Popup.TYPE_INFO, "--INFO--", Language.getStr("CLAN_NOTICE_EMPTY") );
 			return;
 		}else if(rs == 1){
-			if(UI_Popup.instance == null) UI_Popup.view(0, "--INFO--", Language.getStr("CLAN_NOTICE_INPUT_OVER") );
+			if(UI_Popup.instance == null) UI_Popup.view(UI_Popup.TYPE_INFO, "--INFO--", Language.getStr("CLAN_NOTICE_INPUT_OVER") );
 			return;
 		}else{
 			Debug.Log("set_Notice :" + input_notice.Text );
@@ -92,10 +92,10 @@ public class Info_Guild_Board : MonoBehaviour {
 	public void btn_New(){
 		int rs = UI_Util.check_StringLen(input_board_new.Text, 50);
 		if(rs == 0){
-			if(UI_Popup.instance == null) UI_Popup.view(0, "--INFO--", Language.getStr("CLAN_BOARD_EMPTY") );
+			if(UI_Popup.instance == null) UI_Popup.view(UI_Popup.TYPE_INFO, "--INFO--", Language.getStr("CLAN_BOARD_EMPTY") );
 			return;
 		}else if(rs == 1){
-			if(UI_Popup.instance == null) UI_Popup.view(0, "--INFO--", Language.getStr("CLAN_BOARD_INPUT_OVER") );
+			if(UI_Popup.instance == null) UI_Popup.view(UI_Popup.TYPE_INFO, "--INFO--", Language.getStr("CLAN_BOARD_INPUT_OVER") );
 			return;
 		}else{
 			Debug.Log("Board New :" + input_board_new.Text );

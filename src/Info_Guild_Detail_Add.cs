@@ -46,7 +46,7 @@ public class Info_Guild_Detail_Add : MonoBehaviour {
 		// missing, e.g. price 500 and sp 300 shows 200.
 		if(price > mysp){
 			string msg = string.Format(Language.getStr("SP_NOT_ENNOUGH"), "" + (price - mysp));
-			UI_Popup.view(0, "-NOTICE-", msg);
+			UI_Popup.view(UI_Popup.TYPE_INFO, "-NOTICE-", msg);
 			return;
 		}
 

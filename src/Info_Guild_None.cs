@@ -47,10 +47,10 @@ public class Info_Guild_None : MonoBehaviour
 		// A clan name is at most 6 units of Net.get_StringLen (3 Korean letters).
 		int rs = UI_Util.check_StringLen(input_name.Text, 6);
 		if(rs == UI_Util.EMPTY){
-			UI_Popup.view(0, "--INFO--", Language.getStr("CLAN_NAME_EMPTY"));
+			UI_Popup.view(UI_Popup.TYPE_INFO, "--INFO--", Language.getStr("CLAN_NAME_EMPTY"));
 			return;
 		}else if(rs == UI_Util.OVER){
-			UI_Popup.view(0, "--INFO--", Language.getStr("CLAN_NAME_OVER"));
+			UI_Popup.view(UI_Popup.TYPE_INFO, "--INFO--", Language.getStr("CLAN_NAME_OVER"));
 			return;
 		}
 		UI_Main.instance.snd_yes.Play();

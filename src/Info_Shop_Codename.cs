@@ -42,7 +42,7 @@ public class Info_Shop_Codename : MonoBehaviour
 		if(err != null)
 		{
 			UI_Main.instance.snd_typing_err.Play();
-			UI_Popup.view(0, "--INFO--", err);
+			UI_Popup.view(UI_Popup.TYPE_INFO, "--INFO--", err);
 			return;
 		}
 		new_name = input_name.Text;

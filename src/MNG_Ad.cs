@@ -84,7 +84,7 @@ public class MNG_Ad : MonoBehaviour
 	public void sendAdBonusSP(){
 		int sp = Random.Range(100,1000);
 		sendBonusSP(sp);
-		UI_Popup.view(0,"--INFO--","Thank you ,Recieved SP!");
+		UI_Popup.view(UI_Popup.TYPE_INFO,"--INFO--","Thank you ,Recieved SP!");
 	}
 	public void sendBonusSP ( int sp )
 	{

@@ -58,7 +58,7 @@ public class Popup_Cash : MonoBehaviour
 			Debug.Log("[IAB] purchase failed " + json);
 			PlayerPrefs.SetInt("BUYITEM", 0);
 			LoadingBar.view(false);
-			UI_Popup.view(0, "--INFO--", Language.getStr("TXT_MSG_INAPP_FAIL"));
+			UI_Popup.view(UI_Popup.TYPE_INFO, "--INFO--", Language.getStr("TXT_MSG_INAPP_FAIL"));
 			return;
 		}
 

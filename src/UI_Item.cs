@@ -76,7 +76,7 @@ public class UI_Item : MonoBehaviour
 		ST_PLAYER my = UserData.instance.my_data;
 		if(my.get_Rank() < price.item_level)
 		{
-			UI_Popup.view(0, "--INFO--", string.Format(Language.getStr("MSG_SHOP_UNABLE_TO_BUY"), Data.grade[price.item_level].getName()));
+			UI_Popup.view(UI_Popup.TYPE_INFO, "--INFO--", string.Format(Language.getStr("MSG_SHOP_UNABLE_TO_BUY"), Data.grade[price.item_level].getName()));
 			return;
 		}
 		if(price.cash > my.cash)

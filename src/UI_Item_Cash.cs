@@ -131,7 +131,7 @@ public class UI_Item_Cash : MonoBehaviour
 				ST_PRICE price = Constant.get_DataPrice( Net.readInt(data, 0));
 				LoadingBar.view(false);
 				if(price.game_id / 10000 == 9){				
-					UI_Popup.view(0 , "Success" , Language.getStr("BUY_CASH"));
+					UI_Popup.view(UI_Popup.TYPE_INFO, "Success" , Language.getStr("BUY_CASH"));
 					PlayerPrefs.SetInt("BUYITEM" , 0);
 					PlayerPrefs.SetString("BUYITEM_BILL" , null);
 					UserData.instance.net.send_UserInfo( UserData.instance.my_data.id );								

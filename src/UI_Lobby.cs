@@ -291,7 +291,7 @@ public class UI_Lobby : MonoBehaviour
 			if(room_key > 0)
 				net.send_RoomJoin(room_key);
 			else
-				UI_Popup.view(0,"--INFO--", Constant.TXT("MSG_NO_ADMISSION", "입장가능한 방이 없습니다"));
+				UI_Popup.view(UI_Popup.TYPE_INFO,"--INFO--", Constant.TXT("MSG_NO_ADMISSION", "입장가능한 방이 없습니다"));
 
 			Debug.Log("0x24 [ Qucik Room Join ] id = "+room_key);
 		}

@@ -326,7 +326,7 @@ public class UI_Main : MonoBehaviour {
 					// Products whose game_id divided by 10000 equals 9 are cash items, e.g. 90012
 					// gives 9; 100012 gives 10 and is not.
 					if(so.game_id/10000 == 9){  //캐쉬
-						UI_Popup.view(0, "Success", Language.getStr("BUY_CASH"));
+						UI_Popup.view(UI_Popup.TYPE_INFO, "Success", Language.getStr("BUY_CASH"));
 						
 						PlayerPrefs.SetInt("BUYITEM",0);
 						PlayerPrefs.SetString("BUYITEM_BILL",null);
@@ -445,7 +445,7 @@ public class UI_Main : MonoBehaviour {
 				
 			case Packet.DF_S_KICKOUT_ACK :                
 				UserData.instance.net.Shutdown("!!!!!!!!!");            
-				UI_Popup.view(30 ,"--INFO--"  ,Constant.TXT("MSG_EXIT_APP","게임을 종료합니다")); 
+				UI_Popup.view(UI_Popup.TYPE_EXIT,"--INFO--"  ,Constant.TXT("MSG_EXIT_APP","게임을 종료합니다")); 
 				break;
 			
 			case  Packet.DF_S_ERROR_RESULT_ACK:       				

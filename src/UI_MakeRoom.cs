@@ -101,7 +101,7 @@ public class UI_MakeRoom : MonoBehaviour
 	{
 		if(room_id <= 0)
 		{
-			UI_Popup.view(0, "--INFO--", Net.get_ErrorMsg("#9"));
+			UI_Popup.view(UI_Popup.TYPE_INFO, "--INFO--", Net.get_ErrorMsg("#9"));
 			return;
 		}
 		UI_Main.instance.snd_yes.Play();

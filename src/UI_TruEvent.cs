@@ -70,11 +70,11 @@ public class UI_TruEvent : MonoBehaviour
         yield return www;
         if (www.error != null)
         {
-            UI_Popup.view(0, "-INFO-", www.error);
+            UI_Popup.view(UI_Popup.TYPE_INFO, "-INFO-", www.error);
         }
         else if (www.text != null)
 		{
-            UI_Popup.view(0, "-INFO-", www.text);
+            UI_Popup.view(UI_Popup.TYPE_INFO, "-INFO-", www.text);
 		}
 		// The panel closes after either result, shown as a popup.
 		view(false);

@@ -68,17 +68,17 @@ public class Info_Letter_Gift : MonoBehaviour
 		int isflag = UI_Util.check_StringLen(s_let.sender, 10);
 		
 		if(isflag == 0){
-			if(UI_Popup.instance == null) UI_Popup.view(0, "--INFO--", Language.getStr("NONE_INPUT"));
+			if(UI_Popup.instance == null) UI_Popup.view(UI_Popup.TYPE_INFO, "--INFO--", Language.getStr("NONE_INPUT"));
 			return;
 		}
 		else if(isflag == 1){
-			if(UI_Popup.instance == null) UI_Popup.view(0, "--INFO--", Language.getStr("LONG_ID"));
+			if(UI_Popup.instance == null) UI_Popup.view(UI_Popup.TYPE_INFO, "--INFO--", Language.getStr("LONG_ID"));
 			return;
 		}
 		
 		// A zero amount is rejected, since the number pad cannot go negative.
 		if(s_let.data <= 0)	{
-			UI_Popup.view(0, "--INFO--", Language.getStr("MSG_SEND_SP"));
+			UI_Popup.view(UI_Popup.TYPE_INFO, "--INFO--", Language.getStr("MSG_SEND_SP"));
 			return;
 		}
 		

@@ -42,7 +42,7 @@ public class Info_Letter_Write : MonoBehaviour
 
 		if(input_info.spriteText.GetDisplayLineCount() > 5)
 		{
-			if(UI_Popup.instance == null) UI_Popup.view(0, "--INFO--", Language.getStr("LONG_LETTER"));
+			if(UI_Popup.instance == null) UI_Popup.view(UI_Popup.TYPE_INFO, "--INFO--", Language.getStr("LONG_LETTER"));
 		}
 		Debug.Log("line = "+input_info.spriteText.GetDisplayLineCount());
 		Debug.Log("capacity = "+input_info.spriteText.DisplayString.Length);
@@ -57,12 +57,12 @@ public class Info_Letter_Write : MonoBehaviour
 		int isflag = UI_Util.check_StringLen(st_let.sender, 10);
 		
 		if(isflag == 0)	{
-			if(UI_Popup.instance == null) UI_Popup.view(0, "--INFO--", Constant.TXT("NONE_INPUT", "NONE_INPUT"));
+			if(UI_Popup.instance == null) UI_Popup.view(UI_Popup.TYPE_INFO, "--INFO--", Constant.TXT("NONE_INPUT", "NONE_INPUT"));
 			
 			return;
 		}
 		else if(isflag == 1) {
-			if(UI_Popup.instance == null) UI_Popup.view(0, "--INFO--", Constant.TXT("LONG_ID", "LONG_ID"));
+			if(UI_Popup.instance == null) UI_Popup.view(UI_Popup.TYPE_INFO, "--INFO--", Constant.TXT("LONG_ID", "LONG_ID"));
 			
 			return;
 		}
@@ -74,13 +74,13 @@ public class Info_Letter_Write : MonoBehaviour
 		
 		if(isflag == 0) 
 		{
-			if(UI_Popup.instance == null) UI_Popup.view(0, "--INFO--", Constant.TXT("EMPTY_LETTER", "EMPTY_LETTER"));
+			if(UI_Popup.instance == null) UI_Popup.view(UI_Popup.TYPE_INFO, "--INFO--", Constant.TXT("EMPTY_LETTER", "EMPTY_LETTER"));
 			
 			return;
 		}
 		else if(isflag == 1)
 		{
-			if(UI_Popup.instance == null) UI_Popup.view(0, "--INFO--", Constant.TXT("LONG_LETTER", "LONG_LETTER"));
+			if(UI_Popup.instance == null) UI_Popup.view(UI_Popup.TYPE_INFO, "--INFO--", Constant.TXT("LONG_LETTER", "LONG_LETTER"));
 			
 			return;
 		}
@@ -92,7 +92,7 @@ public class Info_Letter_Write : MonoBehaviour
 			// checked separately.
 			if(input_info.spriteText.GetDisplayLineCount() > 5 )
 			{
-				if(UI_Popup.instance == null) UI_Popup.view(0, "--INFO--", Constant.TXT("LONG_LETTER", "LONG_LETTER"));
+				if(UI_Popup.instance == null) UI_Popup.view(UI_Popup.TYPE_INFO, "--INFO--", Constant.TXT("LONG_LETTER", "LONG_LETTER"));
 				
 				return;
 			}
