@@ -1304,18 +1304,21 @@ public class Net : MonoBehaviour
     /// </summary>
     public void Shutdown(string msg)
     {
+        // The socket is taken once: a receive callback may call this while Connect puts a new
+        // socket in its place, and that new one must not be closed here.
+        Socket s = sock;
         try
         {
-            if (sock == null) return;
-            sock.Shutdown(SocketShutdown.Both);
-            sock.Disconnect(false);
-            sock.Close();
+            if (s == null) return;
+            s.Shutdown(SocketShutdown.Both);
+            s.Disconnect(false);
+            s.Close();
             Debug.Log(msg);
         }
         catch (Exception e)
         {
             Debug.Log("Shutdown = " + e.Message);
-            sock.Close();
+            s.Close();
         }
     }
 
