@@ -251,7 +251,8 @@ public class J28_ShopTests
 			w.Tap("UI_Shop.btn_Equip_Change");
 			w.Tap("UI_Shop.list_equip[" + Row(UI_Shop.instance.list_equip, "20002") + "]/btn");
 			w.Tap("UI_Item.btn_Buy");
-			Wait(w, () => UI_Item.instance == null && UI_Main.instance.is_BuyItem(20002));
+			// the info asked after the buy must be in before a tap equips, or it would undo the tap
+			Wait(w, () => UI_Item.instance == null && UI_Main.instance.is_BuyItem(20002) && UserData.instance.my_data.sp == w.server.FindAccount(1).Sp);
 
 			// both are listed in the inventory and equipped from there
 			w.Tap("UI_Shop.btn_Exit");

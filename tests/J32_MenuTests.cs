@@ -178,7 +178,9 @@ public class J32_MenuTests
 		Assert.Equal(1, UI_Popup.instance.type);
 		UI_Popup.view(false);
 
-		// A failed letter claim asks the letter's detail again and forgets it.
+		// A failed letter claim asks the letter's detail again and forgets it. The welcome letter's
+		// own claim must be over first, or its list reply would set LETTER_ID again.
+		Assert.True(w.Until(() => w.server.LogSnapshot().Any(l => l.StartsWith("LETTER_DEL " + id))), w.Log);
 		UI_Lobby.LETTER_ID = 4242;
 		w.server.Command("error " + id + " " + Net.DF_S_LETTER_CONTENT_RECEIVE_ACK + " #4");
 		Assert.True(w.Until(() => UI_Popup.instance != null), w.Log);
