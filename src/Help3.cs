@@ -13,7 +13,7 @@ public class Help3 : MonoBehaviour {
 			txt.Text = Language.getStr ("help_support");}
 		else{
 			txt.Text = Constant.SUPPORT;}
-		txt_version.Text = "0.0.3";
+		txt_version.Text = Constant.VER;
 		txt_infoTitle.Text = Language.getStr ("help_info_title");
 		txt_supportTitle.Text = Language.getStr ("help_support_title");
 	}

@@ -74,10 +74,10 @@ public class Info_Guild_Board : MonoBehaviour {
 		// check_StringLen returns 0 for empty and 1 for over 50; any other value is taken as
 		// valid.
 		int rs = UI_Util.check_StringLen(input_notice.Text, 50);
-		if(rs == 0){
+		if(rs == UI_Util.EMPTY){
 			if(UI_Popup.instance == null) UI_Popup.view(UI_Popup.TYPE_INFO, "--INFO--", Language.getStr("CLAN_NOTICE_EMPTY") );
 			return;
-		}else if(rs == 1){
+		}else if(rs == UI_Util.OVER){
 			if(UI_Popup.instance == null) UI_Popup.view(UI_Popup.TYPE_INFO, "--INFO--", Language.getStr("CLAN_NOTICE_INPUT_OVER") );
 			return;
 		}else{
@@ -91,10 +91,10 @@ public class Info_Guild_Board : MonoBehaviour {
 	// 게시판_글쓰기 버튼
 	public void btn_New(){
 		int rs = UI_Util.check_StringLen(input_board_new.Text, 50);
-		if(rs == 0){
+		if(rs == UI_Util.EMPTY){
 			if(UI_Popup.instance == null) UI_Popup.view(UI_Popup.TYPE_INFO, "--INFO--", Language.getStr("CLAN_BOARD_EMPTY") );
 			return;
-		}else if(rs == 1){
+		}else if(rs == UI_Util.OVER){
 			if(UI_Popup.instance == null) UI_Popup.view(UI_Popup.TYPE_INFO, "--INFO--", Language.getStr("CLAN_BOARD_INPUT_OVER") );
 			return;
 		}else{

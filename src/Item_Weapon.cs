@@ -71,7 +71,7 @@ public class Item_Weapon : MonoBehaviour {
         bool is_binfo_ = UI_Main.instance.is_BuyItem(this.st_w.id);
         bool is_use_item = UI_Main.instance.is_UseItem(this.st_w.id);
         
-        if (shop_type != 1)  // 인벤토리가 아니면 
+        if (shop_type != SHOP_TYPE_INVEN)  // 인벤토리가 아니면 
         {
             // PlayAnim runs only when the wanted clip differs from the current one, so the clip is
             // not restarted every frame.
@@ -209,7 +209,7 @@ public class Item_Weapon : MonoBehaviour {
 
         // Type 5 keeps only the power bar. Type 6 hides every bar and sets the info text only for
         // the two names checked below.
-        if (w.type_weapon == 5)
+        if (w.type_weapon == Constant.TYPE_KNIFE)
         { // 근접무기는 다르게... 
             f_magazine.transform.parent.Translate(0, 0, 20);
             f_pricision.transform.parent.Translate(0, 0, 20);
@@ -221,7 +221,7 @@ public class Item_Weapon : MonoBehaviour {
 
             f_power.Value = w.damage_max/100f;
         }
-        else if (w.type_weapon == 6)
+        else if (w.type_weapon == Constant.TYPE_GRENADE)
         {
             // 보급 아이템.. 
             f_magazine.transform.parent.Translate(0, 0, 20);

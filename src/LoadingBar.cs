@@ -71,8 +71,7 @@ public class LoadingBar : MonoBehaviour {
 		// is.
 		if(time_scroll > 20)
 		{
-			int key = 1;
-			UI_Popup.view(key,"-INFO-",Language.getStr("network error"));
+			UI_Popup.view(Constant.POPUP_OK,"-INFO-",Language.getStr("network error"));
 			LoadingBar.view(false);
 		}
 		

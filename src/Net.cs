@@ -1422,7 +1422,7 @@ public class Net : MonoBehaviour
     public void write(int type, byte[] data)
     {
         int dlen = (data != null) ? data.Length : 0;
-        byte[] trans_data = new byte[dlen + 2 + 4];
+        byte[] trans_data = new byte[dlen + 2 + HEADER_SIZE];
 
         // Both result-code bytes are filled with PK_ERROR, which is 255, on every send.
         trans_data[0] = PK_ERROR; // RESULT CODE

@@ -148,7 +148,7 @@ public class ST_PLAYER : MonoBehaviour
 			}
 			i_grade = 0;
 			cash = 0;
-			state = 0;
+			state = USER_STATE_NONE;
 			return;
 		}
 
@@ -446,37 +446,37 @@ public class ST_PLAYER : MonoBehaviour
 	public bool is_ModeCheck(int mode)
 	{
 		// mode 0은 무조건 장착
-		if (mode == 0)
+		if (mode == ST_ROOM.MODE_NORMAL)
 		{
 			return true;
 		}
 		// 스나이퍼 모드에서는 슬롯0이 스나이퍼이어야 한다. (메인 웨폰)
-		else if (mode == 1)
+		else if (mode == ST_ROOM.MODE_SNIPER)
 		{
-			ST_WEAPON wp = UserData.get_WeaponId(get_Wlist(0));
-			if (wp.type_weapon == 2)
+			ST_WEAPON wp = UserData.get_WeaponId(get_Wlist(Constant.SLOT_PRIMARY));
+			if (wp.type_weapon == Constant.TYPE_SNIPER)
 				return true;
 		}
-		else if (mode == 2)
+		else if (mode == ST_ROOM.MODE_SHOTGUN)
 		{
-			ST_WEAPON wp = UserData.get_WeaponId(get_Wlist(1));
-			if (wp.type_weapon == 4)
+			ST_WEAPON wp = UserData.get_WeaponId(get_Wlist(Constant.SLOT_SECONDARY));
+			if (wp.type_weapon == Constant.TYPE_SHOTGUN)
 				return true;
 		}
-		else if (mode == 3)
+		else if (mode == ST_ROOM.MODE_PISTOL)
 		{
-			ST_WEAPON wp = UserData.get_WeaponId(get_Wlist(1));
-			if (wp.type_weapon == 3)
+			ST_WEAPON wp = UserData.get_WeaponId(get_Wlist(Constant.SLOT_SECONDARY));
+			if (wp.type_weapon == Constant.TYPE_PISTOL)
 				return true;
 		}
-		else if (mode == 4)
+		else if (mode == ST_ROOM.MODE_KNIFE)
 		{
 			return true;
 		}
 		// 수류탄 모드에서는 보조무기로 수류탄를 사용해야한다.
-		else if (mode == 5)
+		else if (mode == ST_ROOM.MODE_GRENADE)
 		{
-			if (get_Wlist(3) == 10029)
+			if (get_Wlist(Constant.SLOT_FOURTH) == Constant.WEAPON_GRENADE)
 				return true;
 		}
 		return false;

@@ -52,8 +52,8 @@ public class ST_ROOM : MonoBehaviour
 	public int master;
 
 	public int join_flag;
-	public int[] user = new int[6];
-	public int[] status = new int[6];
+	public int[] user = new int[MAX_PLAYER];
+	public int[] status = new int[MAX_PLAYER];
 	public int hide;
 
 	private float _id;
@@ -65,7 +65,7 @@ public class ST_ROOM : MonoBehaviour
 	public string clan1 = string.Empty;
 	public string clan2 = string.Empty;
 
-	public ST_PLAYER[] player = new ST_PLAYER[6];
+	public ST_PLAYER[] player = new ST_PLAYER[MAX_PLAYER];
 
 	public int count_set;
 
@@ -160,8 +160,8 @@ public class ST_ROOM : MonoBehaviour
 		STATE = STATE_READY;
 		MAP = MAP_FACTORY2;
 		MODE = MODE_NORMAL;
-		user = new int[6];
-		status = new int[6];
+		user = new int[MAX_PLAYER];
+		status = new int[MAX_PLAYER];
 		join_flag = 0;
 		master = 0;
 	
@@ -185,8 +185,8 @@ public class ST_ROOM : MonoBehaviour
 
 		switch(data[4])
 		{
-		case 1: TYPE = TYPE_SINGLE; break;
-		case 2: TYPE = TYPE_TEAM; break;
+		case TYPE_SINGLE: TYPE = TYPE_SINGLE; break;
+		case TYPE_TEAM: TYPE = TYPE_TEAM; break;
 		default: TYPE = data[4]; break;
 		}
 
@@ -194,7 +194,7 @@ public class ST_ROOM : MonoBehaviour
 		MAP = data[6];
 
 		master = Net.readInt(data, 7);
-		for(int i=0;i<6;i++)
+		for(int i=0;i<MAX_PLAYER;i++)
 		{
 			// MAP_FACTORY equals 11, so seat i's user id is read at byte 11+i*4.
 			user[i] = Net.readInt(data, MAP_FACTORY+i*4);

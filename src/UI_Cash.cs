@@ -41,7 +41,7 @@ public class UI_Cash : MonoBehaviour
 
     public Transform t_ui_left;
 
-    int shop_index = 0;      // TYPE_WEAPON, TYPE_ETC 
+    int shop_index = TYPE_WEAPON;      // TYPE_WEAPON, TYPE_ETC 
 
     public ST_PRICE _buy_price;
     public bool isSetting = false;

@@ -105,7 +105,7 @@ public class UI_Channel : MonoBehaviour
 			}
 			else
 			{
-				UI_Popup.view(1, "--INFO--", Language.getStr("network fail"));
+				UI_Popup.view(Constant.POPUP_OK, "--INFO--", Language.getStr("network fail"));
 				depth = 0;
 			}
 		}

@@ -244,9 +244,9 @@ public class UI_Friend : MonoBehaviour
 				MessageError.view(true, strMsg);
 				return;
 			}
-			// Kakao contacts in state 0 cannot get a room invite, so the player is offered a Kakao
-			// message instead. A disabled select button means the contact refuses invites.
-			if (state == STATE_KAKAO && st_list.state == 0)
+			// Kakao contacts in USER_STATE_NONE cannot get a room invite, so the player is offered a
+			// Kakao message instead. A disabled select button means the contact refuses invites.
+			if (state == STATE_KAKAO && st_list.state == ST_PLAYER.USER_STATE_NONE)
 			{
 				if (btn.controlState == UIButton.CONTROL_STATE.DISABLED)
 				{
@@ -260,12 +260,12 @@ public class UI_Friend : MonoBehaviour
 					kakao_msg_player = st_list;
 				}
 			}
-			else if (st_list.state != 2)
+			else if (st_list.state != ST_PLAYER.USER_STATE_LOBBY)
 			{
 				string str_room_id = string.Format(Constant.TXT("TXT_FRIEND_ROOM_ID", "{0}번방"), UserData.instance.room_data.ID);
 				// The room label is built the same way as state_info, so a player in state 3 whose
 				// text matches is already in this room.
-				if (st_list.state == 3 && st_list.state_info == str_room_id)
+				if (st_list.state == ST_PLAYER.USER_STATE_ROOM && st_list.state_info == str_room_id)
 				{
 					MessageError.view(true, Constant.TXT("TXT_FRIEND_SAME_ROOM", "동일한 방에 있는 유저입니다"));
 					return;

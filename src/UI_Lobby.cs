@@ -304,7 +304,7 @@ public class UI_Lobby : MonoBehaviour
 			else if(Tutorial.instance != null && Tutorial.instance.IS_TUTO)
 			{
 				int slot_id		= Net.readInt(data,0);
-				net.send_RoomCreat_Ex(slot_id,4,0,0,1);
+				net.send_RoomCreat_Ex(slot_id,ST_ROOM.TYPE_PRACTICE,ST_ROOM.MODE_NORMAL,ST_ROOM.MAP_FACTORY2,1);
 			}
 		}
 		else if(flag == Net.PK_ROOM_EXIT)
@@ -462,13 +462,13 @@ public class UI_Lobby : MonoBehaviour
 		// does nothing.
 		switch(room_type)
 		{
-		case 0:					//make room
+		case ST_ROOM.TYPE_NONE:					//make room
 			main_script.snd_equip.Play();
-			UI_MakeRoom.view(true,room_id,1);
+			UI_MakeRoom.view(true,room_id,ST_ROOM.TYPE_SINGLE);
 			break;
-		case 1:
-		case 2:
-		case 3:
+		case ST_ROOM.TYPE_SINGLE:
+		case ST_ROOM.TYPE_TEAM:
+		case ST_ROOM.TYPE_CLAN:
 			if(script.st_room.hide > 0)
 				break;
 
@@ -476,7 +476,7 @@ public class UI_Lobby : MonoBehaviour
 			main_script.snd_equip.Play();
 			net.send_RoomJoin(room_id);
 			break;
-		case 4:
+		case ST_ROOM.TYPE_PRACTICE:
 			break;
 		}
     }
@@ -496,7 +496,7 @@ public class UI_Lobby : MonoBehaviour
 
     public void btn_QuickMake()
     {
-		UI_MakeRoom.view(true,-1,0);
+		UI_MakeRoom.view(true,-1,ST_ROOM.TYPE_NONE);
         UI_Main		main_script	= UI_Main.instance;
 		main_script.snd_check.Play();
     }
@@ -635,7 +635,7 @@ public class UI_Lobby : MonoBehaviour
         if(btn.name == "yes")
         {
             view(false);
-            UI_Shop.view(true, true, 2);
+            UI_Shop.view(true, true, UI_Shop.TYPE_ETC);
             UI_Shop.instance.panel_pre = instance.panel;
         }
         else
@@ -688,7 +688,7 @@ public class UI_Lobby : MonoBehaviour
 		ST_ROOM room_data = UserData.instance.room_data;
 		
 		room_data.ID		= room_key;
-		room_data.STATE		= 0;
+		room_data.STATE		= ST_ROOM.STATE_READY;
 	}
 
 	/// <summary>

@@ -73,7 +73,7 @@ public class UI_Login : MonoBehaviour
         }
         else if (depth == 20000)    //network login connect fail
         {
-            UI_Popup.view(1, "--INFO--", Language.getStr("network fail"));
+            UI_Popup.view(Constant.POPUP_OK, "--INFO--", Language.getStr("network fail"));
 
             depth = 20001;                  //stop a network check(only login)
         }

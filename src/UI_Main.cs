@@ -127,7 +127,7 @@ public class UI_Main : MonoBehaviour {
 		
 		if(net.isConnect() == Net.M_SOCKET_IS_DISCONNECT && UI_Popup.instance==null)
 		{
-			UI_Popup.view(1,"--INFO--" ,Language.getStr( "network error" )); 
+			UI_Popup.view(Constant.POPUP_OK,"--INFO--" ,Language.getStr( "network error" )); 
 		}
 		
 	}
@@ -459,16 +459,16 @@ public class UI_Main : MonoBehaviour {
 					error_msg			=Net.get_ErrorMsg(error_msg);
 				}
 				
-				int 		type		=0;
-				// Only the invalid-user, password, auth and money errors use popup type 1; the
-				// other cases run side effects and keep type 0.
+				int 		type		=UI_Popup.TYPE_INFO;
+				// Only the invalid-user, password, auth and money errors use POPUP_OK; the
+				// other cases run side effects and keep TYPE_INFO.
 				switch(error_flag)
 				{
 					case Net.DF_MSG_ERR_INVALID_USER:  					
 					case Net.DF_MSG_ERR_INVALID_PASSWORD:  					
 					case Net.DF_MSG_ERR_INVALID_AUTH:  					
 					case Net.DF_MSG_ERR_INVALID_MONEY:  					
-						type		=1;
+						type		=Constant.POPUP_OK;
 						break;		
 						
 						case Net.DF_S_LETTER_CONTENT_RECEIVE_ACK:

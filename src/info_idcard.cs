@@ -117,15 +117,15 @@ public class Info_Idcard : MonoBehaviour
 		txt_subject[8].Text = Language.getStr("TXT_SCORE");
 		txt_subject[9].Text = Language.getStr("TXT_RANKING");
 		
-		txt_item_primary.Text = string.Empty + info.get_Item(0);
-		txt_item_secondary.Text = string.Empty + info.get_Item(1);
-		txt_item_exp.Text = string.Empty + info.get_Item(2);
-		txt_item_g_plus.Text = string.Empty + info.get_Item(3);
-		txt_item_g_up.Text = string.Empty + info.get_Item(4);
-		txt_item_hp.Text = string.Empty + info.get_Item(5);
-		txt_item_knife.Text = string.Empty + info.get_Item(6);
-		txt_item_respawn.Text = string.Empty + info.get_Item(7);
-		txt_item_teamkill.Text = string.Empty + info.get_Item(8);
+		txt_item_primary.Text = string.Empty + info.get_Item(Constant.SS_PRIMARY_BULLET_UP);
+		txt_item_secondary.Text = string.Empty + info.get_Item(Constant.SS_SECONDARY_BULLET_UP);
+		txt_item_exp.Text = string.Empty + info.get_Item(Constant.SS_POINT_UP);
+		txt_item_g_plus.Text = string.Empty + info.get_Item(Constant.SS_GRENADE_B_UP);
+		txt_item_g_up.Text = string.Empty + info.get_Item(Constant.SS_GRENADE_POWER_UP);
+		txt_item_hp.Text = string.Empty + info.get_Item(Constant.SS_HP_UP);
+		txt_item_knife.Text = string.Empty + info.get_Item(Constant.SS_KNIFE_POWER_UP);
+		txt_item_respawn.Text = string.Empty + info.get_Item(Constant.SS_FAST_RESPAWN);
+		txt_item_teamkill.Text = string.Empty + info.get_Item(Constant.SS_AVOID_TEAMKILL);
 		
 		int rank = info.get_Rank();
 		
@@ -179,7 +179,7 @@ public class Info_Idcard : MonoBehaviour
 			UI_Main.instance.snd_equip.Play();
 		
 			view(null);
-			UI_Shop.view(true, true, 2);
+			UI_Shop.view(true, true, UI_Shop.TYPE_ETC);
 			// Leaving the shop returns to the lobby panel, not to this card, which is already
 			// closed.
 			UI_Shop.instance.panel_pre = UI_Lobby.instance.panel;

@@ -63,15 +63,14 @@ public class Info_Letter_Gift : MonoBehaviour
 	{
 		UI_Main.instance.snd_yes.Play();
 		
-		// check_StringLen result 0 means empty and 1 means too long; only other results reach the
-		// send.
-		int isflag = UI_Util.check_StringLen(s_let.sender, 10);
+		// Only a NORMAL length reaches the send.
+		int len_check = UI_Util.check_StringLen(s_let.sender, 10);
 		
-		if(isflag == 0){
+		if(len_check == UI_Util.EMPTY){
 			if(UI_Popup.instance == null) UI_Popup.view(UI_Popup.TYPE_INFO, "--INFO--", Language.getStr("NONE_INPUT"));
 			return;
 		}
-		else if(isflag == 1){
+		else if(len_check == UI_Util.OVER){
 			if(UI_Popup.instance == null) UI_Popup.view(UI_Popup.TYPE_INFO, "--INFO--", Language.getStr("LONG_ID"));
 			return;
 		}

@@ -53,15 +53,15 @@ public class Info_Letter_Write : MonoBehaviour
 		UI_Main.instance.snd_yes.Play();
 		ST_LETTER st_let = panel.gameObject.GetComponent<ST_LETTER>();
 		
-		// Recipient name limit is 10; result 0 is empty, 1 is too long.
-		int isflag = UI_Util.check_StringLen(st_let.sender, 10);
+		// Recipient name limit is 10.
+		int len_check = UI_Util.check_StringLen(st_let.sender, 10);
 		
-		if(isflag == 0)	{
+		if(len_check == UI_Util.EMPTY)	{
 			if(UI_Popup.instance == null) UI_Popup.view(UI_Popup.TYPE_INFO, "--INFO--", Constant.TXT("NONE_INPUT", "NONE_INPUT"));
 			
 			return;
 		}
-		else if(isflag == 1) {
+		else if(len_check == UI_Util.OVER) {
 			if(UI_Popup.instance == null) UI_Popup.view(UI_Popup.TYPE_INFO, "--INFO--", Constant.TXT("LONG_ID", "LONG_ID"));
 			
 			return;
@@ -69,16 +69,16 @@ public class Info_Letter_Write : MonoBehaviour
 		
 		// Body limit is 200; a result of 2 is then checked against the five-line display limit as
 		// well.
-		isflag = UI_Util.check_StringLen(st_let.info, 200);
+		len_check = UI_Util.check_StringLen(st_let.info, 200);
 		Debug.Log(string.Format("letter.info[{0:S}]:", st_let.info));
 		
-		if(isflag == 0) 
+		if(len_check == UI_Util.EMPTY) 
 		{
 			if(UI_Popup.instance == null) UI_Popup.view(UI_Popup.TYPE_INFO, "--INFO--", Constant.TXT("EMPTY_LETTER", "EMPTY_LETTER"));
 			
 			return;
 		}
-		else if(isflag == 1)
+		else if(len_check == UI_Util.OVER)
 		{
 			if(UI_Popup.instance == null) UI_Popup.view(UI_Popup.TYPE_INFO, "--INFO--", Constant.TXT("LONG_LETTER", "LONG_LETTER"));
 			
@@ -86,7 +86,7 @@ public class Info_Letter_Write : MonoBehaviour
 		}
 		
 		
-		if(isflag == 2)
+		if(len_check == UI_Util.NORMAL)
 		{
 			// Text short enough by length can still wrap past five lines, so the line count is
 			// checked separately.
