@@ -439,22 +439,22 @@ public class Grade
     private string rank_hangul;
     public int sub_class;
 
-    public Grade(int a, int b, string name_eng, string name_han, int d)
+    public Grade(int _index, int _score, string name_eng, string name_han, int _sub_class)
     {
-        this.index = a;
-        this.score = b;
+        this.index = _index;
+        this.score = _score;
         // Index 0 holds the English name and index 1 the Korean one; the other LANGUAGE values that
         // getName reads (2 to 6) get the English name.
         rank = new string[7] { name_eng, name_han, name_eng, name_eng, name_eng, name_eng, name_eng };
-        sub_class = d;
+        sub_class = _sub_class;
     }
 
-    public Grade(int a, int b, string name_eng, string name_han, string name_lang1, string name_lang2, string name_lang3, string name_lang4, string name_lang5, int d)
+    public Grade(int _index, int _score, string name_eng, string name_han, string name_lang1, string name_lang2, string name_lang3, string name_lang4, string name_lang5, int _sub_class)
     {
-        this.index = a;
-        this.score = b;
+        this.index = _index;
+        this.score = _score;
         rank = new string[7] { name_eng, name_han, name_lang1, name_lang2, name_lang3, name_lang4, name_lang5 };
-        sub_class = d;
+        sub_class = _sub_class;
     }
 
     public string getName()
@@ -505,17 +505,17 @@ public class Costume
     public int special;
     public int limit_rank;
 
-    public Costume(int sort, int vaa, int vb, string vc, string vcc, float vd, int ve, int vf, int[] vh, int _special, int limit)
+    public Costume(int _sorting, int _id, int _type, string _name, string _name_han, float _speed, int _head_decrease, int _defense, int[] _mesh_id, int _special, int limit)
     {
-        this.sorting = sort;
-        this.id = vaa;
-        this.type = vb;
-        this.name = vc;
-        this.name_han = vcc;
-        this.speed = vd;
-        this.head_decrease = ve;
-        this.defense = vf;
-        this.mesh_id = vh;
+        this.sorting = _sorting;
+        this.id = _id;
+        this.type = _type;
+        this.name = _name;
+        this.name_han = _name_han;
+        this.speed = _speed;
+        this.head_decrease = _head_decrease;
+        this.defense = _defense;
+        this.mesh_id = _mesh_id;
         this.special = _special;
         this.limit_rank = limit;
 

@@ -71,8 +71,7 @@ public class Info_Guild_Board : MonoBehaviour {
 
 	// 공지수정
 	public void set_Notice(){
-		// check_StringLen returns 0 for empty and 1 for over 50; any other value is taken as
-		// valid.
+		// Any result but EMPTY or OVER (over 50) is taken as valid.
 		int rs = UI_Util.check_StringLen(input_notice.Text, 50);
 		if(rs == UI_Util.EMPTY){
 			if(UI_Popup.instance == null) UI_Popup.view(UI_Popup.TYPE_INFO, "--INFO--", Language.getStr("CLAN_NOTICE_EMPTY") );

@@ -14,10 +14,10 @@ public class Item_Channel : MonoBehaviour {
 		text_name.Text = ch.ch_name;
 		int rate = ch.connect_user * 100 / ch.connect_max;
 		int ind = Mathf.Min( 4, rate / 20 );
-		int num = int.Parse (item.name);
+		int item_num = int.Parse (item.name);
 		
 		img_bar.PlayAnim( ind );
-		img_back.PlayAnim (num % 3);
+		img_back.PlayAnim (item_num % 3);
 		
 		text_limit.Text = string.Empty;
 		if (ch.limit_min != 0 || ch.limit_max != 0) {

@@ -35,18 +35,18 @@ public class Item_MakeRoom : MonoBehaviour
 		{
 			int map_num		= int.Parse(item.transform.name);
 			Transform obj	= item.transform.Find("check");
-			PackedSprite id		= obj.GetComponent<PackedSprite>();
+			PackedSprite check_icon	= obj.GetComponent<PackedSprite>();
 			if(map_num == main_map)
  			{
-				id.PlayAnim("ON");
+				check_icon.PlayAnim("ON");
 			}
 			else if(map_num == 100 && main_map >= 100)
 			{
-				id.PlayAnim("ON");
+				check_icon.PlayAnim("ON");
 			}
 			else
 			{
-				id.PlayAnim("OFF");
+				check_icon.PlayAnim("OFF");
 			}
 		}
 	}

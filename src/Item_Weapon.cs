@@ -68,16 +68,16 @@ public class Item_Weapon : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         ST_WEAPON st_w = this.st_w;
-        bool is_binfo_ = UI_Main.instance.is_BuyItem(this.st_w.id);
+        bool is_bought = UI_Main.instance.is_BuyItem(this.st_w.id);
         bool is_use_item = UI_Main.instance.is_UseItem(this.st_w.id);
         
         if (shop_type != SHOP_TYPE_INVEN)  // 인벤토리가 아니면 
         {
             // PlayAnim runs only when the wanted clip differs from the current one, so the clip is
             // not restarted every frame.
-            if ( (img_soldout.GetCurAnim() == null) || (img_soldout.GetCurAnim().name != ((is_binfo_)?"ON":"OFF") ) )
+            if ( (img_soldout.GetCurAnim() == null) || (img_soldout.GetCurAnim().name != ((is_bought)?"ON":"OFF") ) )
             {   
-                img_soldout.PlayAnim( (is_binfo_)?"ON":"OFF");
+                img_soldout.PlayAnim( (is_bought)?"ON":"OFF");
             }
 
             if (img_check.GetCurAnim() == null || img_check.GetCurAnim().name != "OFF")
@@ -111,17 +111,17 @@ public class Item_Weapon : MonoBehaviour {
 
 
         // 레벨 최초 1이상..LV5 
-        ST_PRICE my_price_id = UserData.instance.get_Price(st_w.id * 10);
-        if ( (my_price_id == null) || (my_price_id.item_level <= 0) )
+        ST_PRICE my_price = UserData.instance.get_Price(st_w.id * 10);
+        if ( (my_price == null) || (my_price.item_level <= 0) )
         {
             if (img_level.GetCurAnim() == null || img_level.GetCurAnim().name != "OFF")
             {
                 img_level.PlayAnim("OFF");
             }
         }
-        else if (my_price_id.item_level > 0  && img_level.CurAnimIndex != my_price_id.item_level)
+        else if (my_price.item_level > 0  && img_level.CurAnimIndex != my_price.item_level)
         {
-            img_level.PlayAnim(my_price_id.item_level);
+            img_level.PlayAnim(my_price.item_level);
         }
 
         // Once the button is hidden, the whole list item is deactivated.
@@ -207,7 +207,7 @@ public class Item_Weapon : MonoBehaviour {
             txt_day.SetColor(Color.black);
         }
 
-        // Type 5 keeps only the power bar. Type 6 hides every bar and sets the info text only for
+        // A knife keeps only the power bar. A grenade hides every bar and sets the info text only for
         // the two names checked below.
         if (w.type_weapon == Constant.TYPE_KNIFE)
         { // 근접무기는 다르게... 

@@ -123,8 +123,8 @@ public class MNG_Ad : MonoBehaviour
 	public void showMoreGames(){
 		if (!Constant.CONFIG_SHOW_AD)
 			return;
-		int rand = count++ % max;
-		switch (rand) {
+		int turn = count++ % max;
+		switch (turn) {
 			case 0:
 				showAppLovinFullBanner ();
 				break;
@@ -134,8 +134,8 @@ public class MNG_Ad : MonoBehaviour
 			default:
 				break;
 		}
-		int sp = Random.Range(0,10);
-		if(sp < 2 )
+		int roll = Random.Range(0,10);
+		if(roll < 2 )
 			sendAdBonusSP();
 	}
 

@@ -299,10 +299,10 @@ public class ST_PLAYER : MonoBehaviour
 
 	/// <summary>
 	/// Binary search over Data.grade, which must be sorted by ascending score. It returns the index
-	/// of the highest grade whose score is at or below i. For example, with thresholds {0, 100,
-	/// 300}, a score of 150 returns 1.
+	/// of the highest grade whose score is at or below player_score. For example, with thresholds
+	/// {0, 100, 300}, a score of 150 returns 1.
 	/// </summary>
-	public int get_Rank(int i)
+	public int get_Rank(int player_score)
 	{
 		// 직급정보.
 		Grade[] ary = Data.grade;
@@ -313,7 +313,7 @@ public class ST_PLAYER : MonoBehaviour
 		while(true)
 		{
 			mid = (start+end) / 2;
-			if( i < ary[mid].score)
+			if( player_score < ary[mid].score)
 			{
 				// mid - end
 				end = mid;

@@ -196,8 +196,7 @@ public class ST_ROOM : MonoBehaviour
 		master = Net.readInt(data, 7);
 		for(int i=0;i<MAX_PLAYER;i++)
 		{
-			// MAP_FACTORY equals 11, so seat i's user id is read at byte 11+i*4.
-			user[i] = Net.readInt(data, MAP_FACTORY+i*4);
+			user[i] = Net.readInt(data, 11+i*4);
 			status[i] = data[35+i];
 		}
 

@@ -195,15 +195,15 @@ public class UI_Cash : MonoBehaviour
                     {
                         UIListItemContainer list_item = list_etc.CreateItem(item_skillitem);
                         Transform t = list_item.transform;
-                        Item_Skill title = t.Find("script").GetComponent<Item_Skill>();
-                        title.set(list[i]);
+                        Item_Skill skill_row = t.Find("script").GetComponent<Item_Skill>();
+                        skill_row.set(list[i]);
                     }
                     else
                     {
                         UIListItemContainer list_item = list_etc.CreateItem(item_etc);
                         Transform t = list_item.transform;
-                        Item_Bomb title = t.Find("script").GetComponent<Item_Bomb>();
-                        title.set(list[i]);
+                        Item_Bomb bomb_row = t.Find("script").GetComponent<Item_Bomb>();
+                        bomb_row.set(list[i]);
                     }
                 }
             }

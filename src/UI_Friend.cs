@@ -263,7 +263,7 @@ public class UI_Friend : MonoBehaviour
 			else if (st_list.state != ST_PLAYER.USER_STATE_LOBBY)
 			{
 				string str_room_id = string.Format(Constant.TXT("TXT_FRIEND_ROOM_ID", "{0}번방"), UserData.instance.room_data.ID);
-				// The room label is built the same way as state_info, so a player in state 3 whose
+				// The room label is built the same way as state_info, so a player in a room whose
 				// text matches is already in this room.
 				if (st_list.state == ST_PLAYER.USER_STATE_ROOM && st_list.state_info == str_room_id)
 				{
@@ -421,15 +421,14 @@ public class UI_Friend : MonoBehaviour
 		if (listplayers == null || listplayers.Length == 0)
 			return;
 
-		foreach (ST_PLAYER st1 in listplayers)
+		foreach (ST_PLAYER pending in listplayers)
 		{
 			// Only one component is turned into a row per call because of the break. Destroying it
 			// makes the next frame take the next one, so a long list fills in over several frames.
 			Transform t_item = list.CreateItem(prefab.gameObject).transform;
 			Item_Friend item = t_item.Find("script").GetComponent<Item_Friend>();
-			ST_PLAYER st2 = item.user;
-			set_Copy(st1, st2);
-			Destroy(st1);
+			set_Copy(pending, item.user);
+			Destroy(pending);
 			break;
 		}
 	}

@@ -338,11 +338,11 @@ public class UI_Lobby : MonoBehaviour
                     if(state == 0)
                     {
 						LETTER_LIST++;
-						string pos = Net.readStringU(data,start+8,20);
+						string sender = Net.readStringU(data,start+8,20);
 						int type = Net.readInt(data,start+4);
 
-						Debug.Log("PK_LETTER_LIST:"+pos+","+type);
-                        if(pos.Equals("solvilor"))
+						Debug.Log("PK_LETTER_LIST:"+sender+","+type);
+                        if(sender.Equals("solvilor"))
                         {
 							if(type == 2 || type == 3)
 							{
@@ -458,8 +458,8 @@ public class UI_Lobby : MonoBehaviour
 		int room_id =  script.st_room.ID;
 		int room_type = script.st_room.TYPE;
 
-		// TYPE 0 is an empty slot that opens room creation; 1 to 3 are joinable unless hidden; 4
-		// does nothing.
+		// An empty slot opens room creation; single, team and clan rooms are joinable unless hidden;
+		// a practice room does nothing.
 		switch(room_type)
 		{
 		case ST_ROOM.TYPE_NONE:					//make room

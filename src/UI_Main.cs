@@ -590,20 +590,20 @@ public class UI_Main : MonoBehaviour {
 	}
 	
 	public bool is_UseItem(int id){
-		ST_PLAYER		ppoo	=UserData.instance.my_data;
-		int[]			pwp		=ppoo.wlist;
+		ST_PLAYER		my_data	=UserData.instance.my_data;
+		int[]			weapons	=my_data.wlist;
 		
-		for(int i =0 ; i < pwp.Length; i ++){
-			if(pwp[i] == id)
+		for(int i =0 ; i < weapons.Length; i ++){
+			if(weapons[i] == id)
 			{
 				return true;	
 			}
 		}
 		
-		int[]			ppp		=ppoo.ELIST;
-		for(int i =0; i < ppp.Length; i ++)
+		int[]			equips	=my_data.ELIST;
+		for(int i =0; i < equips.Length; i ++)
 		{
-			if(ppp[i] == id)
+			if(equips[i] == id)
 			{
 				return true;	
 			}
@@ -612,19 +612,19 @@ public class UI_Main : MonoBehaviour {
 	}
 	
 	public bool is_BuyItem(int id){
-		ST_PLAYER		ppoo	=UserData.instance.my_data;
-		int[]			pwp		=ppoo.wbuy;
-		for(int i =0 ; i < pwp.Length; i ++){
-			if(pwp[i] == id)
+		ST_PLAYER		my_data	=UserData.instance.my_data;
+		int[]			weapons	=my_data.wbuy;
+		for(int i =0 ; i < weapons.Length; i ++){
+			if(weapons[i] == id)
 			{
 				return true;	
 			}
 		}
 		
-		int[]			ppp		=ppoo.ebuy;
-		for(int i =0; i < ppp.Length; i ++)
+		int[]			equips	=my_data.ebuy;
+		for(int i =0; i < equips.Length; i ++)
 		{
-			if(ppp[i] == id)
+			if(equips[i] == id)
 			{
 				return true;	
 			}

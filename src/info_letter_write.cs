@@ -67,7 +67,7 @@ public class Info_Letter_Write : MonoBehaviour
 			return;
 		}
 		
-		// Body limit is 200; a result of 2 is then checked against the five-line display limit as
+		// Body limit is 200; a NORMAL result is then checked against the five-line display limit as
 		// well.
 		len_check = UI_Util.check_StringLen(st_let.info, 200);
 		Debug.Log(string.Format("letter.info[{0:S}]:", st_let.info));
