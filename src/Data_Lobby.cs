@@ -332,7 +332,7 @@ public class Constant : Data
         // Integer division takes the leading digits above five places as the price table group,
         // e.g. 512345 / 100000 = 5, which selects the cash weapon table. Codes under 100000 give 0
         // and match no case.
-        int pp = (int)(price_code / 100000);
+        int pp = price_code / 100000;
 
         ST_PRICE[] price_list = null;
 
@@ -368,10 +368,7 @@ public class Constant : Data
     public static string getAssetsFile2String(string fname)
     {
         // Android
-        string dirPath = AndroidLib.getAssetData(fname);
-
-
-        return dirPath;
+        return AndroidLib.getAssetData(fname);
     }
 
 

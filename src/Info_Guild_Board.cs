@@ -129,9 +129,8 @@ public class Info_Guild_Board : MonoBehaviour {
 					// Each entry takes 230 bytes: sender 20, date 10, message 200. Entry 2 starts
 					// at 2*230+208 = 668.
 					int pos = (i * size) + 208;
-					GameObject item = null;
 					// ITEM
-					item = (GameObject)Instantiate(prefab.gameObject);
+					GameObject item = (GameObject)Instantiate(prefab.gameObject);
 					Item_Board ib = item.transform.Find("script").GetComponent<Item_Board>();
 					ib.txt_sender.Text = Net.readStringU(data, pos, 20);
 					ib.txt_date.Text = Net.readStringU(data, pos + 20, 10);

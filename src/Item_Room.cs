@@ -31,14 +31,13 @@ public class Item_Room : MonoBehaviour
 
     void Update()
     {
-        bool active = true;
         // A message shows the bubble for 5 seconds. Update counts time_chat down to 0 and hides
         // the bubble when it gets there.
         if (time_chat > 0 && t_chat_back.gameObject.active == false)
         {
-            t_chat_back.gameObject.SetActiveRecursively(active);
+            t_chat_back.gameObject.SetActiveRecursively(true);
         }
-        else if (time_chat == 0 && t_chat_back.gameObject.active == active)
+        else if (time_chat == 0 && t_chat_back.gameObject.active == true)
         {
             t_chat_back.gameObject.SetActiveRecursively(false);
         }

@@ -1156,7 +1156,7 @@ public class Net : MonoBehaviour
         }
     }
     public static void writeBool(byte[] ary, int ind, bool val) { ary[ind] = (val == true) ? (byte)1 : (byte)0; }
-    public static void writeShort(byte[] ary, int ind, int val) { short tmp = (short)val; byte[] de = BitConverter.GetBytes(tmp); Array.Copy(de, 0, ary, ind, 2); }
+    public static void writeShort(byte[] ary, int ind, int val) { byte[] de = BitConverter.GetBytes((short)val); Array.Copy(de, 0, ary, ind, 2); }
     public static void writeByte(byte[] ary, int ind, int val) { ary[ind] = (byte)val; }
     public static void writeInt(byte[] ary, int ind, int val) { byte[] de = BitConverter.GetBytes(val); Array.Copy(de, 0, ary, ind, 4); }
     public static void writeLong(byte[] ary, int ind, long val) { byte[] de = BitConverter.GetBytes(val); Array.Copy(de, 0, ary, ind, 8); }
@@ -1295,8 +1295,8 @@ public class Net : MonoBehaviour
     public static Vector2 readVector2(byte[] ary, int ind) { return (Vector2)new Vector3(readFloat(ary, ind + 0), readFloat(ary, ind + 4)); }
     public static Vector3 readVector3(byte[] ary, int ind) { return new Vector3(readFloat(ary, ind + 0), readFloat(ary, ind + 4), readFloat(ary, ind + 8)); }
     /* string */
-    public static string readString(byte[] ary, int ind, int len) { int end = len; for (int i = 0; i < len; i++) { if (ary[ind + i] == 0x00) { end = i; break; } } string str = Encoding.UTF8.GetString(ary, ind, end); return str; }
-    public static string readStringU(byte[] ary, int ind, int len) { int end = len; for (int i = 0; i < len; i++) { if (ary[ind + i] == 0x00) { end = i; break; } } string str = enc.GetString(ary, ind, end); return str; }
+    public static string readString(byte[] ary, int ind, int len) { int end = len; for (int i = 0; i < len; i++) { if (ary[ind + i] == 0x00) { end = i; break; } } return Encoding.UTF8.GetString(ary, ind, end); }
+    public static string readStringU(byte[] ary, int ind, int len) { int end = len; for (int i = 0; i < len; i++) { if (ary[ind + i] == 0x00) { end = i; break; } } return enc.GetString(ary, ind, end); }
 
     /// <summary>
     /// Shutdown, disconnect and close run in order. An exception partway is logged and the socket

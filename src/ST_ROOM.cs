@@ -350,8 +350,7 @@ public class ST_ROOM : MonoBehaviour
 		// Team 0 always returns 1, without scanning any seats.
 		if(team == 0)
 		{
-			result = 1;
-			return result;
+			return 1;
 		}
 
 		for(int i=0;i<user.Length;i++)

@@ -23,8 +23,7 @@ public class UI_Item_Cash : MonoBehaviour
 	{		
 		if(isflag == true){
 			if(instance != null) return;
-			GameObject obj = null;			
-			obj = viewPanelCash();
+			GameObject obj = viewPanelCash();
 			instance = obj.transform.Find("script").GetComponent< UI_Item_Cash > ();
 			instance.init();
 			instance.panel.BringIn();
@@ -90,9 +89,8 @@ public class UI_Item_Cash : MonoBehaviour
 		}
 		
 		int fix = (data_fix.cash * (data.days / data_fix.days));
-		int num = data.cash;
 
-		int percent = Mathf.RoundToInt((float)(100 * num) / (float)fix) - 100;
+		int percent = Mathf.RoundToInt((float)(100 * data.cash) / fix) - 100;
 		if(percent < 1000 && percent > 0){
 			sales = "+" + percent + "%";
 		}

@@ -25,8 +25,7 @@ public class UI_Item_CashTDP : MonoBehaviour
 	{		
 		if(isflag == true){
 			if(instance != null) return;
-			GameObject obj = null;			
-			obj = viewPanelCash();	
+			GameObject obj = viewPanelCash();	
 			instance = obj.transform.Find("script").GetComponent< UI_Item_CashTDP > ();
 			instance.init();
 			instance.panel.BringIn();
@@ -91,9 +90,7 @@ public class UI_Item_CashTDP : MonoBehaviour
 	
 	public string get_Sale(int id , int ind)
 	{
-		string sales = null;
-
-		return sales;
+		return null;
 	}
 	
 	

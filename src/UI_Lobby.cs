@@ -147,12 +147,11 @@ public class UI_Lobby : MonoBehaviour
         Debug.Log("=== make room s:" + Time.deltaTime);
         for (int i = 0; i < MAX_ROOM; ++i)
         {
-            Transform item = (Transform)room_list.CreateItem(room_item.gameObject).transform;
+            Transform item = room_list.CreateItem(room_item.gameObject).transform;
             // Items are named 1..MAX_ROOM; get_ItemScript finds a room by matching this name to
             // the room id.
             item.name		= string.Empty + (i+1);
-            UIListItem room_data	= item.GetComponent<UIListItem>();
-            room_objects[i]	= room_data;
+            room_objects[i]	= item.GetComponent<UIListItem>();
 
             Item_Lobby room_item_script	= item.Find("script").GetComponent<Item_Lobby>();
             room_item_script.st_room.init();
